@@ -1,0 +1,13 @@
+using Pelvavik;
+using UnityEngine;
+
+/// <summary>
+/// Opens PlayerLevelView and carries no data.
+/// </summary>
+public class PlayerLevelContext : BaseContext
+{
+
+    public PlayerLevelContext() : base(UIType.PlayerLevelView)
+    {
+    }
+}
