@@ -17,7 +17,7 @@ public class BlendokuController : MonoBehaviour
 {
     private List<GameItemController> answerControlList = new List<GameItemController>();
     private int cellCount = 5;
-    private List<LevelData> levelDataList = new List<LevelData>();
+    private List<Blendoku.LevelData> levelDataList = new List<Blendoku.LevelData>();
 
     /// <summary>
     /// Level indexes of cells fixed by hints, kept as strings. A reset reloads with isClearTip
@@ -31,7 +31,7 @@ public class BlendokuController : MonoBehaviour
     public GameObject root;
     public Image cycleImage;
     GameItemController selectedItem;
-    LevelData currentLevelData;
+    Blendoku.LevelData currentLevelData;
 
 	public static BlendokuController Instance;
 
@@ -180,7 +180,7 @@ public class BlendokuController : MonoBehaviour
         // indexes count only real lines.
         string[] levelDatas = Pelvavik.GameConfig.GetSectionStr (GameType.BLENDOKU, sectionId).Split (new char[]{ '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         foreach (string levelData in levelDatas) {
-            levelDataList.Add (LevelData.ParseData (levelData));
+            levelDataList.Add (Blendoku.LevelData.ParseData (levelData));
         }
     }
 

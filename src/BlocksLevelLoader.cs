@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using Pelvavik;
-using Spine.Unity;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

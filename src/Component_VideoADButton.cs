@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
+using Blendoku;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Pelvavik;
-using LitJson;
 using UnityEngine;
 
 public class GameLockData : BaseMonoSingleton<GameLockData>
@@ -71,7 +70,7 @@ public class GameLockData : BaseMonoSingleton<GameLockData>
         {
             if (lockData.GameType == gameType)
             {
-                isLock |= (lockData.lockSections.Find(x => x == sectionId) > 0);
+                isLock |= lockData.lockSections.Contains(sectionId);
                 gameLockData = lockData;
                 break;
             }

@@ -55,7 +55,7 @@ public class GameProgressInfo : MonoBehaviour
 
         // The icon is found by matching the configured IcoName against the names in gameIcons. If
         // no sprite matches, the Image gets null.
-        gameIcon.sprite = GetSprite(CoreExtension.TryGet(LocalGlobalSetting.UIGameInfo, gameType).IcoName);
+        gameIcon.sprite = GetSprite(DictionaryExtension.TryGet(LocalGlobalSetting.UIGameInfo, gameType).IcoName);
         gameTitle.text = Pelvavik.GameConfig.GetLocalDisplayName(gameType);
         sectionDes.text = allCompleted.Count + " / " + sectionCount;
         int completeLevelCount=GameData.GetAllCompletedLevelsCount(gameType);

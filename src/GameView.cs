@@ -179,7 +179,7 @@ public class GameView : AnimateView
         {
             contHalfTip.gameObject.SetActive(true);
             TimeSpan count = GameData.GetHalfOffOverTime() - DateTime.Now;
-            txtHalfCountDown.text = CoreExtension.GetTimeSpanStr(count);
+            txtHalfCountDown.text = MiscExtension.GetTimeSpanStr(count);
         }
         txtHintCoint.text = GameData.GetHintCoin().ToString();
     }

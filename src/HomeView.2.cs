@@ -579,7 +579,7 @@ public class HomeView : AnimateView
                 FlyPanelController.showFlyAnim(startPoint.transform.position, startPoint.transform.position, endPoint.transform.position, delta,
                         (FlyPanelController.CoinType coinType, float animTime) =>
                         {
-                            if (coinType == FlyPanelController.CoinType.GoldCoin)
+                            if (coinType == FlyPanelController.CoinType.First)
                             {
                                 txtCoin.DoIntValueTween(prev, curr, animTime);
                                 goldInfoUI.showCoinReachAnim(animTime);

@@ -99,7 +99,7 @@ public class MissionItemDailyGameTime : MissionItemDailyBase {
 		// after a reward of 50, it tweens from 500 to 550. On Last, touch blocking ends.
 		FlyPanelController.showFlyAnim (iconReward.transform.position,animSecondPos.transform.position,animEndpos.transform.position,serverData.Reward,
 			(FlyPanelController.CoinType coinType, float animTime) => {
-				if (FlyPanelController.CoinType.Left == coinType) {
+				if (FlyPanelController.CoinType.First == coinType) {
 					goldText.DoIntValueTween(GameData.GetPlayerData().Coin-serverData.Reward, GameData.GetPlayerData().Coin, animTime);
 					goldInfoUI.showCoinReachAnim(animTime);
 				}

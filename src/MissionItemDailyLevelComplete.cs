@@ -58,7 +58,7 @@ public class MissionItemDailyLevelComplete : MissionItemDailyBase {
 
 		FlyPanelController.showFlyAnim (iconReward.transform.position,animSecondPos.transform.position,animEndpos.transform.position,serverData.Reward,
 			(FlyPanelController.CoinType coinType, float animTime) => {
-				if (FlyPanelController.CoinType.Left == coinType) {
+				if (FlyPanelController.CoinType.First == coinType) {
 					goldText.DoIntValueTween(GameData.GetPlayerData().Coin-serverData.Reward, GameData.GetPlayerData().Coin, animTime);
 					goldInfoUI.showCoinReachAnim(animTime);
 				}

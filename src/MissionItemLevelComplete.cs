@@ -102,7 +102,7 @@ public class MissionItemLevelComplete : MissionItemDailyBase {
 
 		FlyPanelController.showFlyAnim (iconReward.transform.position,animSecondPos.transform.position,animEndpos.transform.position,oldReward,
 			(FlyPanelController.CoinType coinType, float animTime) => {
-				if (FlyPanelController.CoinType.Left == coinType) {
+				if (FlyPanelController.CoinType.First == coinType) {
 					goldText.DoIntValueTween(GameData.GetPlayerData().Coin-oldReward, GameData.GetPlayerData().Coin, animTime);
 					goldInfoUI.showCoinReachAnim(animTime);
 				}

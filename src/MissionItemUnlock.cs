@@ -84,7 +84,7 @@ public class MissionItemUnlock : MissionItemDailyBase {
 		
 		FlyPanelController.showFlyAnim (iconReward.transform.position,animSecondPos.transform.position,animEndpos.transform.position,coin,
 		                                (FlyPanelController.CoinType coinType, float animTime) => {
-			if (FlyPanelController.CoinType.Left == coinType) {
+			if (FlyPanelController.CoinType.First == coinType) {
 				goldText.DoIntValueTween(GameData.GetPlayerData().Coin-coin, GameData.GetPlayerData().Coin, animTime);
 				goldInfoUI.showCoinReachAnim(animTime);
 			}

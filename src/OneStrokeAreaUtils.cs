@@ -12,7 +12,6 @@ using UnityEngine.SceneManagement;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;
-using Spine.Unity;
 using Pelvavik;
 
 public class OneStrokeAreaUtils : MonoBehaviour {

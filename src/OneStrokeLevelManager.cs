@@ -10,7 +10,6 @@ using Pelvavik;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using Message;
 
 public class OneStrokeLevelManager : ILevelManager
 {
@@ -73,7 +72,7 @@ public class OneStrokeLevelManager : ILevelManager
         OneStrokeChapterData chapterData = null;
         try
         {
-            GameType GameType = GameType.OneStroke;
+            GameType GameType = GameType.ONESTROKE;
             // The chapter index is used as the section ID.
             int SectionID = chapterIndex;
             // The parsing delegate is built once and kept for later calls; it turns a section

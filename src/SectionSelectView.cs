@@ -380,7 +380,7 @@ public class SectionSelectView : AnimateView {
             Singleton<ContextManager>.Instance.Push(new UnLockGameContext(true));
             return;
         } else if (section.NeedUnlock && GameLockData.Instance.IsLock(LevelManager.gameType, selectId, false) && !GameData.GetTempSectionUnlockData().IsUnlock(selectId + string.Empty)) {
-            Singleton<ContextManager>.Instance.Push(new UnLockSectionContext(selectId, isExtend: false));
+            Singleton<ContextManager>.Instance.Push(new UnLockSectionContext(selectId, isTempUnlock: false));
             return;
         }
 

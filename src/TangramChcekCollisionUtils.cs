@@ -1,4 +1,3 @@
-using Library;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Spine.Unity;
 using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
 using Pelvavik;

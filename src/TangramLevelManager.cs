@@ -114,7 +114,7 @@ public class TangramLevelManager:ILevelManager
 					});  
 				}
             // Any exception leaves the result null.
-            chapterData = Pelvavik.GameConfig.GetSectionObject (game,section,sectionProcessor);
+            chapterData = Pelvavik.GameConfig.GetSectionObject<TangramChapterData> (game,section,sectionProcessor);
         } catch(Exception e) {
             
         }

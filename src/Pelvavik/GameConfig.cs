@@ -243,7 +243,7 @@ namespace Pelvavik{
 
         public delegate T SectionStringToObject<T>(string sectionStr);
         private Dictionary<string, object> cacheObject = new Dictionary<string, object>();
-        public static T GetSectionObject<T>(GameType gameType, int sectionId, SectionStringToObject<T> strToObject)
+        public static T GetSectionObject<T>(GameType gameType, int sectionId, SectionStringToObject strToObject)
         where T :new()
         {
             // The key joins the type name and id with no separator, e.g. FLOW and 12 give

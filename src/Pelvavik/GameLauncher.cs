@@ -68,6 +68,7 @@ namespace Pelvavik
             NetManager.Instance.Initialize(clientConfig.httpTimeOut);
             ReportError.Instance.Initialize(clientConfig.isTest);
             DownLoadManager.Instance.Initialize(clientConfig.maxDownloads, clientConfig.maxErrorDownloads, clientConfig.useLog);
+            PelvavikSceneManager.Instance.Initialize();
 
             ConfigVersion.Initialize();
 

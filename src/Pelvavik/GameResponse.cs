@@ -122,7 +122,7 @@ namespace Pelvavik
 
         public string GetName()
         {
-            return CoreExtension.TryGet(Names,
+            return DictionaryExtension.TryGet(Names,
                 MonoSingleton<LanguagesManager>.Instance.GetLanguageType(MonoSingleton<LanguagesManager>.Instance
                     .LanguageType)
                 .ToString(), Name);

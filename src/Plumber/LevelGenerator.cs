@@ -200,7 +200,7 @@ namespace Plumber
 			// otherwise the cached section is reused.
 			if (mCurrentSection == null || mCurrentSection.Id != sectionId)
 			{
-                mCurrentSection = Pelvavik.GameConfig.GetSectionObject<Section>(Pelvavik.GameType.Plumber, sectionId, (string sectionStr) =>
+                mCurrentSection = Pelvavik.GameConfig.GetSectionObject<Section>(GameType.PLUMBER, sectionId, (string sectionStr) =>
                 {
                     return JsonHelper.DeserializeObject<Section>(sectionStr);
                 });

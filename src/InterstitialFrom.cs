@@ -1,0 +1,7 @@
+/// <summary>
+/// Where an interstitial ad is shown.
+/// </summary>
+public enum InterstitialFrom
+{
+    levelFinish,
+}

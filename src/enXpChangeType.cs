@@ -1,0 +1,9 @@
+/// <summary>
+/// Why experience was added.
+/// </summary>
+public enum enXpChangeType
+{
+    level_complete,
+    chest,
+    daily,
+}

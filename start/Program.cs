@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// What the player itself does: loads the first scene ("GameLauncher" unless named) and runs frames
+    /// on the simulated clock for some seconds. Usage: Program [scene] [seconds].
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string scene = args.Length > 0 ? args[0] : "GameLauncher";
+            float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            Scenes.Register();
+            Host.LoadFirstScene(scene);
+            Host.Run(seconds);
+            int errors = Host.Log.FindAll(l => l.StartsWith("Error: ") || l.StartsWith("Exception: ")).Count;
+            Console.WriteLine("Ran " + Time.frameCount + " frames of scene " + scene + "; " + errors + " errors logged.");
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's engine: Behaviour (a component that can be enabled and disabled).
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Host.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && (object)m_GameObject != null && m_GameObject.IsLive; }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity's engine: UnityEngine.UI.ScrollRect (keeps its scroll position; moves nothing).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : UIBehaviour
+    {
+        public float verticalNormalizedPosition { get; set; }
+    }
+}

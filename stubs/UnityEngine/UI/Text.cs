@@ -1,0 +1,14 @@
+// Stand-in for Unity's engine: UnityEngine.UI.Text (keeps its string; draws nothing).
+namespace UnityEngine.UI
+{
+    public class Text : Graphic
+    {
+        string m_Text = string.Empty;
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? string.Empty; }
+        }
+    }
+}
