@@ -33,9 +33,11 @@ public class newPlayerReward
         int max = -1;
         foreach (var reward in rewards.Values)
         {
-            if (reward.StartsWith("coin") && int.Parse(reward.Substring(4)) > max)
+            string type;
+            int value;
+            if (reward.SplitReward(out type, out value) && type == "coin" && value > max)
             {
-                max = int.Parse(reward.Substring(4));
+                max = value;
             }
         }
         return coin == max;

@@ -49,9 +49,11 @@ public class timedReward
         var coins = new List<int>();
         foreach (var item in rewards)
         {
-            if (item.rewardStr.StartsWith("coin") && !coins.Contains(int.Parse(item.rewardStr.Substring(4))))
+            string type;
+            int value;
+            if (item.rewardStr.SplitReward(out type, out value) && type == "coin" && !coins.Contains(value))
             {
-                coins.Add(int.Parse(item.rewardStr.Substring(4)));
+                coins.Add(value);
             }
         }
         coins.Sort();

@@ -43,6 +43,25 @@ public class DataTests : IDisposable
     }
 
     [Fact]
+    public void BundledGamesLoadAndGameConfigListsTheSwitchedOnGames()
+    {
+        // The calls PatchManager makes when the update ends: ResourceLoader, then ProtobufHelper.
+        byte[] bytes = MonoSingleton<ResourceLoader>.Instance.LoadConfig("pb_game");
+        var games = ProtobufHelper.DeserializeObject<Pelvavik.ResponseGames>(bytes);
+        var config = ScriptableObject.CreateInstance<GlobalGameConfig>();
+        JsonUtility.FromJsonOverwrite("{\"gameTypeConfigs\":[{\"gameType\":6,\"isOn\":true},{\"gameType\":2,\"isOn\":true},{\"gameType\":12,\"isOn\":false}]}", config);
+        GlobalGameController.Create().Initialize(config);
+        Pelvavik.GameConfig.Create().Initialize(games, games, "abcdefgh", "0123456789abcdef", false);
+
+        var listed = Pelvavik.GameConfig.GetGames().ConvertAll(g => g.EGameType);
+        Assert.Equal(new List<GameType> { GameType.BLOCKS, GameType.TANGRAM }, listed);
+        var sections = Pelvavik.GameConfig.GetSections(GameType.TANGRAM);
+        Assert.Equal(new List<string> { "leveldata/tangram_1", "leveldata/tangram_2" },
+            sections.ConvertAll(s => PathHelper.GetFileNameWithoutExtensionFromUrl(s.Url)));
+        Assert.Equal(6, Pelvavik.GameConfig.GetLevelsCount(GameType.TANGRAM));
+    }
+
+    [Fact]
     public void ExperienceRaisesTheLevelByTheServerTable()
     {
         LoadServerData();

@@ -13,6 +13,9 @@ namespace UnityEngine
             renderQueue = source.renderQueue;
         }
 
+        /// <summary>The renderer that made this copy its own (Renderer.material).</summary>
+        internal Renderer owner;
+
         public Color color { get; set; } = Color.white;
 
         public Texture mainTexture { get; set; }

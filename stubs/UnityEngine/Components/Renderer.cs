@@ -14,7 +14,14 @@ namespace UnityEngine
 
         public Material material
         {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+            get
+            {
+                if (m_Materials.Length == 0) return null;
+                // As in Unity, the first read gives this renderer its own copy.
+                if (m_Materials[0] != null && m_Materials[0].owner != this)
+                    m_Materials[0] = new Material(m_Materials[0]) { owner = this };
+                return m_Materials[0];
+            }
             set
             {
                 if (m_Materials.Length == 0) m_Materials = new Material[1];
@@ -25,7 +32,13 @@ namespace UnityEngine
         /// <summary>A new array holding the renderer's materials; set copies the array in.</summary>
         public Material[] materials
         {
-            get { return (Material[])m_Materials.Clone(); }
+            get
+            {
+                for (int i = 0; i < m_Materials.Length; i++)
+                    if (m_Materials[i] != null && m_Materials[i].owner != this)
+                        m_Materials[i] = new Material(m_Materials[i]) { owner = this };
+                return (Material[])m_Materials.Clone();
+            }
             set { m_Materials = (Material[])value.Clone(); }
         }
     }
