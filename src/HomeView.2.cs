@@ -306,6 +306,7 @@ public class HomeView : AnimateView
             // With the defaults -93, 378 and 50, item 0 sits at y = -93, item 1 at -521 and item 2
             // at -949.
             obj.transform.SetAnchoredPosition3D_Y(firstPosition - height * i - i * paddingBottom);
+            mCaches.Add(obj);
         }
 
         GameObject obj2 = GameObject.Instantiate(gamePrefab);
@@ -320,6 +321,7 @@ public class HomeView : AnimateView
 
         // The "Coming soon" item takes the slot after the last game, at index gameInfos.Count.
         obj2.transform.SetAnchoredPosition3D_Y(firstPosition - height * gameInfos.Count - gameInfos.Count * paddingBottom);
+        mCaches.Add(obj2);
         lastPlayOnHome.InitLastPlay(gameInfos);
         // This local v is the content height, not the scroll field. With the defaults and 9 games:
         // 10 * 378 + 9 * 50 + 93 + 160 = 4483.

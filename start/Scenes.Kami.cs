@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Kami;
 using UnityEngine;
 
 namespace Start
@@ -7,6 +9,43 @@ namespace Start
     {
         static void Kami()
         {
+            // The board reads the current level on start; its mask, square background and the mask's
+            // circle are filled in by the engine.
+            Host.Scenes["KamiGame"] = () =>
+            {
+                Camera();
+                BaseKamiGame game = new GameObject("KamiGame").AddComponent<BaseKamiGame>();
+                game.itemPrefab = Resources.Load<GameObject>("Kami/KamiItem");
+                game.itemHalfPrefab = Resources.Load<GameObject>("Kami/KamiItemHalf");
+                game.linePrefab = Resources.Load<GameObject>("Kami/KamiLine");
+                game.squarePercentOfScreen = 0.9f;
+                game.squarePadding = 0.05f;
+                game.itemMargin = 0.01f;
+                game.lineWidth = 0.01f;
+                game.lineColor = Color.white;
+
+                KamiConfigs configs = ScriptableObject.CreateInstance<KamiConfigs>();
+                configs.holderColor = new Color(0.3f, 0.3f, 0.3f);
+                configs.colorArrays = new List<KamiColorArray>
+                {
+                    new KamiColorArray { colors = new[] { new Color(0.9f, 0.3f, 0.2f), new Color(0.2f, 0.5f, 0.8f), new Color(0.95f, 0.8f, 0.3f), new Color(0.3f, 0.7f, 0.4f) } },
+                    new KamiColorArray { colors = new[] { new Color(0.2f, 0.2f, 0.4f), new Color(0.9f, 0.5f, 0.6f), new Color(0.5f, 0.8f, 0.8f), new Color(0.95f, 0.95f, 0.9f) } },
+                };
+                configs.circleAnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.4f, 1f));
+                game.kamiConfigs = configs;
+            };
+            // A triangle takes taps in a box half its height around its centre (the band it owns in
+            // its column); a half triangle in half that.
+            Host.Prefabs["Kami/KamiItem"] = go => KamiItemPrefab(go, 0.5f);
+            Host.Prefabs["Kami/KamiItemHalf"] = go => KamiItemPrefab(go, 0.25f);
+            Host.Prefabs["Kami/KamiLine"] = go => go.AddComponent<KamiLineItem>();
+        }
+
+        static void KamiItemPrefab(GameObject go, float colliderHeight)
+        {
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, colliderHeight);
+            go.AddComponent<KamiItem>();
         }
     }
 }

@@ -1,0 +1,12 @@
+namespace Kami
+{
+    /// <summary>
+    /// Where the board sits across the screen: centred, or moved to the left or right edge.
+    /// </summary>
+    public enum KamiGravity
+    {
+        Center,
+        Left,
+        Right
+    }
+}
