@@ -31,6 +31,7 @@ public class LauncherView : MonoBehaviour
     public static void SetProgress(string text, int percent)
     {
         Instance.txtProgress.text = string.Format("{0} {1}%", text, percent);
+        Debug.Log("[Launcher] " + Instance.txtProgress.text);
     }
 
     /// <summary>

@@ -15,6 +15,9 @@ namespace Start
             string scene = args.Length > 0 ? args[0] : "GameLauncher";
             float seconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 10f;
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            // The game's server stand-in on this machine; the networking setting points every request at it.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_NET_HOST")))
+                Environment.SetEnvironmentVariable("UNITY_NET_HOST", GameServer.Start());
             Scenes.Register();
             Host.LoadFirstScene(scene);
             Host.Run(seconds);

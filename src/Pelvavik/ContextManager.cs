@@ -17,6 +17,7 @@ namespace Pelvavik
 
         public void Push(BaseContext nextContext)
         {
+            UnityEngine.Debug.Log("[UI] open " + nextContext.ViewType.Name);
             if (mContexts.Count > 0)
             {
                 BaseContext curContext = mContexts[mContexts.Count - 1];

@@ -71,6 +71,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void LoadNow(string name, LoadSceneMode mode)
         {
+            Debug.Log("[Scene] load " + name);
             Scene old = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
