@@ -29,14 +29,14 @@ public static class AudioManager
     /// </summary>
     public static AudioSource PlayLoop(eAudioId audioId)
     {
-        if (IsMuted)
-        {
-            return null;
-        }
+        // Muted, the source is still given (callers fade its volume) but not played.
         AudioSource source = GetRoot().AddComponent<AudioSource>();
         source.clip = LoadClip(audioId);
         source.loop = true;
-        source.Play();
+        if (!IsMuted)
+        {
+            source.Play();
+        }
         return source;
     }
 

@@ -289,13 +289,13 @@ public class BlendokuController : MonoBehaviour
             }
             string promptColor = string.Empty;
             if(currentLevelData.getType() == Blendoku.GameType.GAME_TYPE_CHAOS)  {
-                if(subLevel.defaultShow) {
+                if(subLevel.defaultShow || TipItemIndex.Contains(subLevel.index + string.Empty)) {
                     subLevel.filledColor = subLevel.color;
                 } else {
-                    // Walks the permutation past cells that are already shown. Each hidden cell
-                    // then takes a distinct hidden cell's target colour.
+                    // Walks the permutation past cells that are already shown or hinted. Each
+                    // hidden cell then takes a distinct hidden cell's target colour.
                     for(int j = index; j < randomIndex.Length; j++) {
-                        if(levels[randomIndex[index]].defaultShow) {
+                        if(levels[randomIndex[index]].defaultShow || TipItemIndex.Contains(levels[randomIndex[index]].index + string.Empty)) {
                             index++;
                             continue;
                         }
@@ -765,7 +765,7 @@ public class BlendokuController : MonoBehaviour
         GuideLayout.SetActive(false);
         isGuideShowing = false;
         isClickable = true;
-        answerControlList[startGuideIndex].showCycle(cycleImage, false);
+        cycleImage.gameObject.SetActive(false);
         selectedItem = null;
 
         HideGuideHand();
@@ -805,6 +805,7 @@ public class BlendokuController : MonoBehaviour
         maskImage.GetComponent<RectTransform>().DOLocalMove(endPosition, 2f, false);
        
         yield return new WaitForSeconds(2);
+        if (!isGuideShowing) yield break;
          
         maskImage.gameObject.SetActive(false);
         GudieText.text = string.Format(MultiUtils.GetString("str_FilltheCOLOR"));

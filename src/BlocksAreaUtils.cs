@@ -312,7 +312,7 @@ public class BlocksAreaUtils : MonoBehaviour
         }
         else if(pos.x - startPos.x < 0)
         {
-            if (Math.Abs(pos.x - startPos.x) - rowIndex * cellWidth >= (cellWidth / 2))
+            if (Math.Abs(pos.x - startPos.x) + rowIndex * cellWidth >= (cellWidth / 2))
             {
                 rowIndex--;
             }
@@ -328,7 +328,7 @@ public class BlocksAreaUtils : MonoBehaviour
         }
         else if (pos.y - startPos.y < 0)
         {
-            if (Math.Abs(pos.y - startPos.y) - colIndex * cellWidth >= (cellWidth / 2))
+            if (Math.Abs(pos.y - startPos.y) + colIndex * cellWidth >= (cellWidth / 2))
             {
                 colIndex--;
             }

@@ -39,7 +39,7 @@ public class BlocksCellController : MonoBehaviour {
     {
         // Both images fade to transparent over one second together, because the light tween is
         // inserted at time 0, then yoyo back in an endless loop.
-        Sequence tweener = DOTween.Sequence();
+        Sequence tweener = mySequence = DOTween.Sequence();
         tweener.Append(image.DOFade(0f, 1));
         tweener.Insert(0f, lightImage.DOFade(0f, 1));
         tweener.SetLoops(-1, LoopType.Yoyo);

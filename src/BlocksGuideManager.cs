@@ -18,8 +18,8 @@ public class BlocksGuideManager : MonoBehaviour
     List<BlocksPieceController> controllers = new List<BlocksPieceController>();
 
     /// <summary>
-    /// Index into controllers of the piece being taught. Only increaseIndex changes it, and only
-    /// upward.
+    /// Index into controllers of the piece being taught. increaseIndex moves it on; init starts it
+    /// over on a reset.
     /// </summary>
     private int currentIndex = 0;
 
@@ -56,11 +56,18 @@ public class BlocksGuideManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Replaces the list but leaves currentIndex and cells as they are.
+    /// Replaces the list. On a guide level whose guide has already shown a piece (a reset), the
+    /// guide starts over from the first piece.
     /// </summary>
     public void init(List<BlocksPieceController> controllers)
     {
         this.controllers = controllers;
+        if (cells != null && isInGuideLevel())
+        {
+            stopAnim();
+            currentIndex = -1;
+            increaseIndex();
+        }
     }
 
     public void playAnim()
@@ -112,6 +119,11 @@ public class BlocksGuideManager : MonoBehaviour
     public void increaseIndex()
     {
         currentIndex++;
+        // Pieces put in place by a hint are not taught.
+        while (currentIndex < controllers.Count && BlocksLevelLoader.instance.hintedIndex.Contains(controllers[currentIndex].getPieceData().getPieceIndex()))
+        {
+            currentIndex++;
+        }
         // Loops over a copy while destroying each cell and stopping its animation.
         List<BlocksCellController> tem = new List<BlocksCellController>(cells);
 

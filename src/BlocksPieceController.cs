@@ -68,12 +68,12 @@ public class BlocksPieceController : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs for every piece when focus returns, dragged or not. It ends any drag cut off by the
-    /// focus loss and re-snaps each piece without sound.
+    /// Ends a drag cut off by the focus loss, without sound: only the held piece, the one raised to
+    /// the top, is dropped, so a solved board is not completed again.
     /// </summary>
     void OnApplicationFocus(bool focus)
     {
-        if (focus)
+        if (focus && fingerIndex != -1000 && transform.GetSiblingIndex() == transform.parent.childCount - 1)
         {
             //解决失去焦点出现bug
             processTouchUp(Vector3.zero, false);
@@ -513,7 +513,7 @@ public class BlocksPieceController : MonoBehaviour
     /// <summary>
     /// Puts the piece's bottom-centre origin on its correct cell: a start of (0,0), a cell width of
     /// 100, correct column 2, 3 columns and row 1 give (350, 100). Each cell also shows its hint
-    /// marker.
+    /// marker, and the tray frame is hidden.
     /// </summary>
     public void setToCorrectPos()
     {
@@ -521,10 +521,18 @@ public class BlocksPieceController : MonoBehaviour
         float oneCellWidth = BlocksAreaUtils.instance.getOneCellWidth();
         transform.localPosition = new Vector3(startPos.x + pieceData.getCorrectColumn() * oneCellWidth + pieceData.getColumnCount() * oneCellWidth / 2, startPos.y + pieceData.getCorrectRow() * oneCellWidth, 0);
         transform.localScale = Vector3.one;
+        dragArea.SetActive(false);
         for (int i = 0; i < cells.Count; i++) {
             cells[i].showHintedImage();
         }
         resetCellsScale();
+        // A piece put in place by a hint is not taught: the guide moves on to the next one.
+        if (BlocksGuideManager.instance.isInGuideLevel() && BlocksGuideManager.instance.isCurrentPiece(pieceData.getPieceIndex()))
+        {
+            BlocksGuideManager.instance.increaseIndex();
+            BlocksGuideManager.instance.stopAnim();
+            BlocksGuideManager.instance.playAnim();
+        }
     }
 
     public int getColorIndex()

@@ -32,4 +32,18 @@ public class LanguagesManager : MonoSingleton<LanguagesManager>
     {
         return GetLanguageType(LanguageType);
     }
+
+    /// <summary>
+    /// The language setting's choice: loads its strings and raises OnLanguageChangedEvent.
+    /// </summary>
+    public void ChangeLanguage(SystemLanguage language)
+    {
+        enLanguage old = GetLanguageType();
+        LanguageType = language;
+        MultiUtils.Load(GetLanguageType());
+        if (OnLanguageChangedEvent != null)
+        {
+            OnLanguageChangedEvent(old, GetLanguageType());
+        }
+    }
 }

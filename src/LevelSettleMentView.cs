@@ -324,6 +324,10 @@ public class LevelSettleMentView : AnimateView
                             // balance before this reward.
                             mContext.addedCoin = coinCount;
                         }
+                        else
+                        {
+                            DoButtonsAnim();
+                        }
                         HonorManager.getUserExceed();
                     }
                     else
@@ -583,15 +587,12 @@ public class LevelSettleMentView : AnimateView
     }
 
     /// <summary>
-    /// Pops this view before loading; the callback pushes a GameContext for currentLevel plus one.
+    /// Pops this view before loading; playGame pushes the GameContext for the next level.
     /// </summary>
     private void goToNextLevel()
     {
         ContextManager.Instance.Pop(UIType.LevelSettleMentView, true);
-        LevelManager.playNextLevel(() =>
-        {
-            ContextManager.Instance.Push(new GameContext(LevelManager.getCurrentSection().Name, LevelManager.currentLevel + 1));
-        });
+        LevelManager.playNextLevel();
     }
 
     private void showInterAd()

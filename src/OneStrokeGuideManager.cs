@@ -47,6 +47,7 @@ public class OneStrokeGuideManager : MonoBehaviour
     {
         this.successSteps = successSteps;
         this.nodeControllers = nodeControllers;
+        currentStepIndex = 0;
     }
 
     public void playAnim()

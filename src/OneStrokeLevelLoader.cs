@@ -267,14 +267,15 @@ public class OneStrokeLevelLoader : MonoBehaviour
     public bool canGoToIndex(int nodeIndex)
     {
         // In the tutorial only the next solution step is accepted. If that step is a wormhole, the
-        // player must arrive at its partner, and on the very first move any node is accepted.
+        // player must arrive at its partner, except on the very first move, which places the player
+        // on the step itself.
         if (OneStrokeGuideManager.instance.isInGuideLevel())
         {
             if (nodeControllers[successSteps[steps.Count]].getNode().getWormHoleIndex() != -1)
             {
                 if (steps.Count == 0)
                 {
-                    return true;
+                    return nodeIndex == successSteps[0];
                 }
                 return nodeIndex == nodeControllers[successSteps[steps.Count]].getNode().getWormHoleIndex();
             }
@@ -292,7 +293,7 @@ public class OneStrokeLevelLoader : MonoBehaviour
             {
                 if (hintStep == 0)
                 {
-                    return true;
+                    return nodeIndex == successSteps[0];
                 }
                 return nodeControllers[successSteps[hintStep]].getNode().getWormHoleIndex() == nodeIndex;
             }
@@ -473,8 +474,8 @@ public class OneStrokeLevelLoader : MonoBehaviour
             return;
         }
         // A hint restarts the level and replays the solution from the first node, so all progress
-        // is lost. Hint mode lasts until the next init, and the hint button stays disabled until
-        // refresh.
+        // is lost. Hint mode lasts until the next init or the win, and the hint button stays
+        // disabled until refresh.
         init();
         hintMode = true;
         hintStep = 0;
@@ -519,6 +520,7 @@ public class OneStrokeLevelLoader : MonoBehaviour
         if (steps.Count == successSteps.Count)
         {
             LogUtil.Log("=========Success");
+            hintMode = false;
             OneStrokeFingerLineController.instance.complete();
             nodeControllers[steps[steps.Count - 1]].stopNodeAnim();
             // Ends any tutorial guidance, then reports the level as complete.

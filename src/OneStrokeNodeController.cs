@@ -174,7 +174,7 @@ public class OneStrokeNodeController : MonoBehaviour, IPointerEnterHandler, IPoi
     {
         AudioManager.PlayOneShot(audios[CURRENT_AUDIO_INDEX]);
         CURRENT_AUDIO_INDEX++;
-        if (CURRENT_AUDIO_INDEX == 7)
+        if (CURRENT_AUDIO_INDEX == audios.Count)
         {
             CURRENT_AUDIO_INDEX = 0;
         }

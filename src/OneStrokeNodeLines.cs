@@ -256,11 +256,10 @@ public class OneStrokeNodeLines : MonoBehaviour {
     }
 
     public bool canGoToIndex(int nodeIndex) {
-        // A link with more than one line can be crossed either way, even when it is one-way. A
-        // single line is blocked once used up, and on a one-way link it leads only to nodeIndex2.
-        // No lines means it cannot be crossed.
+        // A one-way link leads only to nodeIndex2, and a single line is blocked once used up. No
+        // lines means it cannot be crossed.
         if (lines.Count > 1) {
-            return true;
+            return twoWay || nodeIndex == nodeIndex2;
         } else if (lines.Count == 1) {
             if (noPath) {
                 return false;

@@ -355,7 +355,7 @@ public class SectionSelectView : AnimateView {
             p2.Play();
             AudioManager.PlayOneShot(eAudioId.firework);
             yield return new WaitForSeconds(0.3f);
-            var item = mCaches.Find(s => s.name == mContext.newAchSectionId.ToString());
+            var item = caches.Find(s => s.name == mContext.newAchSectionId.ToString());
             if (item) {
                 item.transform.Find("imgBadge").GetComponent<Animator>().Play("AchStar", -1, 0f);
             }
@@ -398,8 +398,6 @@ public class SectionSelectView : AnimateView {
                 Singleton<ContextManager>.Instance.Push(new LevelSelectContext());
             } else {
                 LevelManager.playGame(LevelManager.gameType, LevelManager.currentSection, progressIndex);
-                // The game screen receives the section name and currentLevel plus one.
-                Singleton<ContextManager>.Instance.Push(new GameContext(LevelManager.getCurrentSection().Name, LevelManager.currentLevel + 1));
             }
         }));
     }

@@ -40,10 +40,9 @@ public class TangramLevelGenerator2 : MonoBehaviour
     void Start()
     {
         LogUtil.Log("=====modify start");
-        // Unity calls OnEnable before Start, so on first activation init runs from both.
+        // Unity calls OnEnable before Start, which has already set the grid up.
         TangramAreaUtils.Instance.setCellCount(TangramAreaUtils.OLD_CELL_COUNT);
         cellCountView.text = string.Empty;
-        init();
     }
 
     // Update is called once per frame

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnrollBall;
 
 namespace Start
 {
@@ -7,6 +8,81 @@ namespace Start
     {
         static void UnrollBall()
         {
+            // The game: the board, the controller that loads the current level and runs the guide (its
+            // hand), and the sprite lists. cellSize stays 0 so the first level sizes the board.
+            Host.Scenes["UnrollBallGame"] = () =>
+            {
+                UnrollBallGame game = UnrollBallBoard<UnrollBallGame>("UnrollBallGame");
+                game.ballPrefab = Resources.Load<GameObject>("UnrollBall/Ball");
+                game.circlePointOffset = 0.3f;
+                new GameObject("UnrollBallGameController").AddComponent<UnrollBallGameController>().handPrefab =
+                    Resources.Load<GameObject>("UnrollBall/GuideHand");
+            };
+            // The level tool: a 4x4 board with the counts its dropdowns show first (blanks 2, path 4,
+            // decoys 0); the saved levels are kept by a helper beside the controller.
+            Host.Scenes["UnrollBallLevelGenerator"] = () =>
+            {
+                LevelGenerator generator = UnrollBallBoard<LevelGenerator>("LevelGenerator");
+                generator.cellSize = 4;
+                generator.emptyCellCount = 2;
+                generator.pathPointCount = 4;
+                new GameObject("LevelGeneratorController", typeof(LevelDataHelper)).AddComponent<LevelGeneratorController>();
+            };
+            // The tool's preview of the saved levels.
+            Host.Scenes["UnrollBallLevelPreview"] = () =>
+            {
+                UnrollBallGame game = UnrollBallBoard<UnrollBallGame>("UnrollBallGame");
+                game.ballPrefab = Resources.Load<GameObject>("UnrollBall/Ball");
+                game.circlePointOffset = 0.3f;
+                new GameObject("GamePreview", typeof(LevelDataHelper)).AddComponent<GamePreview>();
+            };
+            // A tile: its line, lock, hint and hole pictures, shown by the code when needed.
+            Host.Prefabs["UnrollBall/Item"] = go =>
+            {
+                go.AddComponent<SpriteRenderer>();
+                SquareItem item = go.AddComponent<SquareItem>();
+                item.lineObj = Child(go, "line", true);
+                item.lockObj = Child(go, "lock", false);
+                item.hintObj = Child(go, "hint", false);
+                item.holeObj = Child(go, "hole", false);
+            };
+            Host.Prefabs["UnrollBall/Ball"] = go => go.AddComponent<SpriteRenderer>();
+            Host.Prefabs["UnrollBall/GuideHand"] = go =>
+            {
+                go.AddComponent<SpriteRenderer>();
+                go.AddComponent<GuideHand>();
+            };
+        }
+
+        /// <summary>The camera, a board of the given type with its square background and tile prefabs, and
+        /// the tile line sprites in ItemType order (the hint sprites load under the same names).</summary>
+        static T UnrollBallBoard<T>(string name) where T : UnrollBallBaseGame
+        {
+            Camera();
+            T board = new GameObject(name).AddComponent<T>();
+            board.squareBg = Child(board.gameObject, "squareBg", true);
+            board.squareBg.AddComponent<SpriteRenderer>();
+            board.itemPrefab = Resources.Load<GameObject>("UnrollBall/Item");
+            board.itemHelprPrefab = Resources.Load<GameObject>("UnrollBall/ItemHelper");
+            board.squarePercentOfScreen = 0.9f;
+            board.squarePadding = 0.1f;
+            board.itemMargin = 0.05f;
+
+            GameObject sprites = new GameObject("ItemSprites");
+            string[] names = System.Enum.GetNames(typeof(ItemType));
+            Sprite[] itemSprites = new Sprite[names.Length];
+            for (int i = 0; i < names.Length; i++) itemSprites[i] = Resources.Load<Sprite>("UnrollBall/" + names[i]);
+            sprites.AddComponent<ItemSpriteHelper>().itemSprites = itemSprites;
+            sprites.AddComponent<ItemHintSprites>();
+            return board;
+        }
+
+        static GameObject Child(GameObject parent, string name, bool active)
+        {
+            GameObject child = new GameObject(name, typeof(SpriteRenderer));
+            child.transform.SetParent(parent.transform, false);
+            child.SetActive(active);
+            return child;
         }
     }
 }

@@ -22,6 +22,8 @@ namespace Start
             UnrollBall();
             Plumber();
             Kami();
+            Views();
+            GameViews();
             // Sudoku generator tool: its buttons call genEnd, genStart and save; the cell template shows
             // its digit in child 0.
             Host.Scenes["SudokuGen"] = () =>

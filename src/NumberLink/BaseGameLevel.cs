@@ -1402,9 +1402,8 @@ namespace NumberLink
 
             // A number gets an entry here the first time a line touches it and keeps it after
             // deletions. This count only rules out numbers that never had a line; the walk below
-            // checks the current lines. At least one number must be on the board, because
-            // allPoints[0] is read without a check.
-            if (allPoints.Count != numberValueDict.Count)
+            // checks the current lines. A board with no numbers links nothing.
+            if (allPoints.Count != numberValueDict.Count || allPoints.Count == 0)
             {
                 return false;
             }

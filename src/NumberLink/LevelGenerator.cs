@@ -109,7 +109,8 @@ namespace NumberLink
                     ShowToast("不能有单独的点");
                     return null;
                 }
-                hints[index] = value;
+                // A copy: the saved level must not follow later edits of the board's lines.
+                hints[index] = new NumberValue { index = value.index, values = (int[])value.values.Clone() };
                 index ++;
             }
 

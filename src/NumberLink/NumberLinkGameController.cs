@@ -115,7 +115,11 @@ namespace NumberLink
             // This is cleared before the None message is sent, so OnGameMessage empties the text
             // instead of showing guide text again.
             isGuideLevel = false;
-            guideHand.StopGuideAnim();
+            // The hand exists only once a guide level has been played.
+            if (guideHand != null)
+            {
+                guideHand.StopGuideAnim();
+            }
             numberLinkGame.ClearLockPoints();
             OnGameMessage(GameMessage.None);
         }

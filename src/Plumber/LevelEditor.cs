@@ -634,7 +634,7 @@ namespace Plumber
                     }
 
                     // Any stored level with the same Id is replaced rather than duplicated.
-                    Ls_Pipe temp = this.mCurrentSection.Levels.Find(s => s.Id == tempLs_Pipe.Id);
+                    Ls_Pipe temp = this.mCurrentSection.Levels.Find(s => s != null && s.Id == tempLs_Pipe.Id);
                     mCurrentSection.Levels.Remove(temp);
                     this.mCurrentSection.Levels.Add(tempLs_Pipe);
 

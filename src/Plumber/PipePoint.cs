@@ -204,7 +204,7 @@ namespace Plumber
                 // state.
                 if (temps.Count < 4)
                 {
-                    EEditorState e = LevelGenerator.Instance.EditState;
+                    EEditorState e = ((LevelEditor)LevelGenerator.Instance).EditState;
                     if (e == EEditorState.Save || e == EEditorState.Mixed)
                     {
                         foreach (var item in pcs)

@@ -1,0 +1,11 @@
+namespace Plumber
+{
+    /// <summary>
+    /// Outcome of loading a level.
+    /// </summary>
+    public enum ELevelStatu
+    {
+        LoadLevelFailure,
+        Success
+    }
+}

@@ -1,0 +1,267 @@
+using System;
+using System.IO;
+using System.Linq;
+using Blendoku;
+using Pelvavik;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>Blendoku played from Home: the guide level, filling cells, hints, reset, clones and the
+/// variants of the bundled levels (blendoku_1: plain guide row, clone, unorder; blendoku_2: chaos,
+/// trap, plain square).</summary>
+[Collection("Engine")]
+public class BlendokuTests : IDisposable
+{
+    readonly string dataPath = Boot.NewDataPath();
+
+    public void Dispose()
+    {
+        Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>Home with the game bought (as the unlock dialog would).</summary>
+    HomeView Home()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameData.Instance.mGameUnlockData.DoUnlockGame("BLENDOKU", enUnlockGameType.buy);
+        return home;
+    }
+
+    /// <summary>A new player's tap on the game in Home: its guide level, the first of section 1.</summary>
+    void PlayGuideLevel()
+    {
+        Boot.GameItem(Home(), GameType.BLENDOKU).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
+    }
+
+    /// <summary>A level played as the section list's tap plays it.</summary>
+    void Play(int section, int level)
+    {
+        Home();
+        LevelManager.playGame(GameType.BLENDOKU, section, level);
+        Host.Step();
+        Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
+    }
+
+    static GameItemController[] Tiles()
+    {
+        return UnityEngine.Object.FindObjectsOfType<GameItemController>();
+    }
+
+    static GameItemController[] Cells()
+    {
+        return Tiles().Where(t => t.getType() == ItemType.ANSWER).ToArray();
+    }
+
+    static GameItemController[] Options()
+    {
+        return Tiles().Where(t => t.getType() == ItemType.SELECT).ToArray();
+    }
+
+    static void Tap(GameItemController tile)
+    {
+        EventSystem.SimulateClick(tile.gameObject);
+        Host.Step();
+    }
+
+    /// <summary>Where the cell's colour is: an option tile or a cell that does not want it.</summary>
+    static GameItemController Holder(GameItemController cell)
+    {
+        return Tiles().First(t => t != cell && t.getFilledColor() == cell.getColor() && !(t.getType() == ItemType.ANSWER && t.isCorrect()));
+    }
+
+    /// <summary>Taps the tile holding each wrong cell's colour, then the cell.</summary>
+    static void FillAll(System.Collections.Generic.IEnumerable<GameItemController> cells)
+    {
+        foreach (GameItemController cell in cells)
+            if (!cell.isCorrect())
+            {
+                Tap(Holder(cell));
+                Tap(cell);
+            }
+    }
+
+    static int Completed(int section)
+    {
+        return GameData.GetCompletedSectionCount(GameType.BLENDOKU, section);
+    }
+
+    static bool GuideViewOpen()
+    {
+        return ContextManager.Instance.IsTargetContext(new BlendokuGuideContext());
+    }
+
+    [Fact]
+    public void GuideLevelFromHomeWithTheHandThenFilledCompletesAndSavesProgress()
+    {
+        PlayGuideLevel();
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuideHand>() != null, 8), "no guide hand");
+        GameItemController start = Options()[0];
+        GameItemController end = Cells().First(c => c.getColor() == start.getFilledColor());
+        string color = start.getFilledColor();
+
+        // Only the guide's two tiles answer: another option and another cell stay as they are.
+        GameItemController cell = Cells().First(c => c != end && !c.isFixed());
+        Tap(Options()[1]);
+        Tap(cell);
+        Assert.Equal(string.Empty, cell.getFilledColor());
+
+        // The finger drags the tile the hand shows onto its cell.
+        EventSystem.SimulatePointerDown(start.gameObject, start.transform.position);
+        Host.Run(0.2f);
+        EventSystem.SimulateDrag(end.gameObject, end.transform.position);
+        EventSystem.SimulatePointerUp(end.gameObject, end.transform.position);
+        Host.Step();
+        Assert.Equal(color, end.getFilledColor());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GuideHand>());
+        Assert.Equal(0, Completed(1));
+
+        FillAll(Cells());
+        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5), "level not completed");
+        Assert.False(GuideViewOpen()); // the plain guide level has no variant guide
+
+        // The result screen's next button: level 2 (clone) in the same scene.
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LevelSettleMentView>() != null, 5), "no result screen");
+        Host.Run(3);
+        UnityEngine.Object.FindObjectOfType<LevelSettleMentView>().OnBtnNextClicked();
+        Assert.True(Host.RunUntil(() => Cells().Any(c => c.getData().cloneIndex != -1), 5), "next level not shown");
+    }
+
+    [Fact]
+    public void SkipRightAwayEndsTheGuideAndLeavesTheTilesFree()
+    {
+        Home();
+        LevelManager.playNewbieLevel(GameType.BLENDOKU);
+        Assert.True(Host.RunUntil(() => BlendokuController.Instance != null, 10), "no game scene");
+        Host.Step();
+        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
+        Host.Run(6);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GuideHand>());
+
+        // Nothing was picked for the player: the first tap selects, the second swaps.
+        GameItemController option = Options()[1];
+        string color = option.getFilledColor();
+        GameItemController cell = Cells().First(c => !c.isFixed());
+        Tap(option);
+        Tap(cell);
+        Assert.Equal(color, cell.getFilledColor());
+    }
+
+    [Fact]
+    public void ADecoyInACellDoesNotCompleteItsColourDoes()
+    {
+        Play(2, 1); // trap: two decoy options besides the cells' colours
+        GameItemController[] cells = Cells();
+        GameItemController[] decoys = Options().Where(o => !cells.Any(c => c.getColor() == o.getFilledColor())).ToArray();
+        Assert.Equal(2, decoys.Length);
+        GameItemController last = cells.Last(c => !c.isFixed());
+        Tap(decoys[0]);
+        Tap(last);
+        FillAll(cells.Where(c => c != last));
+        Host.Run(3);
+        Assert.Equal(0, Completed(2));
+
+        Tap(Holder(last));
+        Tap(last);
+        Assert.True(Host.RunUntil(() => Completed(2) == 1, 5), "level not completed");
+    }
+
+    [Fact]
+    public void EachVariantLoadsAsItsDataSaysAndIsSolved()
+    {
+        Play(1, 1);
+        // Clone: one option for the two linked cells.
+        Assert.Equal(Cells().Where(c => !c.isFixed()).Select(c => c.getColor()).Distinct().Count(), Options().Length);
+        FillAll(Cells());
+        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5));
+
+        LevelManager.playGame(GameType.BLENDOKU, 1, 2);
+        Host.Step();
+        // Unorder: no cell shown, every colour an option.
+        Assert.All(Cells(), c => Assert.Equal(string.Empty, c.getFilledColor()));
+        Assert.Equal(Cells().Length, Options().Length);
+        FillAll(Cells());
+        Assert.True(Host.RunUntil(() => Completed(1) == 2, 5));
+
+        LevelManager.playGame(GameType.BLENDOKU, 2, 0);
+        Host.Step();
+        // Chaos: the cells hold their own colours shuffled; the option tiles are empty.
+        AssertCellsHoldTheirColours();
+        Assert.All(Options(), o => Assert.Equal(string.Empty, o.getFilledColor()));
+        FillAll(Cells());
+        Assert.True(Host.RunUntil(() => Completed(2) == 1, 5));
+    }
+
+    /// <summary>The cells' colours are their targets in some order (a chaos level can be solved).</summary>
+    static void AssertCellsHoldTheirColours()
+    {
+        Assert.Equal(Cells().Select(c => c.getColor()).OrderBy(x => x), Cells().Select(c => c.getFilledColor()).OrderBy(x => x));
+    }
+
+    [Fact]
+    public void AChaosResetAfterAHintKeepsTheLevelSolvable()
+    {
+        Play(2, 0);
+        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
+        GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
+        view.OnBtnHintClicked();
+        GameItemController cell = Cells().First(c => !c.isFixed() && !c.isCorrect());
+        Tap(cell);
+        Assert.True(cell.isFixed() && cell.isCorrect());
+
+        view.OnBtnResetClicked();
+        Host.Step();
+        Assert.True(Cells().First(c => c.getData().index == cell.getData().index).isFixed());
+        AssertCellsHoldTheirColours();
+    }
+
+    [Fact]
+    public void HintArmedThenTappedFixesThatCellAndResetKeepsIt()
+    {
+        Play(1, 1);
+        Host.Run(1);
+        // The first clone level shows the clone guide once.
+        Assert.True(GuideViewOpen());
+        UnityEngine.Object.FindObjectsOfType<BaseView>().First(v => v.context is BlendokuGuideContext).UIPopSelf();
+
+        GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
+        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
+        view.OnBtnHintClicked();
+        Assert.Equal(1, PlayerPrefs.GetInt("KEY_BLENDOKU_HINT_SHOW_TIMES"));
+        GameItemController cell = Cells().First(c => !c.isFixed() && c.getData().cloneIndex == -1);
+        Tap(cell);
+        Assert.True(cell.isCorrect());
+        Assert.True(cell.isFixed());
+        Assert.Equal(1, Cells().Count(c => c.isFixed() && !c.getData().defaultShow));
+
+        view.OnBtnResetClicked();
+        Host.Step();
+        GameItemController again = Cells().First(c => c.getData().index == cell.getData().index);
+        Assert.True(again.isFixed());
+        Assert.True(again.isCorrect());
+        Host.Run(0.5f);
+        Assert.False(GuideViewOpen()); // a variant's guide shows only the first time
+        Assert.DoesNotContain(Options(), o => o.getFilledColor() == again.getColor());
+    }
+
+    [Fact]
+    public void AClonePartnerFollowsItsCell()
+    {
+        Play(1, 1);
+        GameItemController cell = Cells().First(c => c.getData().cloneIndex != -1);
+        GameItemController partner = Cells().First(c => c.getData().index == cell.getData().cloneIndex);
+        Tap(Holder(cell));
+        Tap(cell);
+        Assert.True(cell.isCorrect());
+        Assert.Equal(cell.getFilledColor(), partner.getFilledColor());
+
+        // Moving the colour on empties both.
+        GameItemController empty = Cells().First(c => c.getFilledColor() == string.Empty);
+        Tap(cell);
+        Tap(empty);
+        Assert.Equal(string.Empty, cell.getFilledColor());
+        Assert.Equal(string.Empty, partner.getFilledColor());
+    }
+}

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Blocks played from Home with the finger (EasyTouch from the mouse): the guide level, a level from
+/// the section list, refused drops, hint, reset, the guide's skip; and the level design tool.
+/// </summary>
+[Collection("Engine")]
+public class BlocksTests : IDisposable
+{
+    readonly string dataPath = Boot.NewDataPath();
+
+    public void Dispose()
+    {
+        Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>A new player's first tap on Blocks: the guide level (section 1, level 1, 5x5, pieces 3, 2, 1 taught in that order).</summary>
+    GameView PlayGuideLevel()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
+        return WaitForBoard(0);
+    }
+
+    /// <summary>With the guide level done, Blocks opens its section list; the first section plays level 2:
+    /// 9x9, piece 1 at (0,2) (3x7), 2 at (3,0), 3 at (4,0) (3x3), 4 at (0,0).</summary>
+    GameView PlayFromSectionList()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameData.SetLevelCompleted(GameType.BLOCKS, 1, 0);
+        Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
+        SectionSelectView sections = null;
+        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 10), "no section list");
+        sections.group.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        return WaitForBoard(1);
+    }
+
+    static GameView WaitForBoard(int level)
+    {
+        Assert.True(Host.RunUntil(() => BlocksLevelLoader.instance != null && Pieces().Length > 0 && UnityEngine.Object.FindObjectOfType<GameView>() != null, 30), "no board");
+        Host.Run(1);
+        Assert.Equal(level, LevelManager.currentLevel);
+        return UnityEngine.Object.FindObjectOfType<GameView>();
+    }
+
+    static BlocksPieceController[] Pieces()
+    {
+        return UnityEngine.Object.FindObjectsOfType<BlocksPieceController>();
+    }
+
+    static BlocksPieceController Piece(int index)
+    {
+        return Array.Find(Pieces(), p => p.getPieceData().getPieceIndex() == index);
+    }
+
+    static bool InTray(BlocksPieceController piece)
+    {
+        return piece.transform.localPosition == piece.getSelectAreaStartPos();
+    }
+
+    static int Progress()
+    {
+        return GameData.GetCompletedSectionCount(GameType.BLOCKS, 1);
+    }
+
+    /// <summary>
+    /// Presses on one of the piece's cells, drags until the piece's lower-left cell is over the board
+    /// cell (row, column) and lifts the finger (unless told not to). The board's units are screen
+    /// pixels here.
+    /// </summary>
+    static void Drop(BlocksPieceController piece, int row, int column, bool lift = true)
+    {
+        Vector3 grab = Camera.main.WorldToScreenPoint(Cell(piece).transform.position);
+        Input.SetMousePosition(grab);
+        Input.SetMouseButton(0, true);
+        Host.Step();
+        BlocksAreaUtils area = BlocksAreaUtils.instance;
+        float w = area.getOneCellWidth();
+        Vector3 target = new Vector3(area.getGameAreaStartPos().x + (column + piece.getPieceData().getColumnCount() / 2f) * w,
+                                     area.getGameAreaStartPos().y + row * w, 0);
+        Vector3 end = grab + (target - piece.transform.localPosition);
+        for (int i = 1; i <= 4; i++)
+        {
+            Input.SetMousePosition(Vector3.Lerp(grab, end, i / 4f));
+            Host.Step();
+        }
+        if (!lift) return;
+        Input.SetMouseButton(0, false);
+        Host.Step();
+    }
+
+    /// <summary>One of the piece's own cells (not its shadow's).</summary>
+    static BlocksCellController Cell(BlocksPieceController piece)
+    {
+        BlocksCellController cell = null;
+        foreach (Transform child in piece.transform)
+            if (cell == null) cell = child.GetComponent<BlocksCellController>();
+        return cell;
+    }
+
+    static void DropOnItsCells(BlocksPieceController piece)
+    {
+        Drop(piece, piece.getPieceData().getCorrectRow(), piece.getPieceData().getCorrectColumn());
+        Assert.True(piece.checkPositionCorrect(), piece.name + " not placed");
+    }
+
+    [Fact]
+    public void TheGuideLevelFromHomeIsSolvedByDroppingEachPieceOnItsCells()
+    {
+        PlayGuideLevel();
+        Assert.Equal(5, BlocksAreaUtils.CELL_COUNT);
+        Assert.Equal(3, Pieces().Length);
+
+        DropOnItsCells(Piece(3));
+        DropOnItsCells(Piece(2));
+        Assert.Equal(0, Progress());
+        DropOnItsCells(Piece(1));
+
+        Assert.Equal(1, Progress());
+    }
+
+    [Fact]
+    public void TheGuideTeachesOnePieceAtATimeUntilItIsSkipped()
+    {
+        GameView hud = PlayGuideLevel();
+        Assert.True(BlocksGuideManager.instance.isCurrentPiece(3));
+
+        Drop(Piece(1), 0, 0);
+        Assert.True(InTray(Piece(1)));
+        DropOnItsCells(Piece(3));
+        Assert.True(BlocksGuideManager.instance.isCurrentPiece(2));
+
+        hud.OnBtnSkipNewbieGuide();
+        DropOnItsCells(Piece(1));
+        DropOnItsCells(Piece(2));
+        Assert.Equal(1, Progress());
+    }
+
+    [Fact]
+    public void OnTheGuideLevelHintMovesTheGuideOnAndResetStartsItOver()
+    {
+        GameView hud = PlayGuideLevel();
+        DropOnItsCells(Piece(3));
+        hud.OnBtnHintClicked();
+        Assert.True(Piece(2).checkPositionCorrect());
+        Assert.True(BlocksGuideManager.instance.isCurrentPiece(1));
+
+        hud.OnBtnResetClicked();
+        Host.Step();
+        Assert.True(InTray(Piece(3)));
+        Assert.True(Piece(2).checkPositionCorrect());
+        Assert.True(BlocksGuideManager.instance.isCurrentPiece(3));
+        DropOnItsCells(Piece(3));
+        Assert.True(BlocksGuideManager.instance.isCurrentPiece(1));
+        DropOnItsCells(Piece(1));
+        Assert.Equal(1, Progress());
+    }
+
+    [Fact]
+    public void ALevelFromTheSectionListIsSolvedByDroppingEachPieceOnItsCells()
+    {
+        PlayFromSectionList();
+        Assert.Equal(9, BlocksAreaUtils.CELL_COUNT);
+        Assert.Equal(4, Pieces().Length);
+
+        for (int i = 1; i <= 4; i++) DropOnItsCells(Piece(i));
+
+        Assert.Equal(2, Progress());
+    }
+
+    [Fact]
+    public void DropsOverAnotherPieceOrOffTheBoardAreRefusedAndTheTrayTakesAPieceBack()
+    {
+        PlayFromSectionList();
+        DropOnItsCells(Piece(1));
+
+        // Piece 3's shape over piece 1's cells, then hanging over the top edge.
+        Drop(Piece(3), 0, 2);
+        Assert.True(InTray(Piece(3)));
+        Drop(Piece(3), 7, 0);
+        Assert.True(InTray(Piece(3)));
+        // Let go over the tray: back to its own slot.
+        Drop(Piece(3), -4, 3);
+        Assert.True(InTray(Piece(3)));
+
+        Assert.True(Piece(1).checkPositionCorrect());
+        for (int i = 2; i <= 4; i++) DropOnItsCells(Piece(i));
+        Assert.Equal(2, Progress());
+    }
+
+    [Fact]
+    public void HintPlacesTheFirstMisplacedPieceAndLocksIt()
+    {
+        GameView hud = PlayFromSectionList();
+        int coins = GameData.GetPlayerData().Coin;
+
+        hud.OnBtnHintClicked();
+
+        BlocksPieceController hinted = Array.Find(Pieces(), p => p.checkPositionCorrect());
+        Assert.NotNull(hinted);
+        Assert.Single(Array.FindAll(Pieces(), p => p.checkPositionCorrect()));
+        Assert.Contains(hinted.getPieceData().getPieceIndex(), BlocksLevelLoader.instance.hintedIndex);
+        Assert.True(Cell(hinted).hintedImage.enabled);
+        Assert.True(GameData.GetPlayerData().Coin < coins);
+        // Locked where it is; the other pieces still take the finger and finish the level.
+        Vector3 at = hinted.transform.localPosition;
+        Drop(hinted, 0, 0);
+        Assert.Equal(at, hinted.transform.localPosition);
+        foreach (BlocksPieceController piece in Pieces())
+            if (piece != hinted) DropOnItsCells(piece);
+        Assert.Equal(2, Progress());
+    }
+
+    [Fact]
+    public void ResetSendsDroppedPiecesBackAndKeepsHintedOnes()
+    {
+        GameView hud = PlayFromSectionList();
+        hud.OnBtnHintClicked();
+        int hinted = BlocksLevelLoader.instance.hintedIndex[0];
+        BlocksPieceController dropped = Array.Find(Pieces(), p => p.getPieceData().getPieceIndex() != hinted);
+        int droppedIndex = dropped.getPieceData().getPieceIndex();
+        DropOnItsCells(dropped);
+
+        hud.OnBtnResetClicked();
+        Host.Step();
+
+        Assert.Equal(4, Pieces().Length);
+        Assert.True(Piece(hinted).checkPositionCorrect());
+        Assert.True(InTray(Piece(droppedIndex)));
+        foreach (BlocksPieceController piece in Pieces())
+            if (piece.getPieceData().getPieceIndex() != hinted) DropOnItsCells(piece);
+        Assert.Equal(2, Progress());
+    }
+
+    [Fact]
+    public void FocusReturningFinishesACutOffDragButDoesNotCompleteASolvedLevelAgain()
+    {
+        PlayFromSectionList();
+        for (int i = 1; i <= 3; i++) DropOnItsCells(Piece(i));
+        int completions = LevelManager.currentlevelCompleteCount;
+
+        // The last piece is held over its cells when the app loses focus; the lift is never seen.
+        Drop(Piece(4), 0, 0, false);
+        Host.Focus(true);
+        Input.SetMouseButton(0, false);
+        Host.Step();
+        Assert.True(Piece(4).checkPositionCorrect());
+        Assert.Equal(2, Progress());
+        Assert.Equal(completions + 1, LevelManager.currentlevelCompleteCount);
+
+        Host.Focus(true);
+        Assert.Equal(completions + 1, LevelManager.currentlevelCompleteCount);
+    }
+
+    [Fact]
+    public void APositionOverTheLowerLeftEdgeFallsInTheNearestCell()
+    {
+        PlayFromSectionList();
+        BlocksAreaUtils area = BlocksAreaUtils.instance;
+        float w = area.getOneCellWidth();
+        Vector2 start = area.getGameAreaStartPos();
+
+        Assert.Equal(new Vector2(-1, -1), area.getPositionCellIndex(new Vector3(start.x - 1.2f * w, start.y - 1.2f * w, 0)));
+        Assert.Equal(new Vector2(-2, -2), area.getPositionCellIndex(new Vector3(start.x - 1.7f * w, start.y - 1.7f * w, 0)));
+    }
+
+    /// <summary>The level design tool as a new process starts it (the board size at its 9).</summary>
+    BlocksLevelSelector OpenTool()
+    {
+        Boot.Fresh(dataPath);
+        BlocksAreaUtils.CELL_COUNT = 9;
+        Host.LoadFirstScene("BlocksLevelSelector");
+        Host.Step();
+        return BlocksLevelSelector.instance;
+    }
+
+    static BlocksLevelSelector Generate(BlocksLevelSelector tool, int pieces)
+    {
+        tool.pieceCount.text = pieces.ToString();
+        tool.shapeIndex.text = "";
+        tool.generateNewData();
+        Host.Step();
+        return tool;
+    }
+
+    [Fact]
+    public void TheGeneratorMakesLevelsWhosePiecesCoverTheBoard()
+    {
+        BlocksLevelSelector tool = Generate(OpenTool(), 5);
+
+        Assert.Equal(50, tool.levels.Count);
+        foreach (BlocksLevelData level in tool.levels)
+        {
+            var numbers = new HashSet<int>();
+            int board = 0;
+            foreach (List<int> row in level.getCellsStatus())
+                foreach (int cell in row)
+                {
+                    Assert.NotEqual(BlocksLevelGenerator.STATUS_NOT_TAKED, cell);
+                    if (cell >= BlocksLevelGenerator.STATUS_TAKED_START) { numbers.Add(cell); board++; }
+                }
+            Assert.Equal(new HashSet<int> { 1, 2, 3, 4, 5 }, numbers);
+            int covered = 0;
+            foreach (BlocksPieceData piece in BlocksLevelGenerator.generatePieceData(level))
+                foreach (List<int> row in piece.getCellsStatus())
+                    covered += row.FindAll(c => c == piece.getPieceIndex()).Count;
+            Assert.Equal(board, covered);
+        }
+        Assert.True(tool.ScrollList.content.childCount > 0);
+    }
+
+    [Fact]
+    public void SavingFiftySelectedLevelsWritesTheChapterFileThatLoadingReadsBack()
+    {
+        BlocksLevelSelector tool = Generate(OpenTool(), 4);
+        Generate(tool, 6);
+        string file = Path.Combine(Directory.GetCurrentDirectory(), "Blocks", "BlocksChapterData_97.json");
+        try
+        {
+            tool.chapterCount.text = "97";
+            tool.save();
+            Assert.False(File.Exists(file));
+
+            tool.selectFront50();
+            tool.save();
+            Assert.True(File.Exists(file));
+
+            tool.clear();
+            tool.loadData();
+            Assert.Equal(50, tool.levels.Count);
+            Assert.Equal(50, tool.selectedIndex.Count);
+            Assert.Equal(JsonUtility.ToJson(BlocksLevelManager.LoadChapterDataFromGenerator(97).getLevels()[49]), JsonUtility.ToJson(tool.levels[49]));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void ExchangeAndInsertMoveLevelsInTheList()
+    {
+        BlocksLevelSelector tool = Generate(OpenTool(), 4);
+        BlocksLevelData a = tool.levels[0], b = tool.levels[1], c = tool.levels[2];
+        tool.oriIndexText.text = "1";
+        tool.newIndexText.text = "3";
+
+        tool.exchange();
+        Assert.Same(c, tool.levels[0]);
+        Assert.Same(a, tool.levels[2]);
+
+        tool.insert();
+        Assert.Equal(new[] { b, a, c }, tool.levels.GetRange(0, 3));
+    }
+
+    [Fact]
+    public void EditingALevelPaintsItsCellsAndSetsItsSize()
+    {
+        BlocksLevelSelector tool = Generate(OpenTool(), 4);
+        tool.ScrollList.content.GetChild(0).GetComponent<BlocksLevelSelectorItem>().modifyItem();
+        Host.Step();
+        BlocksLevelModify modify = BlocksLevelModify.instance;
+        Assert.True(modify.gameObject.activeInHierarchy);
+        Assert.Equal(81, modify.grid.transform.childCount);
+
+        // The border brush (last in the palette) on the first cell.
+        Transform colors = modify.pieceColors.transform;
+        colors.GetChild(colors.childCount - 1).GetComponent<BlocksLevelModifyColorItem>().onChecked(true);
+        modify.grid.transform.GetChild(0).GetComponent<BlocksLevelModifyCellStatusItem>().onClicked();
+        modify.save();
+        Assert.Equal(BlocksLevelGenerator.STATUS_NO_CELL, tool.levels[0].getCellsStatus()[0][0]);
+
+        modify.cellCountView.text = "7";
+        modify.colorCountView.text = "3";
+        modify.setCellCount();
+        Host.Step();
+        Assert.Equal(49, modify.grid.transform.childCount);
+        colors.GetChild(1).GetComponent<BlocksLevelModifyColorItem>().onChecked(true);
+        modify.grid.transform.GetChild(7 * 2 + 3).GetComponent<BlocksLevelModifyCellStatusItem>().onClicked();
+        modify.save();
+        modify.back();
+        Assert.Equal(7, tool.levels[0].getCellsStatus().Count);
+        Assert.Equal(2, tool.levels[0].getCellsStatus()[2][3]);
+        Assert.True(tool.panelSelector.activeInHierarchy);
+    }
+}

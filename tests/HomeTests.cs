@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Pelvavik;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Home and the screens it opens: the game list, sections, settings, player level, missions, honors.</summary>
+[Collection("Engine")]
+public class HomeTests : IDisposable
+{
+    readonly string dataPath = Boot.NewDataPath();
+
+    public void Dispose()
+    {
+        Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>The view of a type when it is open.</summary>
+    static T Shown<T>(UIType type) where T : Component
+    {
+        GameObject ui = UIManager.Instance.GetSingleUI(type, false);
+        return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
+    }
+
+    static T Field<T>(object target, string name)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(name);
+    }
+
+    static List<BaseContext> Stack()
+    {
+        return Field<List<BaseContext>>(ContextManager.Instance, "mContexts");
+    }
+
+    static void Tap(GameObject item)
+    {
+        item.GetComponent<Button>().onClick.Invoke();
+        Host.Run(1);
+    }
+
+    static string Text(GameObject item, string path)
+    {
+        return item.transform.Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>Completes a level the way a game does when its board is solved.</summary>
+    static void CompleteLevel(GameType type, int sectionId, int level)
+    {
+        LevelManager.gameType = type;
+        LevelManager.currentSection = sectionId;
+        LevelManager.currentLevel = level;
+        LevelManager.levelComplete();
+    }
+
+    static int FirstSection(GameType type)
+    {
+        return GameConfig.GetSections(type)[0].Id;
+    }
+
+    /// <summary>Home with the first level of Tangram done, and the player's tap on Tangram.</summary>
+    SectionSelectView ToTangramSections()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), 0);
+        Tap(Boot.GameItem(home, GameType.TANGRAM));
+        SectionSelectView sections = Shown<SectionSelectView>(UIType.SectionSelectView);
+        Assert.NotNull(sections);
+        return sections;
+    }
+
+    [Fact]
+    public void TheGameListShowsProgressLockTrialAndNewStates()
+    {
+        Boot.ToHome(dataPath);
+        CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), 0);
+        // What the unlock view records for a trial after its video.
+        GameData.GetTempGameUnlockData().DoUnlockGame("KAMI", enUnlockGameType.trial);
+        HomeView home = Boot.ToHome(dataPath);
+
+        GameObject blocks = Boot.GameItem(home, GameType.BLOCKS), numberLink = Boot.GameItem(home, GameType.NUMBERLINK), kami = Boot.GameItem(home, GameType.KAMI);
+        Assert.Equal("1/" + GameConfig.GetLevelsCount(GameType.BLOCKS), Text(blocks, "contUnlock/cont/txtLevelProgress"));
+        Assert.Equal("0/" + GameConfig.GetSectionsCount(GameType.BLOCKS), Text(blocks, "contUnlock/cont/txtBadge"));
+        Assert.False(blocks.transform.Find("contUnlock/contLock").gameObject.activeSelf);
+        Assert.True(numberLink.transform.Find("contUnlock/contLock").gameObject.activeSelf);
+        Assert.Equal("LOCKED", Text(numberLink, "contUnlock/contLock/imgLabelLock/Text"));
+        // Games that came after the first release show the new badge until played.
+        Assert.True(kami.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
+        Assert.False(blocks.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
+        Assert.Equal("Trial", Text(kami, "contUnlock/contLock/imgLabelLock/Text"));
+        Assert.Equal(Color.white, kami.transform.Find("contUnlock/contIcon/imgIcon").GetComponent<Image>().color);
+        Assert.Equal(Color.gray, numberLink.transform.Find("contUnlock/contIcon/imgIcon").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void ALevelUpThatUnlocksAGameShowsItAndOpensItsItem()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameObject numberLink = Boot.GameItem(home, GameType.NUMBERLINK);
+        // A new player's first Home shows the daily gift; taking it closes it.
+        Assert.True(Host.RunUntil(() => Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
+        Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
+        Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
+
+        GameData.GetPlayerData().AddExp(50, enXpChangeType.level_complete);
+        Host.Run(1);
+
+        Assert.Equal(2, GameData.GetPlayerData().Level);
+        Assert.NotNull(Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
+        Assert.False(numberLink.transform.Find("contUnlock/contLock").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TappingALockedGameOpensItsUnlockViewAndANewGameItsGuideLevel()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+
+        Tap(Boot.GameItem(home, GameType.NUMBERLINK));
+        Assert.NotNull(Shown<UnLockGameView>(UIType.UnLockGameView));
+        Assert.Equal(GameType.NUMBERLINK, LevelManager.gameType);
+        ContextManager.Instance.Pop(UIType.UnLockGameView);
+
+        Tap(Boot.GameItem(home, GameType.TANGRAM));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
+        Assert.Equal(FirstSection(GameType.TANGRAM), LevelManager.currentSection);
+        Assert.Equal(0, LevelManager.currentLevel);
+        Assert.Equal(GameType.TANGRAM, GameData.GetLastPlayGame());
+    }
+
+    [Fact]
+    public void AnUnlockedGameOpensItsSectionsWithProgressAndLocks()
+    {
+        SectionSelectView view = ToTangramSections();
+
+        Assert.Equal(2, view.group.transform.childCount);
+        GameObject novice = view.group.transform.GetChild(0).gameObject, regular = view.group.transform.GetChild(1).gameObject;
+        Assert.Equal("1/3", Text(novice, "progress"));
+        Assert.False(novice.transform.Find("lock").gameObject.activeSelf);
+        Assert.True(regular.transform.Find("lock").gameObject.activeSelf);
+        Assert.Equal("100", Text(regular, "unlock/Text"));
+
+        Tap(regular);
+        Assert.NotNull(Shown<UnLockSectionView>(UIType.UnLockSectionView));
+    }
+
+    [Fact]
+    public void ANewlyCompletedSectionsBadgePlaysItsStar()
+    {
+        Boot.ToHome(dataPath);
+        int novice = FirstSection(GameType.TANGRAM);
+        for (int i = 0; i < 3; i++) CompleteLevel(GameType.TANGRAM, novice, i);
+
+        // What the level result screen opens after the last level of a section.
+        ContextManager.Instance.PopAll();
+        ContextManager.Instance.Push(new SectionSelectContext(novice));
+        Host.Run(1.5f);
+
+        SectionSelectView view = Shown<SectionSelectView>(UIType.SectionSelectView);
+        Animator badge = view.group.transform.GetChild(0).Find("imgBadge").GetComponent<Animator>();
+        Assert.Equal(Animator.StringToHash("AchStar"), Field<int>(badge, "m_StateHash"));
+    }
+
+    [Fact]
+    public void ASectionTapPlaysItsNextLevelOnce()
+    {
+        SectionSelectView view = ToTangramSections();
+
+        Tap(view.group.transform.GetChild(0).gameObject);
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
+        Assert.Equal(1, LevelManager.currentLevel);
+        Assert.Equal(FirstSection(GameType.TANGRAM), LevelManager.currentSection);
+        Assert.Single(Stack().FindAll(c => c is GameContext));
+        Assert.Null(Shown<SectionSelectView>(UIType.SectionSelectView));
+    }
+
+    [Fact]
+    public void BackFromTheSectionsReturnsHome()
+    {
+        SectionSelectView view = ToTangramSections();
+
+        view.OnBackClicked();
+        Host.Run(1);
+
+        Assert.Null(Shown<SectionSelectView>(UIType.SectionSelectView));
+        HomeView home = Shown<HomeView>(UIType.HomeView);
+        Assert.NotNull(home);
+        Assert.True(Host.RunUntil(() => Boot.GameItem(home, GameType.TANGRAM) != null && Boot.GameItem(home, GameType.TANGRAM).activeSelf, 5));
+    }
+
+    [Fact]
+    public void ContinueOnHomePlaysTheLastLevelLeft()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        Tap(Boot.GameItem(home, GameType.TANGRAM));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
+        LevelManager.levelComplete();
+        Host.Run(1);
+        ContextManager.Instance.PopAll();
+        PelvavikSceneManager.DelayLoadToHome(0);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Shown<HomeView>(UIType.HomeView) != null, 10));
+        Host.Run(1);
+        home = Shown<HomeView>(UIType.HomeView);
+        Assert.True(home.lastPlayOnHome.gameObject.activeSelf);
+        Assert.Equal("Novice - 2", home.lastPlayOnHome.txtLevel.text);
+        Assert.True(Boot.GameItem(home, GameType.TANGRAM).transform.Find("contUnlock/imgLastPlay").gameObject.activeSelf);
+        Assert.False(Boot.GameItem(home, GameType.BLOCKS).transform.Find("contUnlock/imgLastPlay").gameObject.activeSelf);
+
+        home.OnLastPlayContinueClick();
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
+        Assert.Equal(1, LevelManager.currentLevel);
+        Assert.Single(Stack().FindAll(c => c is GameContext));
+    }
+
+    [Fact]
+    public void CoinsFlyToTheCounterAndExperienceFillsTheBar()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        Text coins = Field<Text>(home, "txtCoin");
+        int before = GameData.GetPlayerData().Coin;
+
+        GameData.GetPlayerData().AddCoin(50, enCoinChangeType.shop, true);
+        Assert.Equal(before.ToString(), coins.text);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<FlyPanelController>());
+        Host.Run(3);
+
+        Assert.Equal((before + 50).ToString(), coins.text);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<FlyPanelController>());
+
+        GameData.GetPlayerData().AddExp(5, enXpChangeType.level_complete);
+        Assert.Equal(5, Field<Slider>(home, "sliderPlayerExp").value);
+        Assert.Equal("LV.0", Field<Text>(home, "txtLevel").text);
+    }
+
+    [Fact]
+    public void TheGiftButtonOpensTheSlotAndThenCountsDown()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameObject countdown = Field<GameObject>(home, "txtTimeObject");
+        Assert.False(countdown.activeSelf);
+
+        home.OnBtnTimeRewardClicked();
+        Host.Run(1.5f);
+
+        Assert.NotNull(Shown<SlotView>(UIType.SlotView));
+        Assert.True(countdown.activeSelf);
+        Assert.StartsWith("03:59:5", Field<Text>(home, "txtTimeReward").text);
+    }
+
+    [Fact]
+    public void SettingTogglesChangeAndKeepTheirSettings()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        home.OnBtnSettingClicked();
+        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        Assert.True(Field<Toggle>(setting, "toggleSound").isOn);
+
+        setting.OnSoundToggleChanged(false);
+        setting.OnNotificationToggleChanged(false);
+        setting.OnNightModeToggleChanged(true);
+        setting.OnBtnBackClicked();
+        Assert.Null(Shown<SettingView>(UIType.SettingView));
+
+        home = Boot.ToHome(dataPath);
+        Assert.True(AudioManager.IsMuted);
+        Assert.True(SkinManager.isNightMode());
+        home.OnBtnSettingClicked();
+        setting = Shown<SettingView>(UIType.SettingView);
+        Assert.False(Field<Toggle>(setting, "toggleSound").isOn);
+        Assert.False(Field<Toggle>(setting, "toggleNotification").isOn);
+        Assert.True(Field<Toggle>(setting, "toggleNightMode").isOn);
+    }
+
+    [Fact]
+    public void TheLanguageChoiceRenamesSettingsAndHome()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameObject blocks = Boot.GameItem(home, GameType.BLOCKS);
+        blocks.transform.Find("contUnlock/txtGameName").GetComponent<Text>().text = "";
+        home.OnBtnSettingClicked();
+        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        Assert.Equal("English", Field<Text>(setting, "txtLanguageType").text);
+
+        setting.OnBtnLanguageClicked();
+        Assert.NotNull(Shown<BaseView>(UIType.LanguageSettingView));
+        LanguagesManager.Instance.ChangeLanguage(SystemLanguage.ChineseSimplified);
+
+        Assert.Equal("简体中文", Field<Text>(setting, "txtLanguageType").text);
+        Assert.Equal("Blocks", Text(blocks, "contUnlock/txtGameName"));
+    }
+
+    [Fact]
+    public void TheSettingButtonsReachRateMailPageShareAndClipboard()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        home.OnBtnSettingClicked();
+        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        Host.Log.Clear();
+
+        setting.OnBtnRateusClicked();
+        setting.OnBtnSendFeedbackClicked();
+        setting.OnLikeFacebookFanPageClicked();
+        setting.OnBtnInviteFriendClicked();
+        setting.OnBtnCopyClicked();
+
+        Assert.True(GameData.IsRateus);
+        Assert.Contains("Application.OpenURL: " + LocalGlobalSetting.RATEUS_URL, Host.Log);
+        Assert.Contains(Host.Log, l => l.StartsWith("Application.OpenURL: mailto:pb_support@studio.example?subject=PuzzleBox%20V"));
+        Assert.Contains("Application.OpenURL: " + LocalGlobalSetting.FACEBOOK_URL, Host.Log);
+        Assert.Contains(Host.Log, l => l.StartsWith("ShareNative: "));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "share.png")));
+        Assert.Contains("Set Text At AndroidBoard: " + SystemInfo.deviceUniqueIdentifier, Host.Log);
+    }
+
+    [Fact]
+    public void TheHiddenSequenceOpensTestInfoWithItsLogSwitch()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        home.OnBtnSettingClicked();
+        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        bool logOn = LogUtil.isLogOn;
+
+        foreach (int tap in new[] { 0, 0, 2, 2, 1, 1, 3 }) setting.onOpenTest(tap);
+        Assert.Null(Shown<TestInfoView>(UIType.TestInfoView));
+        setting.onOpenTest(3);
+
+        TestInfoView info = Shown<TestInfoView>(UIType.TestInfoView);
+        Assert.NotNull(info);
+        Assert.StartsWith("L-", Field<Text>(info, "levelVersion").text);
+        Field<Toggle>(info, "log").isOn = !logOn;
+        info.onToggleChanged();
+        Assert.Equal(!logOn, LogUtil.isLogOn);
+        LogUtil.isLogOn = logOn;
+    }
+
+    [Fact]
+    public void ThePlayerLevelViewShowsTheLevel()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameData.GetPlayerData().AddExp(20, enXpChangeType.level_complete);
+
+        home.OnBtnPlayerExpClicked();
+
+        PlayerLevelView view = Shown<PlayerLevelView>(UIType.PlayerLevelView);
+        Assert.Equal("1", Field<Text>(view, "playerLevel").text);
+        Assert.Equal("LV.1", Field<Text>(home, "txtLevel").text);
+    }
+
+    [Fact]
+    public void ClaimingAFinishedMissionPaysOnceAndClearsTheHomeBadge()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        MissionButton badge = home.GetComponentInChildren<MissionButton>();
+        Host.Run(0.5f);
+        Assert.False(badge.coin.gameObject.activeSelf);
+        for (int i = 0; i < 3; i++) CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), i);
+        for (int i = 0; i < 2; i++) CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
+        Assert.True(badge.coin.gameObject.activeSelf);
+
+        badge.onMissionClicked();
+        Host.Run(0.5f);
+        BaseView missions = Shown<BaseView>(UIType.MissionView);
+        MissionItemDailyLevelComplete row = missions.GetComponentInChildren<MissionItemDailyLevelComplete>();
+        Assert.True(row.claim.gameObject.activeSelf);
+        int coins = GameData.GetPlayerData().Coin;
+
+        row.onClaimClicked();
+        Host.Run(3);
+
+        Assert.Equal(coins + 50, GameData.GetPlayerData().Coin);
+        Assert.True(row.panelFinish.activeSelf);
+        // The levels also raised the player to level 2, which unlocked Number Link: its mission waits.
+        Assert.True(badge.coin.gameObject.activeSelf);
+        missions.GetComponentsInChildren<MissionItemUnlock>()[0].onClaimClicked();
+        Host.Run(3);
+        Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
+        Assert.False(badge.coin.gameObject.activeSelf);
+        row.onGoNowClicked();
+        Assert.Null(Shown<BaseView>(UIType.MissionView));
+
+        // The next start shows the mission done: no claim left.
+        Boot.ToHome(dataPath).onMissionClicked();
+        Host.Run(0.5f);
+        row = Shown<BaseView>(UIType.MissionView).GetComponentInChildren<MissionItemDailyLevelComplete>();
+        Assert.False(row.claim.gameObject.activeSelf);
+        Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
+
+        // Go now on a locked game's mission finds that game on Home and offers to unlock it.
+        Array.Find(Shown<BaseView>(UIType.MissionView).GetComponentsInChildren<MissionItemUnlock>(), r => r.gameName == GameType.KAMI).onGoNowClicked();
+        Assert.Null(Shown<BaseView>(UIType.MissionView));
+        Assert.NotNull(Shown<UnLockGameView>(UIType.UnLockGameView));
+        Assert.Equal(GameType.KAMI, LevelManager.gameType);
+    }
+
+    [Fact]
+    public void TheHonorButtonOpensTheTiersAndEachGamesProgress()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        HonorButton button = home.GetComponentInChildren<HonorButton>();
+        for (int i = 0; i < 3; i++) CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
+
+        button.onHonorClicked();
+        Host.Run(0.5f);
+
+        HonorView view = Shown<HonorView>(UIType.HonorView);
+        Assert.Equal(HonorManager.getHonorLevels().Count + 4, view.honorItemsContent.transform.childCount);
+        HonorItem current = view.honorItemsContent.transform.GetChild(2).GetComponent<HonorItem>();
+        Assert.True(current.currentLevelPanel.activeSelf);
+        Assert.Same(view.honorIcons[0], current.honorIcon.sprite);
+        Assert.Same(view.honorGrayIcons[1], view.honorItemsContent.transform.GetChild(3).GetComponent<HonorItem>().honorIcon.sprite);
+        Assert.Equal(GameConfig.GetGames().Count, view.gamesProgressInfoContent.transform.childCount);
+        GameProgressInfo tangram = Array.Find(view.gamesProgressInfoContent.GetComponentsInChildren<GameProgressInfo>(), p => p.gameType == GameType.TANGRAM);
+        Assert.Equal("1 / 2", tangram.sectionDes.text);
+        Assert.Equal("3/6", tangram.levelProgressDes.text);
+        SectionCupItem[] cups = tangram.sectionsCupContent.GetComponentsInChildren<SectionCupItem>();
+        Assert.Same(cups[0].cupIcon, cups[0].cup.sprite);
+        Assert.Same(cups[1].cupGray, cups[1].cup.sprite);
+
+        ContextManager.Instance.Pop(UIType.HonorView);
+        Assert.Null(Shown<HonorView>(UIType.HonorView));
+    }
+}

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>Tangram played from Home with a finger (guide level, drops, hint, reset) and its level tools.</summary>
+[Collection("Engine")]
+public class TangramTests : IDisposable
+{
+    readonly string dataPath = Boot.NewDataPath();
+
+    public void Dispose()
+    {
+        Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>The loader's pieces in tray order, then its obstacles.</summary>
+    static List<PieceController> Pieces()
+    {
+        var field = typeof(TangramLevelLoader).GetField("controllers", BindingFlags.Instance | BindingFlags.NonPublic);
+        return (List<PieceController>)field.GetValue(TangramLevelLoader.instance);
+    }
+
+    /// <summary>Waits for the game scene to lay out a level.</summary>
+    static List<PieceController> WaitForLevel()
+    {
+        Assert.True(Host.RunUntil(() => TangramLevelLoader.instance != null && Pieces().Count > 0, 30), "no Tangram level");
+        Host.Run(1);
+        return Pieces();
+    }
+
+    /// <summary>Starts a level as the section list's tap does.</summary>
+    List<PieceController> Play(int section, int level)
+    {
+        Boot.ToHome(dataPath);
+        LevelManager.playGame(GameType.TANGRAM, section, level);
+        return WaitForLevel();
+    }
+
+    static Vector2 Screen(Vector3 world)
+    {
+        return UnityEngine.Camera.main.WorldToScreenPoint(world);
+    }
+
+    /// <summary>Middle of the piece's outline box, in its own units.</summary>
+    static Vector3 Middle(PieceController piece)
+    {
+        List<Vector3> v = piece.getPieceData().getVertexs();
+        float minX = v[0].x, maxX = v[0].x, minY = v[0].y, maxY = v[0].y;
+        foreach (Vector3 p in v)
+        {
+            minX = Mathf.Min(minX, p.x);
+            maxX = Mathf.Max(maxX, p.x);
+            minY = Mathf.Min(minY, p.y);
+            maxY = Mathf.Max(maxY, p.y);
+        }
+        return new Vector3(minX + maxX, minY + maxY) / 2;
+    }
+
+    /// <summary>A finger presses the piece at its middle and lets go where its middle lies when the
+    /// piece sits, at the board's scale, with its origin at origin.</summary>
+    static void Drag(PieceController piece, Vector3 origin)
+    {
+        Vector3 from = piece.transform.position + Middle(piece) * piece.transform.localScale.x;
+        Vector3 to = origin + Middle(piece) * TangramAreaUtils.Instance.getGameMainScale().x;
+        EventSystem.SimulatePointerDown(piece.gameObject, Screen(from));
+        Host.Step();
+        EventSystem.SimulateDrag(piece.gameObject, Screen(Vector3.Lerp(from, to, 0.5f)));
+        Host.Step();
+        EventSystem.SimulateDrag(piece.gameObject, Screen(to));
+        EventSystem.SimulatePointerUp(piece.gameObject, Screen(to));
+        Host.Step();
+    }
+
+    static bool AtCorrectPos(PieceController piece)
+    {
+        return !piece.isInSelectedArea() && Vector3.Distance(piece.transform.position, piece.getCorrectPos()) < 1e-3f;
+    }
+
+    [Fact]
+    public void GuideLevelFromHomePlayedPieceByPieceCompletesAndSavesProgress()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        GameData.Instance.mGameUnlockData.DoUnlockGame("TANGRAM", enUnlockGameType.buy);
+        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        List<PieceController> pieces = WaitForLevel();
+        Assert.True(LevelManager.isGuideLevel());
+        Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+
+        // Out of turn the guide's second piece does not move.
+        Drag(pieces[1], pieces[1].getCorrectPos());
+        Assert.True(pieces[1].isInSelectedArea());
+        foreach (PieceController piece in pieces)
+        {
+            Drag(piece, piece.getCorrectPos());
+            Assert.True(AtCorrectPos(piece));
+        }
+        Host.Run(1);
+        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+    }
+
+    [Fact]
+    public void SkippedGuideLetsAnyPieceMove()
+    {
+        List<PieceController> pieces = Play(1, 0);
+        Assert.True(TangramGuideManager.instance.isInGuideLevel());
+
+        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Drag(pieces[1], pieces[1].getCorrectPos());
+        Assert.True(AtCorrectPos(pieces[1]));
+    }
+
+    [Fact]
+    public void LevelWithObstacleCompletesWhenEachPieceIsDroppedInPlace()
+    {
+        List<PieceController> all = Play(2, 0);
+        // Five pieces wait in the tray; the obstacle sits on its cell.
+        List<PieceController> pieces = all.FindAll(p => p.isInSelectedArea());
+        Assert.Equal(5, pieces.Count);
+        PieceController obstacle = Assert.Single(all.FindAll(p => !p.isInSelectedArea()));
+        Assert.True(AtCorrectPos(obstacle));
+        Drag(obstacle, obstacle.getCorrectPos() + Vector3.left);
+        Assert.True(AtCorrectPos(obstacle));
+
+        foreach (PieceController piece in pieces)
+        {
+            Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 2));
+            Drag(piece, piece.getCorrectPos());
+            Assert.True(AtCorrectPos(piece));
+        }
+        Host.Run(1);
+        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 2));
+    }
+
+    [Fact]
+    public void DropOntoAnotherPieceOrPastTheEdgeGoesBackToTheTray()
+    {
+        List<PieceController> pieces = Play(1, 2);
+        // A piece with room to move one cell over on the board; the others fill all but its place.
+        float cell = TangramAreaUtils.Instance.getGameMainScale().x;
+        Vector3[] offsets = { Vector3.left, Vector3.right, Vector3.up, Vector3.down };
+        Vector3 offset = Vector3.zero;
+        PieceController moved = pieces.Find(p => (offset = Array.Find(offsets, o => Inside(p, p.getCorrectPos() + o * cell))) != Vector3.zero);
+        foreach (PieceController piece in pieces)
+            if (piece != moved) Drag(piece, piece.getCorrectPos());
+
+        Drag(moved, moved.getCorrectPos() + offset * cell);
+        Assert.True(moved.isInSelectedArea());
+        Assert.Equal(moved.getSelectAreaPos(), moved.transform.position);
+
+        Drag(moved, moved.getCorrectPos() + new Vector3(0, 20 * cell));
+        Assert.True(moved.isInSelectedArea());
+        Host.Run(1);
+        Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+    }
+
+    /// <summary>True when the piece with its origin at origin lies on the board.</summary>
+    static bool Inside(PieceController piece, Vector3 origin)
+    {
+        Vector2 start = TangramAreaUtils.Instance.getGameMainStartXY();
+        float width = TangramAreaUtils.Instance.getGameMainWidth(), cell = TangramAreaUtils.Instance.getGameMainScale().x;
+        return piece.getPieceData().getVertexs().TrueForAll(v =>
+        {
+            Vector3 p = origin + v * cell;
+            return p.x > start.x - 1e-3f && p.x < start.x + width + 1e-3f && p.y > start.y - 1e-3f && p.y < start.y + width + 1e-3f;
+        });
+    }
+
+    [Fact]
+    public void HintPlacesTheFirstMisplacedPieceAndResetKeepsIt()
+    {
+        List<PieceController> pieces = Play(1, 1);
+        Drag(pieces[0], pieces[0].getCorrectPos());
+        GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
+
+        view.OnBtnHintClicked();
+        Assert.True(AtCorrectPos(pieces[0]));
+        Assert.True(AtCorrectPos(pieces[1]));
+        Assert.Equal(new List<int> { 1 }, TangramLevelLoader.instance.hintedIndex);
+        Assert.True(pieces[2].isInSelectedArea());
+
+        // Reset deals the tray again; the hinted piece stays in place and cannot be moved.
+        view.OnBtnResetClicked();
+        Host.Step();
+        pieces = Pieces();
+        Assert.True(pieces[0].isInSelectedArea());
+        Assert.True(AtCorrectPos(pieces[1]));
+        Drag(pieces[1], pieces[1].getCorrectPos() + Vector3.left);
+        Assert.True(AtCorrectPos(pieces[1]));
+    }
+
+    /// <summary>Opens the level design tool.</summary>
+    TangramLevelSelector Editor()
+    {
+        Boot.Fresh(dataPath);
+        Host.LoadFirstScene("TangramLevelSelector");
+        Host.Step();
+        return TangramLevelSelector.instance;
+    }
+
+    [Fact]
+    public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPieces()
+    {
+        TangramLevelSelector selector = Editor();
+        selector.pieceCount.text = "5";
+        selector.generateNewData();
+
+        Assert.Equal(200, selector.levels.Count);
+        foreach (LevelData level in selector.levels)
+        {
+            Assert.Equal(5, level.getPieces().Count);
+            float area = 0;
+            foreach (TangramPieceData piece in level.getPieces())
+            {
+                area += ShapAreaUtils.computArea(piece.getVertexs());
+                // Vertices are kept around the middle of the piece's centre cell.
+                Vector3 centre = new Vector3(piece.getCenterIndex() % 10 + 0.5f, piece.getCenterIndex() / 10 + 0.5f);
+                Assert.True(piece.getVertexs().TrueForAll(v => Mathf.Min((centre + v).x, (centre + v).y) >= 0 && Mathf.Max((centre + v).x, (centre + v).y) <= 10));
+            }
+            Assert.Equal(100, area, 2);
+        }
+    }
+
+    /// <summary>Clicks the editor's grid nodes at (column, row) points in turn.</summary>
+    static void ClickNodes(params int[] points)
+    {
+        for (int i = 0; i < points.Length; i += 2)
+            TangramLevelGenerator2.instance.nodes[points[i + 1]][points[i]].OnNodeClicked();
+    }
+
+    /// <summary>Presses and releases a mouse button at a point of the editor's grid.</summary>
+    static void MouseClick(int button, Vector2 gridPoint)
+    {
+        Vector3[] corners = new Vector3[4];
+        UnityEngine.Object.FindObjectOfType<TouchManager>().cellAreaPanel.GetComponent<RectTransform>().GetWorldCorners(corners);
+        float cell = (corners[3].x - corners[0].x) / TangramAreaUtils.CELL_COUNT;
+        Input.SetMousePosition(Screen(corners[0] + (Vector3)gridPoint * cell));
+        Input.SetMouseButton(button, true);
+        Host.Step();
+        Input.SetMouseButton(button, false);
+        Host.Step();
+    }
+
+    [Fact]
+    public void ClosedPolygonsDrawnInTheEditorBecomeTheLevelsPiecesAndObstacles()
+    {
+        TangramLevelSelector selector = Editor();
+        selector.pieceCount.text = "4";
+        selector.generateNewData();
+        selector.ScrollList.content.GetChild(0).GetComponent<TangramLevelSelectorItem>().modifyButtonClicked();
+        Host.Run(0.5f);
+        TangramLevelGenerator2 editor = TangramLevelGenerator2.instance;
+
+        // The left half drawn clockwise is stored counter-clockwise.
+        ClickNodes(0, 0, 0, 10, 5, 10, 5, 0, 0, 0);
+        TangramPieceData left = Assert.Single(editor.pieceDatas);
+        Assert.Equal(new List<Vector3> { new Vector3(5, 0), new Vector3(5, 10), new Vector3(0, 10), new Vector3(0, 0) }, left.getVertexs());
+        ClickNodes(5, 0, 10, 0, 10, 10, 5, 10, 5, 0);
+        Assert.Equal(2, editor.pieceDatas.Count);
+
+        // Right-click undoes the closing click, which reopens the right half; clicking it closed again.
+        MouseClick(1, new Vector2(5, 0));
+        Assert.Single(editor.pieceDatas);
+        ClickNodes(5, 0);
+        Assert.Equal(2, editor.pieceDatas.Count);
+
+        // In obstacle mode a click inside the right half marks it.
+        editor.zhangai.isOn = true;
+        MouseClick(0, new Vector2(9, 3));
+        editor.save();
+
+        LevelData level = selector.levels[0];
+        Assert.Same(left, Assert.Single(level.getPieces()));
+        Assert.Single(level.getObstaclePieces());
+        Assert.Equal(5 * 10 + 8, level.getObstaclePieces()[0].getCenterIndex());
+        Assert.False(selector.modifyPanel.activeSelf);
+    }
+}
