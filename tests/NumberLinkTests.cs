@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using NumberLink;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -67,12 +66,12 @@ public class NumberLinkTests : IDisposable
         Host.Step();
     }
 
-    static void Tap(Vector3 at, int button = 0)
+    static void Tap(Vector3 at)
     {
         Input.SetMousePosition(at);
-        Input.SetMouseButton(button, true);
+        Input.SetMouseButton(0, true);
         Host.Step();
-        Input.SetMouseButton(button, false);
+        Input.SetMouseButton(0, false);
         Host.Step();
     }
 
