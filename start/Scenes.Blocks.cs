@@ -12,8 +12,7 @@ namespace Start
             // unit is one screen pixel). The loader's object holds the four managers and is the space
             // the code mixes local positions in: the background cells, the board and tray panels
             // (pivot bottom-left at their lower-left corner), the guide cells, the pieces (drawn
-            // last) and the guide's finger marker. The board sits over the tray, which is tall
-            // enough that a lifted piece's tray frame stays under the finger while it is dragged.
+            // last) and the guide's finger marker. The board sits over the tray.
             Host.Scenes["BlocksLevelLoader"] = () =>
             {
                 Camera();

@@ -89,9 +89,20 @@ public class BlocksTests : IDisposable
             Input.SetMousePosition(Vector3.Lerp(grab, end, i / 4f));
             Host.Step();
         }
-        if (!lift) return;
+        if (lift) Lift();
+    }
+
+    static void Lift()
+    {
         Input.SetMouseButton(0, false);
         Host.Step();
+    }
+
+    static List<GameObject> ShadowCells(BlocksPieceController piece)
+    {
+        var cells = new List<GameObject>();
+        foreach (List<GameObject> row in piece.getShadowCells()) cells.AddRange(row.FindAll(c => c != null));
+        return cells;
     }
 
     /// <summary>One of the piece's own cells (not its shadow's).</summary>
@@ -178,18 +189,22 @@ public class BlocksTests : IDisposable
     {
         PlayFromSectionList();
         DropOnItsCells(Piece(1));
+        DropOnItsCells(Piece(3));
 
-        // Piece 3's shape over piece 1's cells, then hanging over the top edge.
-        Drop(Piece(3), 0, 2);
-        Assert.True(InTray(Piece(3)));
+        // Held with its lower-left cell at (0,2), piece 3's shadow shows its cells over free cells (piece
+        // 4's) and hides the three over piece 1's; let go there, it goes back to where the drag
+        // began. The same off the top edge.
+        Drop(Piece(3), 0, 2, false);
+        Assert.Equal(new[] { true, false, false, false, false, true, true, true }, ShadowCells(Piece(3)).ConvertAll(c => c.activeSelf));
+        Lift();
+        Assert.True(Piece(3).checkPositionCorrect());
         Drop(Piece(3), 7, 0);
-        Assert.True(InTray(Piece(3)));
-        // Let go over the tray: back to its own slot.
-        Drop(Piece(3), -4, 3);
-        Assert.True(InTray(Piece(3)));
+        Assert.True(Piece(3).checkPositionCorrect());
+        // Taken off the board and let go over the tray: back in its slot, its cells free again.
+        Drop(Piece(1), -4, 3);
+        Assert.True(InTray(Piece(1)));
 
-        Assert.True(Piece(1).checkPositionCorrect());
-        for (int i = 2; i <= 4; i++) DropOnItsCells(Piece(i));
+        for (int i = 1; i <= 4; i++) DropOnItsCells(Piece(i));
         Assert.Equal(2, Progress());
     }
 
@@ -247,8 +262,7 @@ public class BlocksTests : IDisposable
         // The last piece is held over its cells when the app loses focus; the lift is never seen.
         Drop(Piece(4), 0, 0, false);
         Host.Focus(true);
-        Input.SetMouseButton(0, false);
-        Host.Step();
+        Lift();
         Assert.True(Piece(4).checkPositionCorrect());
         Assert.Equal(2, Progress());
         Assert.Equal(completions + 1, LevelManager.currentlevelCompleteCount);

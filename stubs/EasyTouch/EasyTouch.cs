@@ -1,6 +1,7 @@
 // Stand-in for the EasyTouch plug-in (HedgehogTeam.EasyTouch): the static touch events, raised
 // each frame from the engine's Input (touches, else mouse button 0 as finger 0) by a hidden
-// driver, with the UI element under the finger picked the way a graphic raycaster does.
+// driver, with the UI element under the finger picked the way a graphic raycaster does when the
+// touch starts and kept until it ends (picked UI not auto-updated).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,6 +18,7 @@ namespace HedgehogTeam.EasyTouch
         static TouchDownHandler touchDown;
         static TouchUpHandler touchUp;
         static EasyTouch instance;
+        static readonly Dictionary<int, GameObject> pickedAtStart = new Dictionary<int, GameObject>();
 
         public static event TouchStartHandler On_TouchStart { add { Ensure(); touchStart += value; } remove { touchStart -= value; } }
         public static event TouchDownHandler On_TouchDown { add { Ensure(); touchDown += value; } remove { touchDown -= value; } }
@@ -61,7 +63,9 @@ namespace HedgehogTeam.EasyTouch
 
         static void Raise(int kind, int finger, Vector2 position, Vector2 delta)
         {
-            GameObject picked = PickUI(position);
+            GameObject picked;
+            if (kind == 0 || !pickedAtStart.TryGetValue(finger, out picked)) pickedAtStart[finger] = picked = PickUI(position);
+            if (kind == 2) pickedAtStart.Remove(finger);
             Gesture g = new Gesture
             {
                 fingerIndex = finger,
