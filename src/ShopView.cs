@@ -47,6 +47,8 @@ public class ShopView : AnimateView {
 
   public override void OnEnter(BaseContext context) {
     base.OnEnter(context);
+    // The context must be a ShopContext, otherwise this access throws.
+    iAPFrom = (context as ShopContext).iAPFrom;
     InitUI();
     //初始化X和返回按钮大小为零
     btnBack.transform.localScale = Vector3.zero;
@@ -54,8 +56,6 @@ public class ShopView : AnimateView {
     //0.2秒后 每个商品依次动画
     Invoke("StartItemEnterAnim", ENTER_ANIM_DELAY);
     isAnimRunning = true;
-    // The context must be a ShopContext, otherwise this access throws.
-    iAPFrom = (context as ShopContext).iAPFrom;
 
     // Each registration here must be undone in OnExit with the same delegates.
     IAPManager.instance.RegisterPurchaseEvent(OnPurchaseSuccess,

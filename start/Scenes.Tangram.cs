@@ -29,9 +29,10 @@ namespace Start
             // Level design tool, on a canvas in screen pixels (the camera sees 1080 x 1920): the
             // level list (generate, load, convert, select, save, exchange, insert; a row per level
             // with its outline preview, tick and edit button) and the editor panel, hidden until a
-            // row is edited: a 990-pixel grid of nodes to click pieces into, and TouchManager's
-            // right-click undo and obstacle marking over the square between the outer nodes' middles.
-            // Its buttons call the public methods; the input fields are its Text fields.
+            // row is edited: a 990-pixel grid of nodes to click pieces into (the node, line and row
+            // line prefabs are made by the engine), and TouchManager's right-click undo and obstacle
+            // marking over the square between the outer nodes' middles. Its buttons call the public
+            // methods; the input fields are its Text fields.
             Host.Scenes["TangramLevelSelector"] = () =>
             {
                 Camera();
@@ -52,27 +53,18 @@ namespace Start
                 rows.constraintCount = 1;
                 selector.ScrollList = list.AddComponent<LoopVerticalScrollRect>();
                 selector.ScrollList.content = content.GetComponent<RectTransform>();
+                selector.ScrollList.viewport = list.GetComponent<RectTransform>();
                 selector.ScrollList.prefabSource.prefabName = "Tangram/TangramLevelSelectorItem";
 
                 selector.modifyPanel = TangramPanel("ModifyPanel", root, Vector2.zero, new Vector2(1080, 1920));
                 selector.modifyPanel.SetActive(false);
                 TangramLevelGenerator2 editor = selector.modifyPanel.AddComponent<TangramLevelGenerator2>();
-                editor.nodePrefab = Resources.Load<GameObject>("Tangram/GeneratorNode");
-                editor.cellLinePrefab = Resources.Load<GameObject>("Tangram/Line");
                 editor.cells = TangramPanel("Cells", selector.modifyPanel, new Vector2(0, 100), new Vector2(990, 990));
                 editor.cells.AddComponent<GridLayoutGroup>();
                 selector.modifyPanel.AddComponent<TouchManager>().cellAreaPanel = TangramPanel("CellArea", selector.modifyPanel, new Vector2(0, 100), new Vector2(900, 900));
             };
-            Host.Prefabs["Tangram/TangramLevelSelectorItem"] = go =>
-                go.AddComponent<TangramLevelSelectorItem>().lineRender = Resources.Load<GameObject>("Tangram/Line");
-            Host.Prefabs["Tangram/GeneratorNode"] = go =>
-            {
-                TangramGeneratorNodeController node = go.AddComponent<TangramGeneratorNodeController>();
-                node.selectedStatus = go.AddComponent<Image>();
-                node.selectedStatus.enabled = false;
-                node.linePrefab = Resources.Load<GameObject>("Tangram/Line");
-            };
-            Host.Prefabs["Tangram/Line"] = go => go.AddComponent<LineRenderer>();
+            // A row takes the list's ScrollCellIndex message.
+            Host.Prefabs["Tangram/TangramLevelSelectorItem"] = go => go.AddComponent<TangramLevelSelectorItem>();
         }
 
         /// <summary>A panel of the given size centred at position in its parent (none: in the world).</summary>

@@ -41,10 +41,10 @@ namespace Start
             {
                 go.AddComponent<SpriteRenderer>();
                 SquareItem item = go.AddComponent<SquareItem>();
-                item.lineObj = Child(go, "line", true);
-                item.lockObj = Child(go, "lock", false);
-                item.hintObj = Child(go, "hint", false);
-                item.holeObj = Child(go, "hole", false);
+                item.lineObj = UnrollBallChild(go, "line", true);
+                item.lockObj = UnrollBallChild(go, "lock", false);
+                item.hintObj = UnrollBallChild(go, "hint", false);
+                item.holeObj = UnrollBallChild(go, "hole", false);
             };
             Host.Prefabs["UnrollBall/Ball"] = go => go.AddComponent<SpriteRenderer>();
             Host.Prefabs["UnrollBall/GuideHand"] = go =>
@@ -60,8 +60,7 @@ namespace Start
         {
             Camera();
             T board = new GameObject(name).AddComponent<T>();
-            board.squareBg = Child(board.gameObject, "squareBg", true);
-            board.squareBg.AddComponent<SpriteRenderer>();
+            board.squareBg = UnrollBallChild(board.gameObject, "squareBg", true);
             board.itemPrefab = Resources.Load<GameObject>("UnrollBall/Item");
             board.itemHelprPrefab = Resources.Load<GameObject>("UnrollBall/ItemHelper");
             board.squarePercentOfScreen = 0.9f;
@@ -77,7 +76,7 @@ namespace Start
             return board;
         }
 
-        static GameObject Child(GameObject parent, string name, bool active)
+        static GameObject UnrollBallChild(GameObject parent, string name, bool active)
         {
             GameObject child = new GameObject(name, typeof(SpriteRenderer));
             child.transform.SetParent(parent.transform, false);

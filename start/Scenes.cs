@@ -24,6 +24,7 @@ namespace Start
             Kami();
             Views();
             GameViews();
+            ShopViews();
             // Sudoku generator tool: its buttons call genEnd, genStart and save; the cell template shows
             // its digit in child 0.
             Host.Scenes["SudokuGen"] = () =>

@@ -32,15 +32,30 @@ public class TangramTests : IDisposable
         return Pieces();
     }
 
-    /// <summary>Starts a level as the section list's tap does.</summary>
-    List<PieceController> Play(int section, int level)
+    /// <summary>Home, the player's tap on Tangram and the level it opens.</summary>
+    List<PieceController> FromHome()
     {
-        Boot.ToHome(dataPath);
-        LevelManager.playGame(GameType.TANGRAM, section, level);
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         return WaitForLevel();
     }
 
-    static Vector2 Screen(Vector3 world)
+    /// <summary>With the Novice levels before it done, the tap on Novice in Tangram's section list
+    /// plays the given level (1: five pieces; 2: five pieces and an obstacle).</summary>
+    List<PieceController> FromSectionList(int level)
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        for (int i = 0; i < level; i++) GameData.SetLevelCompleted(GameType.TANGRAM, 1, i);
+        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        SectionSelectView sections = null;
+        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 10), "no section list");
+        sections.group.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        List<PieceController> pieces = WaitForLevel();
+        Assert.Equal(level, LevelManager.currentLevel);
+        return pieces;
+    }
+
+    static Vector2 ScreenPoint(Vector3 world)
     {
         return UnityEngine.Camera.main.WorldToScreenPoint(world);
     }
@@ -66,12 +81,12 @@ public class TangramTests : IDisposable
     {
         Vector3 from = piece.transform.position + Middle(piece) * piece.transform.localScale.x;
         Vector3 to = origin + Middle(piece) * TangramAreaUtils.Instance.getGameMainScale().x;
-        EventSystem.SimulatePointerDown(piece.gameObject, Screen(from));
+        EventSystem.SimulatePointerDown(piece.gameObject, ScreenPoint(from));
         Host.Step();
-        EventSystem.SimulateDrag(piece.gameObject, Screen(Vector3.Lerp(from, to, 0.5f)));
+        EventSystem.SimulateDrag(piece.gameObject, ScreenPoint(Vector3.Lerp(from, to, 0.5f)));
         Host.Step();
-        EventSystem.SimulateDrag(piece.gameObject, Screen(to));
-        EventSystem.SimulatePointerUp(piece.gameObject, Screen(to));
+        EventSystem.SimulateDrag(piece.gameObject, ScreenPoint(to));
+        EventSystem.SimulatePointerUp(piece.gameObject, ScreenPoint(to));
         Host.Step();
     }
 
@@ -83,10 +98,7 @@ public class TangramTests : IDisposable
     [Fact]
     public void GuideLevelFromHomePlayedPieceByPieceCompletesAndSavesProgress()
     {
-        HomeView home = Boot.ToHome(dataPath);
-        GameData.Instance.mGameUnlockData.DoUnlockGame("TANGRAM", enUnlockGameType.buy);
-        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        List<PieceController> pieces = WaitForLevel();
+        List<PieceController> pieces = FromHome();
         Assert.True(LevelManager.isGuideLevel());
         Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
 
@@ -100,12 +112,19 @@ public class TangramTests : IDisposable
         }
         Host.Run(1);
         Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+
+        // The result screen's next button deals the next level on the same board.
+        TangramLevelLoader loader = TangramLevelLoader.instance;
+        UnityEngine.Object.FindObjectOfType<LevelSettleMentView>().OnBtnNextClicked();
+        Assert.True(Host.RunUntil(() => LevelManager.currentLevel == 1 && Pieces().Count == 5, 10));
+        Assert.True(Pieces().TrueForAll(p => p.isInSelectedArea()));
+        Assert.Same(loader, TangramLevelLoader.instance);
     }
 
     [Fact]
     public void SkippedGuideLetsAnyPieceMove()
     {
-        List<PieceController> pieces = Play(1, 0);
+        List<PieceController> pieces = FromHome();
         Assert.True(TangramGuideManager.instance.isInGuideLevel());
 
         UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
@@ -116,7 +135,7 @@ public class TangramTests : IDisposable
     [Fact]
     public void LevelWithObstacleCompletesWhenEachPieceIsDroppedInPlace()
     {
-        List<PieceController> all = Play(2, 0);
+        List<PieceController> all = FromSectionList(2);
         // Five pieces wait in the tray; the obstacle sits on its cell.
         List<PieceController> pieces = all.FindAll(p => p.isInSelectedArea());
         Assert.Equal(5, pieces.Count);
@@ -127,18 +146,18 @@ public class TangramTests : IDisposable
 
         foreach (PieceController piece in pieces)
         {
-            Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 2));
+            Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
             Drag(piece, piece.getCorrectPos());
             Assert.True(AtCorrectPos(piece));
         }
         Host.Run(1);
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 2));
+        Assert.Equal(3, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
     }
 
     [Fact]
     public void DropOntoAnotherPieceOrPastTheEdgeGoesBackToTheTray()
     {
-        List<PieceController> pieces = Play(1, 2);
+        List<PieceController> pieces = FromSectionList(1);
         // A piece with room to move one cell over on the board; the others fill all but its place.
         float cell = TangramAreaUtils.Instance.getGameMainScale().x;
         Vector3[] offsets = { Vector3.left, Vector3.right, Vector3.up, Vector3.down };
@@ -154,7 +173,7 @@ public class TangramTests : IDisposable
         Drag(moved, moved.getCorrectPos() + new Vector3(0, 20 * cell));
         Assert.True(moved.isInSelectedArea());
         Host.Run(1);
-        Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
     }
 
     /// <summary>True when the piece with its origin at origin lies on the board.</summary>
@@ -172,7 +191,7 @@ public class TangramTests : IDisposable
     [Fact]
     public void HintPlacesTheFirstMisplacedPieceAndResetKeepsIt()
     {
-        List<PieceController> pieces = Play(1, 1);
+        List<PieceController> pieces = FromSectionList(1);
         Drag(pieces[0], pieces[0].getCorrectPos());
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
 
@@ -237,7 +256,7 @@ public class TangramTests : IDisposable
         Vector3[] corners = new Vector3[4];
         UnityEngine.Object.FindObjectOfType<TouchManager>().cellAreaPanel.GetComponent<RectTransform>().GetWorldCorners(corners);
         float cell = (corners[3].x - corners[0].x) / TangramAreaUtils.CELL_COUNT;
-        Input.SetMousePosition(Screen(corners[0] + (Vector3)gridPoint * cell));
+        Input.SetMousePosition(ScreenPoint(corners[0] + (Vector3)gridPoint * cell));
         Input.SetMouseButton(button, true);
         Host.Step();
         Input.SetMouseButton(button, false);
@@ -253,6 +272,8 @@ public class TangramTests : IDisposable
         selector.ScrollList.content.GetChild(0).GetComponent<TangramLevelSelectorItem>().modifyButtonClicked();
         Host.Run(0.5f);
         TangramLevelGenerator2 editor = TangramLevelGenerator2.instance;
+        // Each of the 11 x 11 grid's 220 edges is drawn once from each end.
+        Assert.Equal(440, editor.cellLines.transform.childCount);
 
         // The left half drawn clockwise is stored counter-clockwise.
         ClickNodes(0, 0, 0, 10, 5, 10, 5, 0, 0, 0);

@@ -685,8 +685,8 @@ namespace UnrollBall
         }
 
         /// <summary>
-        /// Start and end are never toggled, and cells for which HasItem is true are left unchanged.
-        /// Other cells move in or out of lockPoints, with Point equality deciding membership.
+        /// Start and end are never toggled, and empty cells are left unchanged. Other tiles move
+        /// in or out of lockPoints, with Point equality deciding membership.
         /// </summary>
         void AddOrRemoveLock(Point point)
         {
@@ -694,7 +694,7 @@ namespace UnrollBall
             {
                 return;
             }
-            if (HasItem(point))
+            if (!HasItem(point))
             {
                 return;
             }

@@ -83,6 +83,7 @@ namespace UnrollBall
 
         private void InitLevel()
         {
+            guideType = 0;
             if (LevelManager.isGuideLevel())
             {
                 // SetLevelData must come before InitLevelGuide, because loading runs ClearItems,

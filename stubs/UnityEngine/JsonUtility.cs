@@ -63,7 +63,26 @@ namespace UnityEngine
                 p.Readable = true;
                 p.Writable = true;
                 p.Ignored = false;
+                Type type = ((FieldInfo)member).FieldType;
+                if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+                    p.ValueProvider = new EmptyForNull(p.ValueProvider, type);
                 return p;
+            }
+
+            /// <summary>As Unity writes it, a null array or List is written as an empty one.</summary>
+            sealed class EmptyForNull : IValueProvider
+            {
+                readonly IValueProvider inner;
+                readonly Type type;
+
+                public EmptyForNull(IValueProvider inner, Type type) { this.inner = inner; this.type = type; }
+
+                public object GetValue(object target)
+                {
+                    return inner.GetValue(target) ?? (type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+                }
+
+                public void SetValue(object target, object value) { inner.SetValue(target, value); }
             }
 
             protected override JsonObjectContract CreateObjectContract(Type objectType)
