@@ -123,6 +123,7 @@ public class ShopView : AnimateView {
 
   public void OnRestoreClick() {
     isAnimRunning = false;
+    IAPManager.instance.RestoreButtonClick();
   }
 
 

@@ -199,9 +199,10 @@ public class SlotView : AnimateView
 
     void InitUI(SlotContext context)
     {
-        // Undoes what the previous spin left: panelNewPlayer deactivated, the title panel at its
-        // end position and goLight on.
+        // Undoes what the previous spin left: panelNewPlayer shrunk and deactivated, the title panel
+        // at its end position and goLight on.
         panelNewPlayer.SetActive(true);
+        panelNewPlayer.transform.localScale = Vector3.one;
         rewardTitPanel.transform.position = rewardTitStartPos.position;
         // All three get the same list here and the same idx in DelayEnd.
         s1.InitUI(context.rewards);

@@ -1,23 +1,22 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Pelvavik;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>The shop with its store and video, the game unlock pop-up and the slot machine, from Home.</summary>
 [Collection("Engine")]
 public class ShopTests : IDisposable
 {
     readonly string dataPath = Boot.NewDataPath();
-    readonly ITestOutputHelper output;
-    public ShopTests(ITestOutputHelper o) { output = o; }
 
     public void Dispose()
     {
+        StandardPurchasingModule.AnswerPaidForTests = false;
         Directory.Delete(dataPath, true);
     }
 
@@ -26,164 +25,175 @@ public class ShopTests : IDisposable
         GameObject ui = UIManager.Instance.GetSingleUI(type, false);
         return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
     }
-    static object F(object o, string n) { for (Type t = o.GetType(); t != null; t = t.BaseType) { var f = t.GetField(n, BindingFlags.Instance|BindingFlags.NonPublic|BindingFlags.Public); if (f != null) return f.GetValue(o);} return null; }
 
-    void Dump()
+    static T Field<T>(object target, string name)
     {
-        foreach (string l in Host.Log) if (l.StartsWith("Exception") || l.StartsWith("Error") || l.StartsWith("[UI]") || l.StartsWith("[Ads]")|| l.StartsWith("[IAP]")) output.WriteLine(l.Length > 1500 ? l.Substring(0, 1500) : l);
-        Host.Log.Clear();
-        output.WriteLine("   coin " + GameData.GetPlayerData().Coin + " stack " + string.Join(",", ((List<BaseContext>)F(ContextManager.Instance, "mContexts")).Select(c => c.ViewType.Name)));
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(name);
     }
 
-    string Landed(SlotComponent reel)
+    static int Coins
     {
-        foreach (SlotCell c in reel.GetComponentsInChildren<SlotCell>())
-            if (c.gameObject.activeInHierarchy && Math.Abs((float)F(c, "currentPosition") - 0.5f) < 0.01f) return ((Text)F(c, "txtName")).text;
-        return null;
+        get { return GameData.GetPlayerData().Coin; }
+        set { GameData.GetPlayerData().AddCoin(value - Coins, enCoinChangeType.shop, false); }
     }
 
-    [Fact]
-    public void Explore3()
+    /// <summary>Home once the new player has taken the daily gift that it first shows.</summary>
+    HomeView Home()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Host.Run(3);
+        Assert.True(Host.RunUntil(() => Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
         Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
-        Host.Run(3);
-        int price = ServerConfig.Instance.ServerData.gameUnclock.GetUnlockGameCoin("NUMBERLINK");
-        GameData.GetPlayerData().AddCoin(price, enCoinChangeType.unlock, true);
-        Host.Run(3);
-        Dump();
+        Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
+        return home;
+    }
+
+    static ShopView Shop()
+    {
+        Host.Run(1);
+        ShopView shop = Shown<ShopView>(UIType.ShopView);
+        Assert.NotNull(shop);
+        return shop;
+    }
+
+    static ShopItem Pack(ShopView shop, string id)
+    {
+        return shop.shopContent.GetComponentsInChildren<ShopItem>().Single(item => item.HasProduct(id));
+    }
+
+    /// <summary>Taps locked NumberLink on Home holding these coins; returns its unlock pop-up.</summary>
+    static UnLockGameView UnlockNumberLink(HomeView home, int coins)
+    {
+        Coins = coins;
         Boot.GameItem(home, GameType.NUMBERLINK).GetComponent<Button>().onClick.Invoke();
         Host.Run(1);
-        Dump();
-        Shown<UnLockGameView>(UIType.UnLockGameView).OnBtnUnlockGameClicked();
-        Host.Run(2);
-        Dump();
-        output.WriteLine("price " + price + " unlocked " + GameData.GetGameUnLockData().IsUnlock("NUMBERLINK") + " home gift icon " + ((Image)F(home, "statuImage").GetType().GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(typeof(Image)).Invoke(F(home, "statuImage"), null)).sprite?.name);
-        Shown<UnLockNewGameView>(UIType.UnLockNewGameView).OnBtnPlayGameClicked();
-        Assert.True(Host.RunUntil(() => Shown<GameView>(UIType.GameView) != null && UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "NumberLinkGame", 10));
-        Host.Run(2);
-        Dump();
-        GameView hud = Shown<GameView>(UIType.GameView);
-        ((Button)F(hud, "btnVideo")).onClick.Invoke();
-        Host.Run(2);
-        Dump();
+        UnLockGameView unlock = Shown<UnLockGameView>(UIType.UnLockGameView);
+        Assert.NotNull(unlock);
+        return unlock;
     }
 
     [Fact]
-    public void Explore2()
+    public void APurchaseIsAnsweredUnpaidGrantsNothingAndReportsTheFailure()
     {
-        HomeView home = Boot.ToHome(dataPath); typeof(LogUtil).GetField("showLog", BindingFlags.Static|BindingFlags.NonPublic|BindingFlags.Public).SetValue(null, true);
-        Host.Run(3);
-        Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
-        Host.Run(3);
-        Dump();
-        output.WriteLine(string.Join(" ", ServerConfig.Instance.ServerData.timedReward.rewards.Select(r => r.rewardStr + ":" + r.weight)));
-        home.OnBtnTimeRewardClicked();
-        Host.Run(2);
-        SlotView slot = Shown<SlotView>(UIType.SlotView);
-        slot.OnBtnSpinClicked();
-        for (int k = 0; k < 8; k++) { Host.Run(0.5f); output.WriteLine(k + " " + Landed((SlotComponent)F(slot,"s1")) + " " + Landed((SlotComponent)F(slot,"s2")) + " " + Landed((SlotComponent)F(slot,"s3")) + " coin " + GameData.GetPlayerData().Coin); }
-        Dump();
-        output.WriteLine("---- section");
-        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.unlock, true);
-        LevelManager.gameType = GameType.TANGRAM;
-        for (int i = 0; i < 3; i++) GameData.SetLevelCompleted(GameType.TANGRAM, 1, i);
-        ContextManager.Instance.Push(new SectionSelectContext());
-        Host.Run(2);
-        Dump();
-        ContextManager.Instance.Push(new UnLockSectionContext(2));
-        Host.Run(1);
-        var us = Shown<UnLockSectionView>(UIType.UnLockSectionView);
-        us.OnBtnWatchVideoClicked();
-        Host.Run(3);
-        Dump();
-        output.WriteLine("sec trial " + GameData.GetTempSectionUnlockData().IsUnlock("2") + " lock " + GameLockData.Instance.IsLock(GameType.TANGRAM, 2));
-        ContextManager.Instance.PopAll();
-        ContextManager.Instance.Push(new HomeContext());
-        ContextManager.Instance.Push(new UnLockSectionContext(2));
-        Host.Run(1);
-        us = Shown<UnLockSectionView>(UIType.UnLockSectionView);
-        us.OnBtnUnlockSectionClicked();
-        Host.Run(2);
-        Dump();
-        output.WriteLine("sec trial " + GameData.GetTempSectionUnlockData().IsUnlock("2") + " lock " + GameLockData.Instance.IsLock(GameType.TANGRAM, 2));
-        output.WriteLine("---- dialogs");
-        foreach (BaseContext c in new BaseContext[] { new HavingFunContext(), new DiscountContext(), new NewFeaturesContext(), new FaceboolFollowContext(), new RateusContext(), new VideoLoadingContext(() => output.WriteLine("loading closed")) })
-        { ContextManager.Instance.Push(c); Host.Run(0.5f); }
-        Dump();
-        Shown<VideoLoadingView>(UIType.VideoLoadingView).OnClose();
-        Shown<RateusView>(UIType.RateusView).OnBtnRateusClicked();
-        Host.Run(1);
-        Dump();
-        output.WriteLine("---- promo");
-        ContextManager.Instance.PopAll();
-        ContextManager.Instance.Push(new HomeContext());
-        ContextManager.Instance.Push(new VideoADPromoViewContext());
-        Host.Run(1);
-        int before = GameData.GetPlayerData().Coin;
-        Shown<VideoADPromoView>(UIType.VideoADPromoView).WatchVideoAd();
-        Host.Run(2);
-        Dump();
-        output.WriteLine("promo paid " + (GameData.GetPlayerData().Coin - before));
-    }
-
-    [Fact]
-    public void Explore()
-    {
-        HomeView home = Boot.ToHome(dataPath); typeof(LogUtil).GetField("showLog", BindingFlags.Static|BindingFlags.NonPublic|BindingFlags.Public).SetValue(null, true);
-        Host.Run(3);
-        Dump();
-        output.WriteLine("---- newplayer");
-        var np = Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView);
-        output.WriteLine("days " + np.dayItems.Length + " " + NewPlayerRewardLogic.Instance.GetRewards());
-        np.OnBtnWatchVideoClicked();
-        Host.Run(5);
-        Dump();
-        output.WriteLine("---- shop");
+        HomeView home = Home();
         home.OnBtnGoldClicked();
+        ShopView shop = Shop();
+        Assert.Equal(new[] { "$1.99", "$1.99", "$4.99", "$9.99", "$19.99" }, shop.shopContent.GetComponentsInChildren<ShopItem>().Select(item => item.price.text));
+        PurchaseFailureReason? failure = null;
+        IAPManager.instance.RegisterPurchaseEvent(product => { }, reason => failure = reason);
+        int coins = Coins;
+
+        Pack(shop, IAPConfig.ID_240_COIN).OnBuyClick();
+        Pack(shop, IAPConfig.ID_REMOVE_AD).OnBuyClick();
+        Host.Run(1);
+
+        Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+        Assert.Equal(coins, Coins);
+        Assert.False(GameData.HasBoughtNoAd());
+        Assert.Null(Shown<ShopLoadingView>(UIType.ShopLoadingView));
+        Assert.NotNull(Shown<ShopView>(UIType.ShopView));
+    }
+
+    [Fact]
+    public void APaidPurchaseAddsItsCoinsAndClosesTheShop()
+    {
+        HomeView home = Home();
+        home.OnBtnGoldClicked();
+        ShopView shop = Shop();
+        int coins = Coins;
+        StandardPurchasingModule.AnswerPaidForTests = true;
+
+        Pack(shop, IAPConfig.ID_660_COIN).OnBuyClick();
         Host.Run(2);
-        Dump();
-        ShopView shop = Shown<ShopView>(UIType.ShopView);
-        foreach (Transform t in shop.shopContent) output.WriteLine(" item " + t.name + " " + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)) + " " + (t.GetComponent<ShopItem>() ? t.GetComponent<ShopItem>().title.text + " " + t.GetComponent<ShopItem>().price.text : ""));
-        shop.shopContent.GetComponentsInChildren<ShopItem>()[1].OnBuyClick();
-        Host.Run(2);
-        Dump();
-        output.WriteLine("---- video");
+
+        Assert.Equal(coins + 660, Coins);
+        Assert.Null(Shown<ShopView>(UIType.ShopView));
+    }
+
+    [Fact]
+    public void AShopVideoPaysItsRewardOnceAndClosesTheShop()
+    {
+        HomeView home = Home();
+        home.OnBtnGoldClicked();
+        ShopView shop = Shop();
+        int coins = Coins, videos = GameData.GetVideoADCountForToday();
+
         shop.shopContent.GetComponentInChildren<VideoADButton>().videoButton.onClick.Invoke();
-        Host.Run(3);
-        Dump();
-        output.WriteLine("---- slot");
+        Host.Run(2);
+
+        Assert.Equal(coins + ServerConfig.Instance.ServerData.adsettings.videoReward, Coins);
+        Assert.Equal(videos - 1, GameData.GetVideoADCountForToday());
+        Assert.Null(Shown<ShopView>(UIType.ShopView));
+    }
+
+    [Fact]
+    public void UnlockingAGameTakesItsPriceOrWithTooFewCoinsOpensTheShop()
+    {
+        HomeView home = Home();
+        int price = ServerConfig.Instance.ServerData.gameUnclock.GetUnlockGameCoin("NUMBERLINK");
+        UnLockGameView unlock = UnlockNumberLink(home, price - 1);
+
+        unlock.OnBtnUnlockGameClicked();
+        Shop().OnBack();
+        Assert.True(Host.RunUntil(() => Shown<VideoADPromoView>(UIType.VideoADPromoView) != null, 5), "no video offer after the shop");
+        Shown<VideoADPromoView>(UIType.VideoADPromoView).Close();
+        Host.Run(1);
+        Assert.Equal(price - 1, Coins);
+        Assert.False(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
+
+        Coins = price;
+        unlock.OnBtnUnlockGameClicked();
+        Host.Run(1);
+
+        Assert.Equal(0, Coins);
+        Assert.True(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
+        Assert.NotNull(Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
+    }
+
+    [Fact]
+    public void AShopOpenedFromAnotherScreenReportsPurchasesFromThere()
+    {
+        HomeView home = Home();
+        UnlockNumberLink(home, 0).OnBtnUnlockGameClicked();
+
+        Pack(Shop(), IAPConfig.ID_240_COIN).OnBuyClick();
+
+        Assert.Equal(IAPFrom.other, Field<IAPFrom>(IAPManager.instance, "iAPFrom"));
+    }
+
+    /// <summary>The reward string of the cell a reel has stopped on (the one at the middle).</summary>
+    static string Landed(SlotComponent reel)
+    {
+        SlotCell cell = reel.GetComponentsInChildren<SlotCell>().Single(c => c.gameObject.activeInHierarchy && Mathf.Approximately(Field<float>(c, "currentPosition"), 0.5f));
+        return Field<Text>(cell, "txtName").text;
+    }
+
+    [Fact]
+    public void TheSlotPaysTheRewardItLandsOnAndOnceMoreAfterAVideo()
+    {
+        HomeView home = Home();
+        foreach (TimeRewardItem reward in ServerConfig.Instance.ServerData.timedReward.GetRewards())
+            reward.weight = reward.rewardStr == "coin50" ? 1 : 0;
         home.OnBtnTimeRewardClicked();
-        Host.Run(2);
-        Dump();
+        Host.Run(1);
         SlotView slot = Shown<SlotView>(UIType.SlotView);
-        output.WriteLine("same reels " + (F(slot,"s1") == F(slot,"s2")));
+        GameObject extraSpin = Field<GameObject>(slot, "panelDouble");
+        int coins = Coins;
+
         slot.OnBtnSpinClicked();
-        Host.Run(10);
-        Dump();
-        output.WriteLine("double " + ((GameObject)F(slot,"panelDouble")).activeInHierarchy + " slot shown " + (Shown<SlotView>(UIType.SlotView) != null));
+        Assert.True(Host.RunUntil(() => extraSpin.activeSelf, 10), "no extra spin offered");
+        Assert.Equal(new[] { "coin50", "coin50", "coin50" }, new[] { "s1", "s2", "s3" }.Select(reel => Landed(Field<SlotComponent>(slot, reel))));
+        Assert.Equal(coins + 50, Coins);
+
         slot.OnBtnWatchVideoClicked();
-        Host.Run(2);
+        Host.Run(1);
+        Assert.Equal(Vector3.one, Field<GameObject>(slot, "panelNewPlayer").transform.localScale);
         slot.OnBtnSpinClicked();
-        Host.Run(10);
-        Dump();
-        output.WriteLine("---- unlock");
-        GameData.GetPlayerData().AddCoin(-GameData.GetPlayerData().Coin + 10, enCoinChangeType.unlock, true);
-        Host.Run(3);
-        home.LocalteTheUnlockGameType(GameType.NUMBERLINK);
-        Host.Run(2);
-        Dump();
-        var ug = Shown<UnLockGameView>(UIType.UnLockGameView);
-        ug.OnBtnUnlockGameClicked();
-        Host.Run(2);
-        Dump();
-        Shown<ShopView>(UIType.ShopView).OnBack();
-        Host.Run(4);
-        Dump();
-        ug.OnBtnWatchVideoClicked();
-        Host.Run(4);
-        Dump();
-        output.WriteLine("trial " + GameData.GetTempGameUnlockData().IsUnlock("NUMBERLINK") + " scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(Host.RunUntil(() => Shown<SlotView>(UIType.SlotView) == null, 10), "the slot stayed open");
+        Assert.Equal(coins + 100, Coins);
     }
 }
