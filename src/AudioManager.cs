@@ -24,8 +24,7 @@ public static class AudioManager
     }
 
     /// <summary>
-    /// Starts a looping sound on its own source and returns that source for Stop; null when the
-    /// sound is muted.
+    /// Starts a looping sound on its own source and returns that source for Stop.
     /// </summary>
     public static AudioSource PlayLoop(eAudioId audioId)
     {

@@ -9,11 +9,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public abstract class BaseLevelHelper<T> : ILevelManager
 {
-    protected GameType gameType;
-
     public BaseLevelHelper(GameType gameType)
     {
-        this.gameType = gameType;
     }
 
     public abstract string GetSceneName();

@@ -59,11 +59,11 @@ public abstract class BaseNotificationCondition
     }
 
     /// <summary>
-    /// Every condition is on; the settings switch is checked by the manager.
+    /// On while the player's notification setting is on.
     /// </summary>
     public bool IsSwitchOn()
     {
-        return true;
+        return HPrefs.GetValue<bool>(HPrefs.KEY_NOTIFICATION_SWITCH, true);
     }
 
     public abstract bool CheckCondition();

@@ -2,16 +2,12 @@ using System;
 using Pelvavik;
 
 /// <summary>
-/// Opens the compensation view for one compensation; onClaimed is called with it once claimed.
+/// Opens the coin compensation view. No view reads the compensation or the claim callback, so
+/// neither is kept.
 /// </summary>
 public class CompensationCoinContext : BaseContext
 {
-    public CompensationManager.Compensation compensation;
-    public Action<CompensationManager.Compensation> onClaimed;
-
     public CompensationCoinContext(CompensationManager.Compensation compensation, Action<CompensationManager.Compensation> onClaimed) : base(UIType.CompensationCoinView)
     {
-        this.compensation = compensation;
-        this.onClaimed = onClaimed;
     }
 }

@@ -2,16 +2,12 @@ using System;
 using Pelvavik;
 
 /// <summary>
-/// Opens the compensation view for one compensation; onClaimed is called with it once claimed.
+/// Opens the no-ads compensation view. No view reads the compensation or the claim callback, so
+/// neither is kept.
 /// </summary>
 public class CompensationNoAdsContext : BaseContext
 {
-    public CompensationManager.Compensation compensation;
-    public Action<CompensationManager.Compensation> onClaimed;
-
     public CompensationNoAdsContext(CompensationManager.Compensation compensation, Action<CompensationManager.Compensation> onClaimed) : base(UIType.CompensationNoAdsView)
     {
-        this.compensation = compensation;
-        this.onClaimed = onClaimed;
     }
 }

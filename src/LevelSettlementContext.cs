@@ -3,7 +3,7 @@ using Pelvavik;
 /// <summary>
 /// Opens the level settlement view for a finished level. The view reads the level from
 /// LevelManager, so only whether it was newly completed is kept. canClickVideo starts true and is
-/// cleared once the reward video has been shown; addedCoin is the level-up reward the view paid.
+/// cleared once a reward video starts; addedCoin is the level-up reward the view paid.
 /// </summary>
 public class LevelSettlementContext : BaseContext
 {

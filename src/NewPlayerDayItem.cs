@@ -1,4 +1,3 @@
-using Pelvavik;
 using UnityEngine;
 using UnityEngine.UI;
 

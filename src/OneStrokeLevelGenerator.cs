@@ -147,49 +147,6 @@ public class OneStrokeLevelGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes back the last move: its trigger reversal, its line, and the start node when it is
-    /// the only step.
-    /// </summary>
-    public void undo()
-    {
-        if (steps.Count == 0)
-        {
-            return;
-        }
-        int last = steps[steps.Count - 1];
-        nodeControllers[last].stopNodeAnim();
-        steps.RemoveAt(steps.Count - 1);
-        if (steps.Count == 0)
-        {
-            nodeControllers[last].setAsUnselectedNode();
-            return;
-        }
-        int from = steps[steps.Count - 1];
-        OneStrokeNode entered = nodes[nodes[last].getWormHoleIndex() != -1 ? nodes[last].getWormHoleIndex() : last];
-        if (entered.isTriggerToChangeDirection())
-        {
-            changeDirection(entered);
-        }
-        nodes[from].deleteOneConnectIndex(entered.getNodeIndex());
-        entered.deleteOneConnectIndex(from);
-        OneStrokeGeneratorLines line = lines[OneStrokeNodeLines.getNodeLinesString(from, entered.getNodeIndex())];
-        line.deleteLine();
-        if (line.getLineCount() == 0)
-        {
-            line.disableArrow();
-        }
-        if (!entered.hasConnectedNode(nodes))
-        {
-            nodeControllers[entered.getNodeIndex()].setAsUnselectedNode();
-        }
-        if (!nodes[last].hasConnectedNode(nodes))
-        {
-            nodeControllers[last].setAsUnselectedNode();
-        }
-        nodeControllers[from].playNodeAnim();
-    }
-
-    /// <summary>
     /// Writes the level into its chapter file, replacing a level of the same index. Each trigger
     /// entered on the path reversed the one-way lines around it; reversing them once more gives
     /// the lines as the level starts.

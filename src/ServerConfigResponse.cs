@@ -6,9 +6,6 @@ using ProtoBuf;
 [System.Serializable, ProtoContract]
 public class ServerConfigResponse
 {
-    [ProtoMember(1)]
-    public int code;
-
     [ProtoMember(2)]
     public ServerData data;
 }

@@ -21,6 +21,7 @@ namespace Start
             Scenes.Register();
             Host.LoadFirstScene(scene);
             Host.Run(seconds);
+            Host.Quit();
             int errors = Host.Log.FindAll(l => l.StartsWith("Error: ") || l.StartsWith("Exception: ")).Count;
             Console.WriteLine("Ran " + Time.frameCount + " frames of scene " + scene + "; " + errors + " errors logged.");
             return 0;

@@ -48,6 +48,7 @@ public class LaunchTests : System.IDisposable
     {
         Boot.ToHome(dataPath);
 
+        Host.Pause(true);
         Host.Focus(false);
 
         // A player who has not played today is reminded; nothing else holds for a new player.

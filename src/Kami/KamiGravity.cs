@@ -1,12 +1,11 @@
 namespace Kami
 {
     /// <summary>
-    /// Where the board sits across the screen: centred, or moved to the left or right edge.
+    /// Where the board sits across the screen: centred, or moved to the left edge.
     /// </summary>
     public enum KamiGravity
     {
         Center,
-        Left,
-        Right
+        Left
     }
 }

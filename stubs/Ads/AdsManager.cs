@@ -1,6 +1,6 @@
 // Stand-in for the ads SDK's manager: a rewarded video is always ready, and showing one completes
 // it (onRewardVideoComplete, then onRewardVideoClose, on the next frame); interstitials and banners
-// only log. showInterstitial takes the project's placement enum InterstitialFrom (src).
+// only log.
 using System;
 using System.Collections;
 using UnityEngine;

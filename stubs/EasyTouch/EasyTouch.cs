@@ -1,5 +1,5 @@
 // Stand-in for the EasyTouch plug-in (HedgehogTeam.EasyTouch): the static touch events, raised
-// each frame from the engine's Input (touches, else mouse button 0 as finger 0) by a hidden
+// each frame from the engine's Input (mouse button 0 as finger 0) by a hidden
 // driver, with the UI element under the finger picked the way a graphic raycaster does when the
 // touch starts and kept until it ends (picked UI not auto-updated).
 using System.Collections.Generic;
@@ -41,17 +41,6 @@ namespace HedgehogTeam.EasyTouch
 
         void Update()
         {
-            if (Input.touchCount > 0)
-            {
-                mouseDown = false;
-                foreach (Touch t in Input.touches)
-                {
-                    if (t.phase == TouchPhase.Began) Raise(0, t.fingerId, t.position, t.deltaPosition);
-                    else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) Raise(2, t.fingerId, t.position, t.deltaPosition);
-                    else Raise(1, t.fingerId, t.position, t.deltaPosition);
-                }
-                return;
-            }
             Vector2 pos = Input.mousePosition;
             bool down = Input.GetMouseButton(0);
             if (down && !mouseDown) Raise(0, 0, pos, Vector2.zero);

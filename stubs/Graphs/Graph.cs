@@ -17,7 +17,6 @@ namespace DataStructures.Graphs
 
         public abstract bool IsDirected { get; }
         public int VerticesCount { get { return vertices.Count; } }
-        public int EdgesCount { get { return ((List<IEdge<T>>)Edges).Count; } }
         public IEnumerable<T> Vertices { get { return vertices.ToArray(); } }
 
         public IEnumerable<IEdge<T>> Edges
@@ -77,8 +76,6 @@ namespace DataStructures.Graphs
         }
 
         public IEnumerable<T> Neighbours(T vertex) { return adjacent[vertex].ToArray(); }
-
-        public int Degree(T vertex) { return adjacent[vertex].Count; }
     }
 
     /// <summary>Edges go both ways.</summary>

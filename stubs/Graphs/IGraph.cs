@@ -11,9 +11,7 @@ namespace DataStructures.Graphs
 
     public interface IGraph<T>
     {
-        bool IsDirected { get; }
         int VerticesCount { get; }
-        int EdgesCount { get; }
         /// <summary>In the order they were added.</summary>
         IEnumerable<T> Vertices { get; }
         /// <summary>Each edge once (an undirected edge is not listed again the other way round).</summary>
@@ -24,8 +22,5 @@ namespace DataStructures.Graphs
         bool HasEdge(T source, T destination);
         bool AddEdge(T source, T destination);
         bool RemoveEdge(T source, T destination);
-        /// <summary>The vertices an edge leads to from vertex.</summary>
-        IEnumerable<T> Neighbours(T vertex);
-        int Degree(T vertex);
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public class LoopScrollPrefabSource
     {
         public string prefabName;
-        public int poolSize = 5;
 
         GameObject prefab;
         readonly Stack<GameObject> pool = new Stack<GameObject>();

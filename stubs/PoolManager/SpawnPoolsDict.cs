@@ -18,8 +18,6 @@ namespace PathologicalGames
             }
         }
 
-        public bool ContainsKey(string poolName) { return pools.TryGetValue(poolName, out SpawnPool pool) && pool != null; }
-
         internal void Add(SpawnPool pool) { pools[pool.poolName] = pool; }
 
         internal void Remove(SpawnPool pool)

@@ -1,13 +1,10 @@
-// Stand-in for the in-game log viewer plug-in: Reporter (showing it only records and logs).
+// Stand-in for the in-game log viewer plug-in: Reporter (showing it only logs).
 using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-    public bool show;
-
     public void doShow()
     {
-        show = true;
         Debug.Log("[Reporter] shown");
     }
 }

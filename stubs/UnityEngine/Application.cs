@@ -13,9 +13,7 @@ namespace UnityEngine
         public static string identifier { get { return "com.example.puzzles"; } }
         public static string productName { get { return "Puzzles"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         /// <summary>The data folder: Host.Reset's path, else env UNITY_DATA_PATH, else ./data.</summary>
@@ -39,41 +37,20 @@ namespace UnityEngine
             Directory.CreateDirectory(s_PersistentDataPath);
         }
 
-        public static string temporaryCachePath
-        {
-            get
-            {
-                string p = Path.Combine(persistentDataPath, "cache");
-                Directory.CreateDirectory(p);
-                return p;
-            }
-        }
-
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            Host.Quit();
-        }
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8,
-        Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
+        IPhonePlayer = 8, Android = 11,
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown, Hungarian = 18,
+        English = 10, ChineseSimplified = 40,
     }
 }

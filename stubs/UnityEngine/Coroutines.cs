@@ -18,7 +18,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             co.m_Stack.Push(routine);
             s_All.Add(co);
             Step(co);
@@ -98,7 +98,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string name;
             public float time;
-            public float repeat;
             public bool cancelled;
         }
 
@@ -106,22 +105,9 @@ namespace UnityEngine
 
         internal static void Clear() { s_List.Clear(); }
 
-        internal static void Add(MonoBehaviour owner, string name, float delay, float repeat)
+        internal static void Add(MonoBehaviour owner, string name, float delay)
         {
-            s_List.Add(new Entry { owner = owner, name = name, time = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in s_List)
-                if (e.owner == (object)owner && (name == null || e.name == name)) e.cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in s_List)
-                if (!e.cancelled && e.owner == (object)owner && (name == null || e.name == name)) return true;
-            return false;
+            s_List.Add(new Entry { owner = owner, name = name, time = Time.time + delay });
         }
 
         /// <summary>Calls the invokes that are due (private methods too).</summary>
@@ -132,7 +118,7 @@ namespace UnityEngine
                 if (e.cancelled) continue;
                 if (e.owner.m_Destroyed) { e.cancelled = true; continue; }
                 if (Time.time < e.time) continue;
-                if (e.repeat > 0f) e.time += e.repeat; else e.cancelled = true;
+                e.cancelled = true;
                 MethodInfo m = Messages.Find(e.owner.GetType(), e.name, 0);
                 if (m == null)
                 {

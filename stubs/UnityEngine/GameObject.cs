@@ -18,8 +18,6 @@ namespace UnityEngine
         internal bool m_IsAsset;
         internal string m_Scene;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         public GameObject(string name, params Type[] components)
@@ -123,8 +121,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -144,13 +140,6 @@ namespace UnityEngine
         {
             var list = new List<T>();
             CollectInChildren(typeof(T), includeInactive, c => list.Add((T)(object)c));
-            return list.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectInChildren(type, includeInactive, list.Add);
             return list.ToArray();
         }
 
@@ -178,8 +167,6 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method (private too) on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
         public void SendMessage(string methodName, object value)
         {
             bool received = false;

@@ -20,9 +20,6 @@ namespace UnityEngine
         /// <summary>Every log line since the last Reset ("Error: ...", "Warning: ...", "Exception: ..." or plain).</summary>
         public static readonly List<string> Log = new List<string>();
 
-        /// <summary>Set by Application.Quit / Host.Quit; Run stops then.</summary>
-        public static bool QuitRequested { get; private set; }
-
         internal static GameObject s_NewComponentOwner;
         internal static int s_Building;
         static List<Component> s_DeferredFills;
@@ -71,7 +68,7 @@ namespace UnityEngine
         public static void Run(float seconds)
         {
             int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames && !QuitRequested; i++) Step();
+            for (int i = 0; i < frames; i++) Step();
         }
 
         /// <summary>Runs frames until done() is true (checked before each) or maxSeconds pass.</summary>
@@ -119,21 +116,16 @@ namespace UnityEngine
             Application.SetDataPath(dataPath);
             PlayerPrefs.Load();
             Log.Clear();
-            QuitRequested = false;
         }
-
-        /// <summary>Sends OnApplicationPause(paused) to the active scripts.</summary>
-        public static void Pause(bool paused) { SendToLive("OnApplicationPause", paused); }
 
         /// <summary>Sends OnApplicationFocus(focus) to the active scripts.</summary>
         public static void Focus(bool focus) { SendToLive("OnApplicationFocus", focus); }
 
-        /// <summary>Sends OnApplicationQuit and stops Run.</summary>
-        public static void Quit()
-        {
-            SendToLive("OnApplicationQuit");
-            QuitRequested = true;
-        }
+        /// <summary>Sends OnApplicationPause(pause) to the active scripts (the app to or from the background).</summary>
+        public static void Pause(bool pause) { SendToLive("OnApplicationPause", pause); }
+
+        /// <summary>Sends OnApplicationQuit to the active scripts, as the player does when it exits.</summary>
+        public static void Quit() { SendToLive("OnApplicationQuit"); }
 
         static void SendToLive(string message, params object[] args)
         {
@@ -242,8 +234,7 @@ namespace UnityEngine
                 return null;
             }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && !HasComponent(go, t)) AddComponent(go, t);
+                if (rc.m_Type0 != null && !HasComponent(go, rc.m_Type0)) AddComponent(go, rc.m_Type0);
             GameObject previous = s_NewComponentOwner;
             s_NewComponentOwner = go;
             Component c;

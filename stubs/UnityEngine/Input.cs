@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Input (mouse, touches, keys), driven by the Set* calls of start/ and tests.
+// Stand-in for Unity's engine: Input (mouse, keys), driven by the Set* calls of start/ and tests.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_KeysLastFrame = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get { return s_MousePosition; } }
@@ -27,16 +26,11 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 
-        public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-
         // ---- simulation (start/ and tests) ----
 
         public static void SetMousePosition(Vector3 position) { s_MousePosition = position; }
         public static void SetMouseButton(int button, bool pressed) { s_Buttons[button] = pressed; }
         public static void SetKey(KeyCode key, bool pressed) { if (pressed) s_Keys.Add(key); else s_Keys.Remove(key); }
-        public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 
         /// <summary>Called by Host at the start of each frame: Down/Up compare with the last frame.</summary>
         internal static void BeginFrame()
@@ -60,30 +54,12 @@ namespace UnityEngine
             s_MousePosition = Vector3.zero;
             for (int i = 0; i < 3; i++) s_Buttons[i] = s_ButtonsLastFrame[i] = s_ButtonsDown[i] = s_ButtonsUp[i] = false;
             s_Keys.Clear(); s_KeysLastFrame.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear();
-            s_Touches = new Touch[0];
             multiTouchEnabled = true;
         }
     }
 
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+        Escape = 27, LeftControl = 306, LeftAlt = 308,
     }
 }

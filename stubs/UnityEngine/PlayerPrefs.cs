@@ -60,7 +60,6 @@ namespace UnityEngine
             return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
         }
 
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
 
         public static bool HasKey(string key) { return key != null && Values.ContainsKey(key); }

@@ -1,7 +1,4 @@
-// Stand-in for Unity's engine: the UnityEngine.Scripting namespace (src imports it).
-using System;
-
+// Stand-in for Unity's engine: the UnityEngine.Scripting namespace (src imports it; uses nothing in it).
 namespace UnityEngine.Scripting
 {
-    public class PreserveAttribute : Attribute { }
 }

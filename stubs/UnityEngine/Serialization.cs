@@ -1,11 +1,4 @@
-// Stand-in for Unity's engine: the UnityEngine.Serialization namespace (src imports it).
-using System;
-
+// Stand-in for Unity's engine: the UnityEngine.Serialization namespace (src imports it; uses nothing in it).
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class FormerlySerializedAsAttribute : Attribute
-    {
-        public FormerlySerializedAsAttribute(string oldName) { }
-    }
 }

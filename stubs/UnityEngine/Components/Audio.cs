@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: AudioSource, AudioListener, AudioClip and UnityEngine.Audio (nothing is heard).
+// Stand-in for Unity's engine: AudioSource, AudioListener, AudioClip and the UnityEngine.Audio namespace
+// (src imports it); nothing is heard.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -10,17 +11,11 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
-
-        /// <summary>A clip of no length ends as it starts, so a source never stays playing.</summary>
-        public bool isPlaying { get { return false; } }
 
         public void Play() { }
 
         public void PlayOneShot(AudioClip clip) { }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         public void Stop() { }
     }
@@ -32,8 +27,4 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    /// <summary>Only its namespace is imported by the scripts.</summary>
-    public class AudioMixer : Object
-    {
-    }
 }

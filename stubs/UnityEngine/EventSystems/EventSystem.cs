@@ -45,7 +45,7 @@ namespace UnityEngine.EventSystems
         {
             if (finger == null)
             {
-                finger = new PointerEventData { pointerId = 0, button = PointerEventData.InputButton.Left, position = screenPos };
+                finger = new PointerEventData { button = PointerEventData.InputButton.Left, position = screenPos };
             }
             finger.delta = screenPos - finger.position;
             finger.position = screenPos;
@@ -73,7 +73,6 @@ namespace UnityEngine.EventSystems
                 pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             }
             data.pointerPress = pressed;
-            data.rawPointerPress = target;
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
         }
 
@@ -101,16 +100,9 @@ namespace UnityEngine.EventSystems
                     ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
                     data.eligibleForClick = false;
                     data.pointerPress = null;
-                    data.rawPointerPress = null;
                 }
                 ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             }
-        }
-
-        /// <summary>A move with no press (a hover); while the finger is down it is the same as SimulateDrag.</summary>
-        public static void SimulatePointerEnter(GameObject over, Vector2 screenPos)
-        {
-            SimulateDrag(over, screenPos);
         }
 
         /// <summary>The finger lifts at screenPos over the object over: pointer up to the pressed object,
@@ -126,7 +118,6 @@ namespace UnityEngine.EventSystems
             }
             data.eligibleForClick = false;
             data.pointerPress = null;
-            data.rawPointerPress = null;
             if (data.pointerDrag != null && data.dragging)
             {
                 ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);

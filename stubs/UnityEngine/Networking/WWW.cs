@@ -18,15 +18,12 @@ namespace UnityEngine
         byte[] m_Bytes;
         string m_Error;
 
-        public string url { get; private set; }
-
         /// <summary>A GET of url.</summary>
         public WWW(string url) : this(url, null, new Dictionary<string, string>()) { }
 
         /// <summary>A POST of postData with the headers (a GET when postData is null).</summary>
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             m_Task = WebTransport.Send(postData == null ? "GET" : "POST", url, postData, headers, 0, m_Abort.Token);
         }
 

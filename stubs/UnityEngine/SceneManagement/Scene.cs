@@ -16,5 +16,5 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode() { return name.GetHashCode(); }
     }
 
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 }

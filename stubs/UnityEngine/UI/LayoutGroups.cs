@@ -22,8 +22,7 @@ namespace UnityEngine.UI
         public enum Constraint
         {
             Flexible = 0,
-            FixedColumnCount = 1,
-            FixedRowCount = 2
+            FixedColumnCount = 1
         }
 
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);

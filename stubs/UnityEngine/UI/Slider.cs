@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: UnityEngine.UI.Slider (value kept between minValue and maxValue).
+// Stand-in for Unity's engine: UnityEngine.UI.Slider (value kept between 0 and maxValue).
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
@@ -7,12 +7,6 @@ namespace UnityEngine.UI
         float m_MinValue;
         float m_MaxValue = 1f;
         float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; m_Value = ClampValue(m_Value); }
-        }
 
         public float maxValue
         {

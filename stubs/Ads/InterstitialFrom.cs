@@ -1,3 +1,4 @@
+// Stand-in for the ads SDK: InterstitialFrom, the interstitial placements that showInterstitial takes.
 /// <summary>
 /// Where an interstitial ad is shown.
 /// </summary>
