@@ -19,26 +19,9 @@ public class HomeTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>The view of a type when it is open.</summary>
-    static T Shown<T>(UIType type) where T : Component
-    {
-        GameObject ui = UIManager.Instance.GetSingleUI(type, false);
-        return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new MissingFieldException(name);
-    }
-
     static List<BaseContext> Stack()
     {
-        return Field<List<BaseContext>>(ContextManager.Instance, "mContexts");
+        return Boot.Field<List<BaseContext>>(ContextManager.Instance, "mContexts");
     }
 
     static void Tap(GameObject item)
@@ -72,7 +55,7 @@ public class HomeTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
         CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), 0);
         Tap(Boot.GameItem(home, GameType.TANGRAM));
-        SectionSelectView sections = Shown<SectionSelectView>(UIType.SectionSelectView);
+        SectionSelectView sections = Boot.Shown<SectionSelectView>(UIType.SectionSelectView);
         Assert.NotNull(sections);
         return sections;
     }
@@ -106,15 +89,15 @@ public class HomeTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
         GameObject numberLink = Boot.GameItem(home, GameType.NUMBERLINK);
         // A new player's first Home shows the daily gift; taking it closes it.
-        Assert.True(Host.RunUntil(() => Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
-        Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
+        Assert.True(Host.RunUntil(() => Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
+        Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
         Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
 
         GameData.GetPlayerData().AddExp(50, enXpChangeType.level_complete);
         Host.Run(1);
 
         Assert.Equal(2, GameData.GetPlayerData().Level);
-        Assert.NotNull(Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
+        Assert.NotNull(Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
         Assert.False(numberLink.transform.Find("contUnlock/contLock").gameObject.activeSelf);
     }
 
@@ -124,7 +107,7 @@ public class HomeTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
 
         Tap(Boot.GameItem(home, GameType.NUMBERLINK));
-        Assert.NotNull(Shown<UnLockGameView>(UIType.UnLockGameView));
+        Assert.NotNull(Boot.Shown<UnLockGameView>(UIType.UnLockGameView));
         Assert.Equal(GameType.NUMBERLINK, LevelManager.gameType);
         ContextManager.Instance.Pop(UIType.UnLockGameView);
 
@@ -148,7 +131,7 @@ public class HomeTests : IDisposable
         Assert.Equal("100", Text(regular, "unlock/Text"));
 
         Tap(regular);
-        Assert.NotNull(Shown<UnLockSectionView>(UIType.UnLockSectionView));
+        Assert.NotNull(Boot.Shown<UnLockSectionView>(UIType.UnLockSectionView));
     }
 
     [Fact]
@@ -163,9 +146,9 @@ public class HomeTests : IDisposable
         ContextManager.Instance.Push(new SectionSelectContext(novice));
         Host.Run(1.5f);
 
-        SectionSelectView view = Shown<SectionSelectView>(UIType.SectionSelectView);
+        SectionSelectView view = Boot.Shown<SectionSelectView>(UIType.SectionSelectView);
         Animator badge = view.group.transform.GetChild(0).Find("imgBadge").GetComponent<Animator>();
-        Assert.Equal(Animator.StringToHash("AchStar"), Field<int>(badge, "m_StateHash"));
+        Assert.Equal(Animator.StringToHash("AchStar"), Boot.Field<int>(badge, "m_StateHash"));
     }
 
     [Fact]
@@ -179,7 +162,7 @@ public class HomeTests : IDisposable
         Assert.Equal(1, LevelManager.currentLevel);
         Assert.Equal(FirstSection(GameType.TANGRAM), LevelManager.currentSection);
         Assert.Single(Stack().FindAll(c => c is GameContext));
-        Assert.Null(Shown<SectionSelectView>(UIType.SectionSelectView));
+        Assert.Null(Boot.Shown<SectionSelectView>(UIType.SectionSelectView));
     }
 
     [Fact]
@@ -190,8 +173,8 @@ public class HomeTests : IDisposable
         view.OnBackClicked();
         Host.Run(1);
 
-        Assert.Null(Shown<SectionSelectView>(UIType.SectionSelectView));
-        HomeView home = Shown<HomeView>(UIType.HomeView);
+        Assert.Null(Boot.Shown<SectionSelectView>(UIType.SectionSelectView));
+        HomeView home = Boot.Shown<HomeView>(UIType.HomeView);
         Assert.NotNull(home);
         Assert.True(Host.RunUntil(() => Boot.GameItem(home, GameType.TANGRAM) != null && Boot.GameItem(home, GameType.TANGRAM).activeSelf, 5));
     }
@@ -206,9 +189,9 @@ public class HomeTests : IDisposable
         Host.Run(1);
         ContextManager.Instance.PopAll();
         PelvavikSceneManager.DelayLoadToHome(0);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Shown<HomeView>(UIType.HomeView) != null, 10));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Boot.Shown<HomeView>(UIType.HomeView) != null, 10));
         Host.Run(1);
-        home = Shown<HomeView>(UIType.HomeView);
+        home = Boot.Shown<HomeView>(UIType.HomeView);
         Assert.True(home.lastPlayOnHome.gameObject.activeSelf);
         Assert.Equal("Novice - 2", home.lastPlayOnHome.txtLevel.text);
         Assert.True(Boot.GameItem(home, GameType.TANGRAM).transform.Find("contUnlock/imgLastPlay").gameObject.activeSelf);
@@ -225,7 +208,7 @@ public class HomeTests : IDisposable
     public void CoinsFlyToTheCounterAndExperienceFillsTheBar()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Text coins = Field<Text>(home, "txtCoin");
+        Text coins = Boot.Field<Text>(home, "txtCoin");
         int before = GameData.GetPlayerData().Coin;
 
         GameData.GetPlayerData().AddCoin(50, enCoinChangeType.shop, true);
@@ -237,23 +220,23 @@ public class HomeTests : IDisposable
         Assert.Null(UnityEngine.Object.FindObjectOfType<FlyPanelController>());
 
         GameData.GetPlayerData().AddExp(5, enXpChangeType.level_complete);
-        Assert.Equal(5, Field<Slider>(home, "sliderPlayerExp").value);
-        Assert.Equal("LV.0", Field<Text>(home, "txtLevel").text);
+        Assert.Equal(5, Boot.Field<Slider>(home, "sliderPlayerExp").value);
+        Assert.Equal("LV.0", Boot.Field<Text>(home, "txtLevel").text);
     }
 
     [Fact]
     public void TheGiftButtonOpensTheSlotAndThenCountsDown()
     {
         HomeView home = Boot.ToHome(dataPath);
-        GameObject countdown = Field<GameObject>(home, "txtTimeObject");
+        GameObject countdown = Boot.Field<GameObject>(home, "txtTimeObject");
         Assert.False(countdown.activeSelf);
 
         home.OnBtnTimeRewardClicked();
         Host.Run(1.5f);
 
-        Assert.NotNull(Shown<SlotView>(UIType.SlotView));
+        Assert.NotNull(Boot.Shown<SlotView>(UIType.SlotView));
         Assert.True(countdown.activeSelf);
-        Assert.StartsWith("03:59:5", Field<Text>(home, "txtTimeReward").text);
+        Assert.StartsWith("03:59:5", Boot.Field<Text>(home, "txtTimeReward").text);
     }
 
     [Fact]
@@ -261,23 +244,23 @@ public class HomeTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         home.OnBtnSettingClicked();
-        SettingView setting = Shown<SettingView>(UIType.SettingView);
-        Assert.True(Field<Toggle>(setting, "toggleSound").isOn);
+        SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
+        Assert.True(Boot.Field<Toggle>(setting, "toggleSound").isOn);
 
         setting.OnSoundToggleChanged(false);
         setting.OnNotificationToggleChanged(false);
         setting.OnNightModeToggleChanged(true);
         setting.OnBtnBackClicked();
-        Assert.Null(Shown<SettingView>(UIType.SettingView));
+        Assert.Null(Boot.Shown<SettingView>(UIType.SettingView));
 
         home = Boot.ToHome(dataPath);
         Assert.True(AudioManager.IsMuted);
         Assert.True(SkinManager.isNightMode());
         home.OnBtnSettingClicked();
-        setting = Shown<SettingView>(UIType.SettingView);
-        Assert.False(Field<Toggle>(setting, "toggleSound").isOn);
-        Assert.False(Field<Toggle>(setting, "toggleNotification").isOn);
-        Assert.True(Field<Toggle>(setting, "toggleNightMode").isOn);
+        setting = Boot.Shown<SettingView>(UIType.SettingView);
+        Assert.False(Boot.Field<Toggle>(setting, "toggleSound").isOn);
+        Assert.False(Boot.Field<Toggle>(setting, "toggleNotification").isOn);
+        Assert.True(Boot.Field<Toggle>(setting, "toggleNightMode").isOn);
     }
 
     [Fact]
@@ -287,14 +270,14 @@ public class HomeTests : IDisposable
         GameObject blocks = Boot.GameItem(home, GameType.BLOCKS);
         blocks.transform.Find("contUnlock/txtGameName").GetComponent<Text>().text = "";
         home.OnBtnSettingClicked();
-        SettingView setting = Shown<SettingView>(UIType.SettingView);
-        Assert.Equal("English", Field<Text>(setting, "txtLanguageType").text);
+        SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
+        Assert.Equal("English", Boot.Field<Text>(setting, "txtLanguageType").text);
 
         setting.OnBtnLanguageClicked();
-        Assert.NotNull(Shown<BaseView>(UIType.LanguageSettingView));
+        Assert.NotNull(Boot.Shown<BaseView>(UIType.LanguageSettingView));
         LanguagesManager.Instance.ChangeLanguage(SystemLanguage.ChineseSimplified);
 
-        Assert.Equal("简体中文", Field<Text>(setting, "txtLanguageType").text);
+        Assert.Equal("简体中文", Boot.Field<Text>(setting, "txtLanguageType").text);
         Assert.Equal("Blocks", Text(blocks, "contUnlock/txtGameName"));
     }
 
@@ -303,7 +286,7 @@ public class HomeTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         home.OnBtnSettingClicked();
-        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         Host.Log.Clear();
 
         setting.OnBtnRateusClicked();
@@ -326,17 +309,17 @@ public class HomeTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         home.OnBtnSettingClicked();
-        SettingView setting = Shown<SettingView>(UIType.SettingView);
+        SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         bool logOn = LogUtil.isLogOn;
 
         foreach (int tap in new[] { 0, 0, 2, 2, 1, 1, 3 }) setting.onOpenTest(tap);
-        Assert.Null(Shown<TestInfoView>(UIType.TestInfoView));
+        Assert.Null(Boot.Shown<TestInfoView>(UIType.TestInfoView));
         setting.onOpenTest(3);
 
-        TestInfoView info = Shown<TestInfoView>(UIType.TestInfoView);
+        TestInfoView info = Boot.Shown<TestInfoView>(UIType.TestInfoView);
         Assert.NotNull(info);
-        Assert.StartsWith("L-", Field<Text>(info, "levelVersion").text);
-        Field<Toggle>(info, "log").isOn = !logOn;
+        Assert.StartsWith("L-", Boot.Field<Text>(info, "levelVersion").text);
+        Boot.Field<Toggle>(info, "log").isOn = !logOn;
         info.onToggleChanged();
         Assert.Equal(!logOn, LogUtil.isLogOn);
         LogUtil.isLogOn = logOn;
@@ -350,9 +333,9 @@ public class HomeTests : IDisposable
 
         home.OnBtnPlayerExpClicked();
 
-        PlayerLevelView view = Shown<PlayerLevelView>(UIType.PlayerLevelView);
-        Assert.Equal("1", Field<Text>(view, "playerLevel").text);
-        Assert.Equal("LV.1", Field<Text>(home, "txtLevel").text);
+        PlayerLevelView view = Boot.Shown<PlayerLevelView>(UIType.PlayerLevelView);
+        Assert.Equal("1", Boot.Field<Text>(view, "playerLevel").text);
+        Assert.Equal("LV.1", Boot.Field<Text>(home, "txtLevel").text);
     }
 
     [Fact]
@@ -368,7 +351,7 @@ public class HomeTests : IDisposable
 
         badge.onMissionClicked();
         Host.Run(0.5f);
-        BaseView missions = Shown<BaseView>(UIType.MissionView);
+        BaseView missions = Boot.Shown<BaseView>(UIType.MissionView);
         MissionItemDailyLevelComplete row = missions.GetComponentInChildren<MissionItemDailyLevelComplete>();
         Assert.True(row.claim.gameObject.activeSelf);
         int coins = GameData.GetPlayerData().Coin;
@@ -385,19 +368,19 @@ public class HomeTests : IDisposable
         Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
         Assert.False(badge.coin.gameObject.activeSelf);
         row.onGoNowClicked();
-        Assert.Null(Shown<BaseView>(UIType.MissionView));
+        Assert.Null(Boot.Shown<BaseView>(UIType.MissionView));
 
         // The next start shows the mission done: no claim left.
         Boot.ToHome(dataPath).onMissionClicked();
         Host.Run(0.5f);
-        row = Shown<BaseView>(UIType.MissionView).GetComponentInChildren<MissionItemDailyLevelComplete>();
+        row = Boot.Shown<BaseView>(UIType.MissionView).GetComponentInChildren<MissionItemDailyLevelComplete>();
         Assert.False(row.claim.gameObject.activeSelf);
         Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
 
         // Go now on a locked game's mission finds that game on Home and offers to unlock it.
-        Array.Find(Shown<BaseView>(UIType.MissionView).GetComponentsInChildren<MissionItemUnlock>(), r => r.gameName == GameType.KAMI).onGoNowClicked();
-        Assert.Null(Shown<BaseView>(UIType.MissionView));
-        Assert.NotNull(Shown<UnLockGameView>(UIType.UnLockGameView));
+        Array.Find(Boot.Shown<BaseView>(UIType.MissionView).GetComponentsInChildren<MissionItemUnlock>(), r => r.gameName == GameType.KAMI).onGoNowClicked();
+        Assert.Null(Boot.Shown<BaseView>(UIType.MissionView));
+        Assert.NotNull(Boot.Shown<UnLockGameView>(UIType.UnLockGameView));
         Assert.Equal(GameType.KAMI, LevelManager.gameType);
     }
 
@@ -411,7 +394,7 @@ public class HomeTests : IDisposable
         button.onHonorClicked();
         Host.Run(0.5f);
 
-        HonorView view = Shown<HonorView>(UIType.HonorView);
+        HonorView view = Boot.Shown<HonorView>(UIType.HonorView);
         Assert.Equal(HonorManager.getHonorLevels().Count + 4, view.honorItemsContent.transform.childCount);
         HonorItem current = view.honorItemsContent.transform.GetChild(2).GetComponent<HonorItem>();
         Assert.True(current.currentLevelPanel.activeSelf);
@@ -426,6 +409,6 @@ public class HomeTests : IDisposable
         Assert.Same(cups[1].cupGray, cups[1].cup.sprite);
 
         ContextManager.Instance.Pop(UIType.HonorView);
-        Assert.Null(Shown<HonorView>(UIType.HonorView));
+        Assert.Null(Boot.Shown<HonorView>(UIType.HonorView));
     }
 }

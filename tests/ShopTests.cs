@@ -20,22 +20,6 @@ public class ShopTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    static T Shown<T>(UIType type) where T : Component
-    {
-        GameObject ui = UIManager.Instance.GetSingleUI(type, false);
-        return ui != null && ui.activeInHierarchy ? ui.GetComponent<T>() : null;
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new MissingFieldException(name);
-    }
-
     static int Coins
     {
         get { return GameData.GetPlayerData().Coin; }
@@ -46,8 +30,8 @@ public class ShopTests : IDisposable
     HomeView Home()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Assert.True(Host.RunUntil(() => Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
-        Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
+        Assert.True(Host.RunUntil(() => Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
+        Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
         Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
         return home;
     }
@@ -55,7 +39,7 @@ public class ShopTests : IDisposable
     static ShopView Shop()
     {
         Host.Run(1);
-        ShopView shop = Shown<ShopView>(UIType.ShopView);
+        ShopView shop = Boot.Shown<ShopView>(UIType.ShopView);
         Assert.NotNull(shop);
         return shop;
     }
@@ -71,7 +55,7 @@ public class ShopTests : IDisposable
         Coins = coins;
         Boot.GameItem(home, GameType.NUMBERLINK).GetComponent<Button>().onClick.Invoke();
         Host.Run(1);
-        UnLockGameView unlock = Shown<UnLockGameView>(UIType.UnLockGameView);
+        UnLockGameView unlock = Boot.Shown<UnLockGameView>(UIType.UnLockGameView);
         Assert.NotNull(unlock);
         return unlock;
     }
@@ -94,8 +78,8 @@ public class ShopTests : IDisposable
         Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
         Assert.Equal(coins, Coins);
         Assert.False(GameData.HasBoughtNoAd());
-        Assert.Null(Shown<ShopLoadingView>(UIType.ShopLoadingView));
-        Assert.NotNull(Shown<ShopView>(UIType.ShopView));
+        Assert.Null(Boot.Shown<ShopLoadingView>(UIType.ShopLoadingView));
+        Assert.NotNull(Boot.Shown<ShopView>(UIType.ShopView));
     }
 
     [Fact]
@@ -111,7 +95,7 @@ public class ShopTests : IDisposable
         Host.Run(2);
 
         Assert.Equal(coins + 660, Coins);
-        Assert.Null(Shown<ShopView>(UIType.ShopView));
+        Assert.Null(Boot.Shown<ShopView>(UIType.ShopView));
     }
 
     [Fact]
@@ -127,7 +111,7 @@ public class ShopTests : IDisposable
 
         Assert.Equal(coins + ServerConfig.Instance.ServerData.adsettings.videoReward, Coins);
         Assert.Equal(videos - 1, GameData.GetVideoADCountForToday());
-        Assert.Null(Shown<ShopView>(UIType.ShopView));
+        Assert.Null(Boot.Shown<ShopView>(UIType.ShopView));
     }
 
     [Fact]
@@ -139,8 +123,8 @@ public class ShopTests : IDisposable
 
         unlock.OnBtnUnlockGameClicked();
         Shop().OnBack();
-        Assert.True(Host.RunUntil(() => Shown<VideoADPromoView>(UIType.VideoADPromoView) != null, 5), "no video offer after the shop");
-        Shown<VideoADPromoView>(UIType.VideoADPromoView).Close();
+        Assert.True(Host.RunUntil(() => Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView) != null, 5), "no video offer after the shop");
+        Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView).Close();
         Host.Run(1);
         Assert.Equal(price - 1, Coins);
         Assert.False(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
@@ -151,7 +135,7 @@ public class ShopTests : IDisposable
 
         Assert.Equal(0, Coins);
         Assert.True(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
-        Assert.NotNull(Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
+        Assert.NotNull(Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
     }
 
     [Fact]
@@ -162,14 +146,14 @@ public class ShopTests : IDisposable
 
         Pack(Shop(), IAPConfig.ID_240_COIN).OnBuyClick();
 
-        Assert.Equal(IAPFrom.other, Field<IAPFrom>(IAPManager.instance, "iAPFrom"));
+        Assert.Equal(IAPFrom.other, Boot.Field<IAPFrom>(IAPManager.instance, "iAPFrom"));
     }
 
     /// <summary>The reward string of the cell a reel has stopped on (the one at the middle).</summary>
     static string Landed(SlotComponent reel)
     {
-        SlotCell cell = reel.GetComponentsInChildren<SlotCell>().Single(c => c.gameObject.activeInHierarchy && Mathf.Approximately(Field<float>(c, "currentPosition"), 0.5f));
-        return Field<Text>(cell, "txtName").text;
+        SlotCell cell = reel.GetComponentsInChildren<SlotCell>().Single(c => c.gameObject.activeInHierarchy && Mathf.Approximately(Boot.Field<float>(c, "currentPosition"), 0.5f));
+        return Boot.Field<Text>(cell, "txtName").text;
     }
 
     [Fact]
@@ -180,20 +164,20 @@ public class ShopTests : IDisposable
             reward.weight = reward.rewardStr == "coin50" ? 1 : 0;
         home.OnBtnTimeRewardClicked();
         Host.Run(1);
-        SlotView slot = Shown<SlotView>(UIType.SlotView);
-        GameObject extraSpin = Field<GameObject>(slot, "panelDouble");
+        SlotView slot = Boot.Shown<SlotView>(UIType.SlotView);
+        GameObject extraSpin = Boot.Field<GameObject>(slot, "panelDouble");
         int coins = Coins;
 
         slot.OnBtnSpinClicked();
         Assert.True(Host.RunUntil(() => extraSpin.activeSelf, 10), "no extra spin offered");
-        Assert.Equal(new[] { "coin50", "coin50", "coin50" }, new[] { "s1", "s2", "s3" }.Select(reel => Landed(Field<SlotComponent>(slot, reel))));
+        Assert.Equal(new[] { "coin50", "coin50", "coin50" }, new[] { "s1", "s2", "s3" }.Select(reel => Landed(Boot.Field<SlotComponent>(slot, reel))));
         Assert.Equal(coins + 50, Coins);
 
         slot.OnBtnWatchVideoClicked();
         Host.Run(1);
-        Assert.Equal(Vector3.one, Field<GameObject>(slot, "panelNewPlayer").transform.localScale);
+        Assert.Equal(Vector3.one, Boot.Field<GameObject>(slot, "panelNewPlayer").transform.localScale);
         slot.OnBtnSpinClicked();
-        Assert.True(Host.RunUntil(() => Shown<SlotView>(UIType.SlotView) == null, 10), "the slot stayed open");
+        Assert.True(Host.RunUntil(() => Boot.Shown<SlotView>(UIType.SlotView) == null, 10), "the slot stayed open");
         Assert.Equal(coins + 100, Coins);
     }
 }

@@ -19,20 +19,10 @@ public class UnrollBallTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    static T Field<T>(object target, string name)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new ArgumentException(name);
-    }
-
     /// <summary>The cell values in level order (index = x * size + y).</summary>
     static int[] Values(UnrollBallBaseGame game)
     {
-        int[,] values = Field<int[,]>(game, "itemValueArray");
+        int[,] values = Boot.Field<int[,]>(game, "itemValueArray");
         int size = game.cellSize;
         int[] result = new int[size * size];
         for (int i = 0; i < result.Length; i++) result[i] = values[i / size, i % size];
@@ -187,7 +177,7 @@ public class UnrollBallTests : IDisposable
         tool.distractionDropdown.value = 1;
         tool.GenerateLevel();
         tool.FindPath();
-        Assert.True(Host.RunUntil(() => Field<List<int>>(tool.levelGenerator, "pathHints").Count > 0, 10));
+        Assert.True(Host.RunUntil(() => Boot.Field<List<int>>(tool.levelGenerator, "pathHints").Count > 0, 10));
         tool.FillEmptyCell();
         return tool;
     }
@@ -212,7 +202,7 @@ public class UnrollBallTests : IDisposable
             if (to >= 0) slides.Add(new[] { from, to });
             last = now;
             Host.Step();
-        } while (Field<bool>(tool.levelGenerator, "isShuffling"));
+        } while (Boot.Field<bool>(tool.levelGenerator, "isShuffling"));
         Assert.NotEmpty(slides);
         tool.SaveLevel();
         tool.PreviewLevel();
@@ -220,9 +210,9 @@ public class UnrollBallTests : IDisposable
         Host.Run(0.5f);
 
         UnrollBallGame game = UnityEngine.Object.FindObjectOfType<UnrollBallGame>();
-        UnrollBallLevel level = Field<UnrollBallLevel>(game, "levelData");
+        UnrollBallLevel level = Boot.Field<UnrollBallLevel>(game, "levelData");
         Assert.Equal(last, level.items);
-        for (int i = slides.Count - 1; i >= 0 && Field<GameState>(game, "gameState") == GameState.Started; i--)
+        for (int i = slides.Count - 1; i >= 0 && Boot.Field<GameState>(game, "gameState") == GameState.Started; i--)
         {
             Drag(game, slides[i][1], slides[i][0]);
         }
@@ -232,7 +222,7 @@ public class UnrollBallTests : IDisposable
         {
             if (level.hints[i] != 0) Assert.Equal(level.hints[i], solved[i]);
         }
-        Assert.Equal(GameState.Ended, Field<GameState>(game, "gameState"));
+        Assert.Equal(GameState.Ended, Boot.Field<GameState>(game, "gameState"));
     }
 
     [Fact]
@@ -241,8 +231,8 @@ public class UnrollBallTests : IDisposable
         LevelGeneratorController tool = GeneratedLevel();
         LevelGenerator generator = tool.levelGenerator;
         int[] values = Values(generator);
-        int start = generator.PointToIndex(Field<UnrollBall.Point>(generator, "startPoint"));
-        int end = generator.PointToIndex(Field<UnrollBall.Point>(generator, "endPoint"));
+        int start = generator.PointToIndex(Boot.Field<UnrollBall.Point>(generator, "startPoint"));
+        int end = generator.PointToIndex(Boot.Field<UnrollBall.Point>(generator, "endPoint"));
         int tile = Array.FindIndex(values, v => v != 0);
         while (tile == start || tile == end || values[tile] == 0) tile++;
 
