@@ -23,6 +23,7 @@ namespace Start
             {
                 LevelSettleMentView view = go.AddComponent<LevelSettleMentView>();
                 Set(view, "goldInfoUI", ViewChild<GoldInfoUI>(go, "goldInfoUI"));
+                Bind(view, view.OnBtnNextClicked, "nextBtn");
             };
             // The coin packs' pictures, taken in turn.
             Host.Prefabs["View/ShopView"] = go =>

@@ -59,11 +59,16 @@ namespace Start
         /// <summary>Sets a serialized field that the class keeps private, as the scene file would.</summary>
         static void Set(object target, string field, object value)
         {
-            System.Type type = target.GetType();
+            FieldOf(target, field).SetValue(target, value);
+        }
+
+        /// <summary>An instance field of the object's class or a base class, private too; null when none.</summary>
+        static System.Reflection.FieldInfo FieldOf(object target, string field)
+        {
             System.Reflection.FieldInfo info = null;
-            for (; info == null && type != null; type = type.BaseType)
+            for (System.Type type = target.GetType(); info == null && type != null; type = type.BaseType)
                 info = type.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            info.SetValue(target, value);
+            return info;
         }
     }
 }

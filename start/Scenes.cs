@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -33,6 +35,40 @@ namespace Start
                 gen.cell = new GameObject("cell");
                 new GameObject("Text", typeof(UnityEngine.UI.Text)).transform.SetParent(gen.cell.transform);
             };
+        }
+
+        /// <summary>
+        /// A prefab's button with its persistent listener: the view's own button field (a Button, or a
+        /// GameObject holding one) of the given name, else a new child button named after the handler.
+        /// </summary>
+        static Button Bind(Component view, UnityAction handler, string field = null)
+        {
+            Button button = Part<Button>(view, field ?? handler.Method.Name);
+            button.onClick.AddListener(handler);
+            return button;
+        }
+
+        /// <summary>A prefab's toggle with its persistent listener, found or made as Bind finds a button.</summary>
+        static Toggle Bind(Component view, UnityAction<bool> handler, string field = null)
+        {
+            Toggle toggle = Part<Toggle>(view, field ?? handler.Method.Name);
+            toggle.onValueChanged.AddListener(handler);
+            return toggle;
+        }
+
+        /// <summary>
+        /// The T on the object of the view's serialized field of that name, else on a new child of that
+        /// name, which the field, when the view has it, then refers to (as the prefab's reference would).
+        /// </summary>
+        static T Part<T>(Component view, string name) where T : Component
+        {
+            System.Reflection.FieldInfo info = FieldOf(view, name);
+            object part = info == null ? null : info.GetValue(view);
+            GameObject go = part is Component c ? c.gameObject : part as GameObject;
+            if (go != null) return go.GetComponent<T>() ?? go.AddComponent<T>();
+            T made = ViewChild<T>(view.gameObject, name);
+            if (info != null) info.SetValue(view, info.FieldType == typeof(GameObject) ? made.gameObject : (object)made.gameObject.GetComponent(info.FieldType));
+            return made;
         }
     }
 }

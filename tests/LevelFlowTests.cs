@@ -90,7 +90,7 @@ public class LevelFlowTests : IDisposable
     public void NextPlaysTheFollowingLevelWithOneGameScreen()
     {
         Play(0, 0);
-        Complete().OnBtnNextClicked();
+        Tap(Complete(), "nextBtn");
 
         WaitForHud("Novice", 1);
         Assert.Equal(1, GameData.GetLastPlayLevel(GameType.KAMI));

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine: Instantiate. Copies a hierarchy with its components field by field,
-// gives collections their own copies, and points references inside the copied hierarchy at the copies.
+// gives collections their own copies, and points references inside the copied hierarchy at the copies,
+// the targets of an event's persistent listeners among them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -126,6 +127,9 @@ namespace UnityEngine
                 object mapped;
                 return map.TryGetValue(v, out mapped) ? mapped : v;
             }
+            object target;
+            if (v is Delegate call && call.Target != null && map.TryGetValue(call.Target, out target))
+                return Delegate.CreateDelegate(call.GetType(), target, call.Method);
             if (v is Array arr)
             {
                 var copy = (Array)arr.Clone();
@@ -145,7 +149,7 @@ namespace UnityEngine
                 {
                     var list = (IList)Activator.CreateInstance(t, v);
                     for (int i = 0; i < list.Count; i++)
-                        if (list[i] is Object) list[i] = Copy(list[i], map, depth);
+                        if (list[i] is Object || list[i] is Delegate) list[i] = Copy(list[i], map, depth);
                     return list;
                 }
                 if (def == typeof(Dictionary<,>) || def == typeof(HashSet<>)) return Activator.CreateInstance(t, v);
