@@ -123,7 +123,6 @@ public class ShopView : AnimateView {
 
   public void OnRestoreClick() {
     isAnimRunning = false;
-    IAPManager.instance.RestoreButtonClick();
   }
 
 

@@ -48,7 +48,9 @@ namespace Start
                 scrollRect.content.SetParent(scroll.transform, false);
                 for (int i = 0; i < 4; i++)
                     new GameObject("Page" + i, typeof(RectTransform)).transform.SetParent(scrollRect.content, false);
-                go.AddComponent<OnestrokeUserGuideView>().pageView = scroll.AddComponent<PageView>();
+                OnestrokeUserGuideView view = go.AddComponent<OnestrokeUserGuideView>();
+                view.pageView = scroll.AddComponent<PageView>();
+                Bind(view, view.onCloseClicked);
             };
         }
 

@@ -26,9 +26,37 @@ namespace Start
                 view.shopVideoItemPrefab = Resources.Load<GameObject>("View/ShopVideoItem");
                 view.spriteHot = Resources.Load<Sprite>("Shop/shop_item_hot");
                 view.spriteBest = Resources.Load<Sprite>("Shop/shop_item_best");
+                Bind(view, view.OnBack, "btnBack");
+                // Restore has two listeners: the view's and the store's.
+                Bind(view, view.OnRestoreClick, "btnRestore").onClick.AddListener(IAPManager.instance.RestoreButtonClick);
             };
-            Host.Prefabs["View/ShopItem"] = go => go.AddComponent<ShopItem>();
-            Host.Prefabs["View/ShopPoroItem"] = go => go.AddComponent<ShopPoroItem>();
+            Host.Prefabs["View/ShopItem"] = go =>
+            {
+                ShopItem item = go.AddComponent<ShopItem>();
+                Bind(item, item.OnBuyClick);
+            };
+            Host.Prefabs["View/ShopPoroItem"] = go =>
+            {
+                ShopPoroItem item = go.AddComponent<ShopPoroItem>();
+                Bind(item, item.OnBuyClick);
+            };
+            Host.Prefabs["View/ShopMessageView"] = go =>
+            {
+                ShopMessageView view = go.AddComponent<ShopMessageView>();
+                Bind(view, view.OnOK);
+                Bind(view, view.OnClose);
+            };
+            Host.Prefabs["View/VideoADPromoView"] = go =>
+            {
+                VideoADPromoView view = go.AddComponent<VideoADPromoView>();
+                Bind(view, view.WatchVideoAd);
+                Bind(view, view.Close);
+            };
+            Host.Prefabs["View/VideoLoadingView"] = go =>
+            {
+                VideoLoadingView view = go.AddComponent<VideoLoadingView>();
+                Bind(view, view.OnClose);
+            };
             Host.Prefabs["View/ShopVideoItem"] = go =>
             {
                 go.AddComponent<ShopVideoADItem>();
@@ -56,16 +84,46 @@ namespace Start
                 Set(view, "s3", Reel(go, "s3"));
                 Set(view, "goldInfoUI", ViewChild<GoldInfoUI>(go, "goldInfoUI"));
                 Set(view, "oneSprite", Icon(go, "oneSprite"));
+                Bind(view, view.OnBtnSpinClicked, "btnSpinAnimator");
+                Bind(view, view.OnBtnWatchVideoClicked);
+                Bind(view, view.OnBtnNoClicked);
+                Bind(view, view.OnBtnCoinClicked);
             };
 
             // The unlock pop-ups' game icons and the daily gift's reward icon and days (one per reward,
             // with the small reward pictures by name).
-            Host.Prefabs["View/UnLockGameView"] = go => Set(go.AddComponent<UnLockGameView>(), "statuImage", Icon(go, "statuImage"));
-            Host.Prefabs["View/UnLockSectionView"] = go => Set(go.AddComponent<UnLockSectionView>(), "statuImage", Icon(go, "statuImage"));
-            Host.Prefabs["View/UnLockNewGameView"] = go => Set(go.AddComponent<UnLockNewGameView>(), "StatuImage", Icon(go, "StatuImage"));
+            // The unlock pop-ups' coin unlock is their unlockObject.
+            Host.Prefabs["View/UnLockGameView"] = go =>
+            {
+                UnLockGameView view = go.AddComponent<UnLockGameView>();
+                Set(view, "statuImage", Icon(go, "statuImage"));
+                Bind(view, view.OnBtnUnlockGameClicked, "unlockObject");
+                Bind(view, view.OnBtnWatchVideoClicked, "btnVideo");
+                Bind(view, view.OnBtnEnterClicked, "btnEnter");
+                Bind(view, view.OnBtnCloseClicked);
+            };
+            Host.Prefabs["View/UnLockSectionView"] = go =>
+            {
+                UnLockSectionView view = go.AddComponent<UnLockSectionView>();
+                Set(view, "statuImage", Icon(go, "statuImage"));
+                Bind(view, view.OnBtnUnlockSectionClicked, "unlockObject");
+                Bind(view, view.OnBtnWatchVideoClicked, "btnVideo");
+                Bind(view, view.OnBtnEnterClicked, "btnEnter");
+                Bind(view, view.OnBtnCloseClicked);
+            };
+            Host.Prefabs["View/UnLockNewGameView"] = go =>
+            {
+                UnLockNewGameView view = go.AddComponent<UnLockNewGameView>();
+                Set(view, "StatuImage", Icon(go, "StatuImage"));
+                Bind(view, view.OnBtnPlayGameClicked);
+                Bind(view, view.OnBtnCloseClicked);
+            };
             Host.Prefabs["View/NewPlayerRewardsView"] = go =>
             {
                 NewPlayerRewardsView view = go.AddComponent<NewPlayerRewardsView>();
+                Bind(view, view.OnBtnClamClicked);
+                Bind(view, view.OnBtnWatchVideoClicked);
+                Bind(view, view.OnBtnCoinClicked);
                 view.oneSprite = Icon(go, "oneSprite");
                 int days = MonoSingleton<ServerConfig>.Instance.GetServerData().newPlayerReward.GetRewards().Count;
                 view.dayItems = Enumerable.Range(0, days).Select(i => ViewChild<NewPlayerDayItem>(go, "day" + i)).ToArray();

@@ -10,11 +10,30 @@ namespace Start
         {
             // Home's game item (its "Coming soon" panel hidden until the code shows it), honor button (one
             // icon per honor tier) and missions button, which the player taps.
+            // Its level, coin and experience header is PlayerInfoUI's: the same objects.
             Host.Prefabs["View/HomeView"] = go =>
             {
-                go.AddComponent<HomeView>().gamePrefab = ItemPrefab("View/HomeGameItem", "contComming");
-                ViewChild<HonorButton>(go, "btnHonor").honorIcons = Sprites("Honor/honor", HonorManager.getHonorLevels().Count);
-                ViewChild<MissionButton>(go, "btnMission");
+                HomeView home = go.AddComponent<HomeView>();
+                home.gamePrefab = ItemPrefab("View/HomeGameItem", "contComming");
+                HonorButton honor = ViewChild<HonorButton>(go, "btnHonor");
+                honor.honorIcons = Sprites("Honor/honor", HonorManager.getHonorLevels().Count);
+                Bind(honor, honor.onHonorClicked, "honorBtn");
+                MissionButton mission = ViewChild<MissionButton>(go, "btnMission");
+                Bind(mission, mission.onMissionClicked, "missionBtn");
+                home.playerInfoUI = ViewChild<PlayerInfoUI>(go, "playerInfoUI");
+                Set(home, "sliderPlayerExp", Part<Slider>(home.playerInfoUI, "sliderPlayerExp"));
+                Set(home, "txtLevel", Part<Text>(home.playerInfoUI, "txtLevel"));
+                Set(home, "txtCoin", Part<Text>(home.playerInfoUI, "txtCoin"));
+                Bind(home, home.OnBtnSettingClicked);
+                Bind(home, home.OnBtnGoldClicked);
+                Bind(home, home.OnBtnPlayerExpClicked);
+                Bind(home, home.OnBtnTimeRewardClicked);
+                Bind(home, home.OnBtnEmailClicked);
+                Bind(home, home.OnBtnFackbookClicked);
+                Bind(home, home.onMissionClicked);
+                home.lastPlayOnHome = ViewChild<LastPlayOnHome>(go, "lastPlayOnHome");
+                Bind(home.lastPlayOnHome, home.OnLastPlayContinueClick);
+                Bind(home.lastPlayOnHome, home.OnLastPlayCloseClick);
             };
             // The section list's item (its lock hidden until the code shows it) and tabs: the view takes the
             // tab named ToggleStandard for the normal sections.
@@ -30,6 +49,9 @@ namespace Start
                 Set(view, "toggleGroup", tabs);
                 Set(view, "toggleNormal", normal);
                 Set(view, "toggleExtend", extend);
+                Bind(view, view.onToggleValueChanged, "toggleNormal");
+                Bind(view, view.onToggleValueChanged, "toggleExtend");
+                Bind(view, view.OnBackClicked);
             };
             // The honor screen: an icon and a gray icon per tier, a flag and a gray flag per three tiers.
             Host.Prefabs["View/HonorView"] = go =>
@@ -40,6 +62,49 @@ namespace Start
                 view.honorGrayIcons = Sprites("Honor/honorGray", tiers);
                 view.honorFlags = Sprites("Honor/flag", (tiers + 2) / 3);
                 view.honorFlagsGray = Sprites("Honor/flagGray", (tiers + 2) / 3);
+                Bind(view, view.UIPopSelf);
+            };
+            Host.Prefabs["View/PlayerLevelView"] = go =>
+            {
+                PlayerLevelView view = go.AddComponent<PlayerLevelView>();
+                Bind(view, view.UIPopSelf);
+            };
+            Host.Prefabs["View/SettingView"] = go =>
+            {
+                SettingView view = go.AddComponent<SettingView>();
+                Bind(view, view.OnSoundToggleChanged, "toggleSound");
+                Bind(view, view.OnNotificationToggleChanged, "toggleNotification");
+                Bind(view, view.OnNightModeToggleChanged, "toggleNightMode");
+                Bind(view, view.OnBtnBackClicked);
+                Bind(view, view.OnBtnLanguageClicked);
+                Bind(view, view.OnBtnRateusClicked);
+                Bind(view, view.OnBtnSendFeedbackClicked);
+                Bind(view, view.OnLikeFacebookFanPageClicked);
+                Bind(view, view.OnBtnInviteFriendClicked);
+                Bind(view, view.OnBtnCopyClicked);
+                // The four hidden corners whose taps, in the right order, open the test screen.
+                for (int corner = 0; corner < 4; corner++)
+                {
+                    int order = corner;
+                    ViewChild<Button>(go, "test" + order).onClick.AddListener(() => view.onOpenTest(order));
+                }
+            };
+            Host.Prefabs["View/TestInfoView"] = go =>
+            {
+                TestInfoView view = go.AddComponent<TestInfoView>();
+                Part<Toggle>(view, "log").onValueChanged.AddListener(on => view.onToggleChanged());
+                Bind(view, view.UIPopSelf);
+            };
+            Host.Prefabs["View/RateusView"] = go =>
+            {
+                RateusView view = go.AddComponent<RateusView>();
+                Bind(view, view.OnBtnRateusClicked);
+                Bind(view, view.OnBtnCloseClicked);
+            };
+            Host.Prefabs["View/UserSuggestionView"] = go =>
+            {
+                UserSuggestionView view = go.AddComponent<UserSuggestionView>();
+                Bind(view, view.onSubmitClicked);
             };
             // The missions view (no view class: the plain BaseView) and its rows, which share the view's
             // coin counter: the daily missions, the tiered ones and one unlock mission per game that

@@ -67,7 +67,8 @@ namespace Start
             GameObject go = part is Component c ? c.gameObject : part as GameObject;
             if (go != null) return go.GetComponent<T>() ?? go.AddComponent<T>();
             T made = ViewChild<T>(view.gameObject, name);
-            if (info != null) info.SetValue(view, info.FieldType == typeof(GameObject) ? made.gameObject : (object)made.gameObject.GetComponent(info.FieldType));
+            if (info != null)
+                info.SetValue(view, info.FieldType == typeof(GameObject) ? made.gameObject : (object)(made.gameObject.GetComponent(info.FieldType) ?? made.gameObject.AddComponent(info.FieldType)));
             return made;
         }
     }

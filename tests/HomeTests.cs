@@ -88,10 +88,7 @@ public class HomeTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         GameObject numberLink = Boot.GameItem(home, GameType.NUMBERLINK);
-        // A new player's first Home shows the daily gift; taking it closes it.
-        Assert.True(Host.RunUntil(() => Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
-        Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
-        Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
+        Boot.ClaimDailyGift();
 
         GameData.GetPlayerData().AddExp(50, enXpChangeType.level_complete);
         Host.Run(1);
@@ -102,6 +99,19 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
+    public void TheDailyGiftsCoinsShowInHomesHeader()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        int coins = GameData.GetPlayerData().Coin;
+
+        Boot.ClaimDailyGift();
+        Host.Run(3);
+
+        Assert.True(GameData.GetPlayerData().Coin > coins);
+        Assert.Equal(GameData.GetPlayerData().Coin.ToString(), Boot.Field<Text>(home, "txtCoin").text);
+    }
+
+    [Fact]
     public void TappingALockedGameOpensItsUnlockViewAndANewGameItsGuideLevel()
     {
         HomeView home = Boot.ToHome(dataPath);
@@ -109,7 +119,8 @@ public class HomeTests : IDisposable
         Tap(Boot.GameItem(home, GameType.NUMBERLINK));
         Assert.NotNull(Boot.Shown<UnLockGameView>(UIType.UnLockGameView));
         Assert.Equal(GameType.NUMBERLINK, LevelManager.gameType);
-        ContextManager.Instance.Pop(UIType.UnLockGameView);
+        Boot.Tap(Boot.Shown<UnLockGameView>(UIType.UnLockGameView), "OnBtnCloseClicked");
+        Host.Run(0.5f);
 
         Tap(Boot.GameItem(home, GameType.TANGRAM));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
@@ -170,7 +181,7 @@ public class HomeTests : IDisposable
     {
         SectionSelectView view = ToTangramSections();
 
-        view.OnBackClicked();
+        Boot.Tap(view, "OnBackClicked");
         Host.Run(1);
 
         Assert.Null(Boot.Shown<SectionSelectView>(UIType.SectionSelectView));
@@ -197,7 +208,7 @@ public class HomeTests : IDisposable
         Assert.True(Boot.GameItem(home, GameType.TANGRAM).transform.Find("contUnlock/imgLastPlay").gameObject.activeSelf);
         Assert.False(Boot.GameItem(home, GameType.BLOCKS).transform.Find("contUnlock/imgLastPlay").gameObject.activeSelf);
 
-        home.OnLastPlayContinueClick();
+        Boot.Tap(home.lastPlayOnHome, "OnLastPlayContinueClick");
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
         Assert.Equal(1, LevelManager.currentLevel);
@@ -231,7 +242,7 @@ public class HomeTests : IDisposable
         GameObject countdown = Boot.Field<GameObject>(home, "txtTimeObject");
         Assert.False(countdown.activeSelf);
 
-        home.OnBtnTimeRewardClicked();
+        Boot.Tap(home, "OnBtnTimeRewardClicked");
         Host.Run(1.5f);
 
         Assert.NotNull(Boot.Shown<SlotView>(UIType.SlotView));
@@ -243,20 +254,20 @@ public class HomeTests : IDisposable
     public void SettingTogglesChangeAndKeepTheirSettings()
     {
         HomeView home = Boot.ToHome(dataPath);
-        home.OnBtnSettingClicked();
+        Boot.Tap(home, "OnBtnSettingClicked");
         SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         Assert.True(Boot.Field<Toggle>(setting, "toggleSound").isOn);
 
-        setting.OnSoundToggleChanged(false);
-        setting.OnNotificationToggleChanged(false);
-        setting.OnNightModeToggleChanged(true);
-        setting.OnBtnBackClicked();
+        Boot.Field<Toggle>(setting, "toggleSound").isOn = false;
+        Boot.Field<Toggle>(setting, "toggleNotification").isOn = false;
+        Boot.Field<Toggle>(setting, "toggleNightMode").isOn = true;
+        Boot.Tap(setting, "OnBtnBackClicked");
         Assert.Null(Boot.Shown<SettingView>(UIType.SettingView));
 
         home = Boot.ToHome(dataPath);
         Assert.True(AudioManager.IsMuted);
         Assert.True(SkinManager.isNightMode());
-        home.OnBtnSettingClicked();
+        Boot.Tap(home, "OnBtnSettingClicked");
         setting = Boot.Shown<SettingView>(UIType.SettingView);
         Assert.False(Boot.Field<Toggle>(setting, "toggleSound").isOn);
         Assert.False(Boot.Field<Toggle>(setting, "toggleNotification").isOn);
@@ -269,7 +280,7 @@ public class HomeTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
         GameObject blocks = Boot.GameItem(home, GameType.BLOCKS);
         blocks.transform.Find("contUnlock/txtGameName").GetComponent<Text>().text = "";
-        home.OnBtnSettingClicked();
+        Boot.Tap(home, "OnBtnSettingClicked");
         SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         Assert.Equal("English", Boot.Field<Text>(setting, "txtLanguageType").text);
 
@@ -285,15 +296,12 @@ public class HomeTests : IDisposable
     public void TheSettingButtonsReachRateMailPageShareAndClipboard()
     {
         HomeView home = Boot.ToHome(dataPath);
-        home.OnBtnSettingClicked();
+        Boot.Tap(home, "OnBtnSettingClicked");
         SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         Host.Log.Clear();
 
-        setting.OnBtnRateusClicked();
-        setting.OnBtnSendFeedbackClicked();
-        setting.OnLikeFacebookFanPageClicked();
-        setting.OnBtnInviteFriendClicked();
-        setting.OnBtnCopyClicked();
+        foreach (string button in new[] { "OnBtnRateusClicked", "OnBtnSendFeedbackClicked", "OnLikeFacebookFanPageClicked", "OnBtnInviteFriendClicked", "OnBtnCopyClicked" })
+            Boot.Tap(setting, button);
 
         Assert.True(GameData.IsRateus);
         Assert.Contains("Application.OpenURL: " + LocalGlobalSetting.RATEUS_URL, Host.Log);
@@ -308,19 +316,18 @@ public class HomeTests : IDisposable
     public void TheHiddenSequenceOpensTestInfoWithItsLogSwitch()
     {
         HomeView home = Boot.ToHome(dataPath);
-        home.OnBtnSettingClicked();
+        Boot.Tap(home, "OnBtnSettingClicked");
         SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         bool logOn = LogUtil.isLogOn;
 
-        foreach (int tap in new[] { 0, 0, 2, 2, 1, 1, 3 }) setting.onOpenTest(tap);
+        foreach (int tap in new[] { 0, 0, 2, 2, 1, 1, 3 }) Boot.Tap(setting, "test" + tap);
         Assert.Null(Boot.Shown<TestInfoView>(UIType.TestInfoView));
-        setting.onOpenTest(3);
+        Boot.Tap(setting, "test3");
 
         TestInfoView info = Boot.Shown<TestInfoView>(UIType.TestInfoView);
         Assert.NotNull(info);
         Assert.StartsWith("L-", Boot.Field<Text>(info, "levelVersion").text);
         Boot.Field<Toggle>(info, "log").isOn = !logOn;
-        info.onToggleChanged();
         Assert.Equal(!logOn, LogUtil.isLogOn);
         LogUtil.isLogOn = logOn;
     }
@@ -331,7 +338,7 @@ public class HomeTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
         GameData.GetPlayerData().AddExp(20, enXpChangeType.level_complete);
 
-        home.OnBtnPlayerExpClicked();
+        Boot.Tap(home, "OnBtnPlayerExpClicked");
 
         PlayerLevelView view = Boot.Shown<PlayerLevelView>(UIType.PlayerLevelView);
         Assert.Equal("1", Boot.Field<Text>(view, "playerLevel").text);
@@ -391,7 +398,7 @@ public class HomeTests : IDisposable
         HonorButton button = home.GetComponentInChildren<HonorButton>();
         for (int i = 0; i < 3; i++) CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
 
-        button.onHonorClicked();
+        Boot.Tap(button, "honorBtn");
         Host.Run(0.5f);
 
         HonorView view = Boot.Shown<HonorView>(UIType.HonorView);
@@ -408,7 +415,8 @@ public class HomeTests : IDisposable
         Assert.Same(cups[0].cupIcon, cups[0].cup.sprite);
         Assert.Same(cups[1].cupGray, cups[1].cup.sprite);
 
-        ContextManager.Instance.Pop(UIType.HonorView);
+        Boot.Tap(view, "UIPopSelf");
+        Host.Run(0.5f);
         Assert.Null(Boot.Shown<HonorView>(UIType.HonorView));
     }
 }

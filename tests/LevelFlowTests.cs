@@ -31,14 +31,12 @@ public class LevelFlowTests : IDisposable
     /// <summary>A child of a view by name (not Transform.Find, which makes missing ones on placeholders).</summary>
     static GameObject Part(Component view, string name)
     {
-        foreach (Transform child in view.transform)
-            if (child.name == name) return child.gameObject;
-        return null;
+        return Boot.Descendant(view.transform, name);
     }
 
     static void Tap(Component view, string button)
     {
-        Part(view, button).GetComponent<Button>().onClick.Invoke();
+        Boot.Tap(view, button);
     }
 
     static List<BaseContext> Stack()
@@ -51,6 +49,7 @@ public class LevelFlowTests : IDisposable
     GameView Play(int level, int done)
     {
         Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("KAMI", enUnlockGameType.buy);
         for (int i = 0; i < done; i++) GameData.SetLevelCompleted(GameType.KAMI, 1, i);
         LevelManager.playGame(GameType.KAMI, 1, level);
@@ -101,7 +100,7 @@ public class LevelFlowTests : IDisposable
     public void ANewlyFinishedSectionLeadsHomeToTheSectionList()
     {
         Play(2, 2);
-        Complete().OnBtnNextClicked();
+        Tap(Complete(), "nextBtn");
 
         Assert.True(Host.RunUntil(() => Shown<SectionSelectView>() != null, 5), "no section list");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
@@ -113,7 +112,7 @@ public class LevelFlowTests : IDisposable
     public void AReplayedLastLevelLeadsOnToTheNextSection()
     {
         Play(2, 3);
-        Complete().OnBtnNextClicked();
+        Tap(Complete(), "nextBtn");
 
         WaitForHud("Regular", 0);
         Assert.Equal(2, LevelManager.currentSection);
@@ -203,13 +202,13 @@ public class LevelFlowTests : IDisposable
     public void UndoAndHintFollowTheGamesEvents()
     {
         GameView hud = Play(1, 1);
-        Assert.False(Part(hud, "goUndoButton").activeSelf);
+        Assert.False(Part(hud, "btnUndo").activeSelf);
 
         HUIEventHelper.ShowGameUndoButton();
         HUIEventHelper.SetGameHintButtonEnable(false);
         Host.Run(0.5f);
 
-        Assert.True(Part(hud, "goUndoButton").activeSelf);
+        Assert.True(Part(hud, "btnUndo").activeSelf);
         Assert.False(Part(hud, "btnHint").GetComponent<Button>().interactable);
     }
 
@@ -219,10 +218,9 @@ public class LevelFlowTests : IDisposable
         Tap(Play(1, 1), "btnPause");
         PauseView pause = Shown<PauseView>();
         Part(pause, "soundToggle").GetComponent<Toggle>().isOn = true;
-        pause.OnToggleSoundValueChanged(true);
         Assert.True(AudioManager.IsMuted);
 
-        pause.OnAskFriends();
+        Tap(pause, "OnAskFriends");
         Host.Run(0.5f);
 
         Assert.Null(Shown<PauseView>());
@@ -234,7 +232,7 @@ public class LevelFlowTests : IDisposable
     public void PauseSectionSelectLeadsHomeToTheSectionList()
     {
         Tap(Play(1, 1), "btnPause");
-        Shown<PauseView>().OnSectionSelect();
+        Tap(Shown<PauseView>(), "OnSectionSelect");
 
         Assert.True(Host.RunUntil(() => Shown<SectionSelectView>() != null, 5), "no section list");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
@@ -274,7 +272,7 @@ public class LevelFlowTests : IDisposable
         Assert.True(Part(result, "btnWatchVideo").activeSelf);
         Assert.Equal("30", Part(result, "goldText").GetComponent<Text>().text);
 
-        result.OnBtnWatchVideoClicked();
+        Tap(Part(result, "btnWatchVideo").GetComponent<Transform>(), "btnVideo");
 
         WaitForHud("Novice", 2);
         float reward = ServerConfig.GetInstance().ServerData.global.levelUpReward;
@@ -292,7 +290,7 @@ public class LevelFlowTests : IDisposable
         RemoteConfig.Instance = new RemoteConfig { interstitial_level_show = 1 };
         LevelManager.playGame(GameType.KAMI, 1, 1);
         WaitForHud("Novice", 1);
-        Complete().OnBtnNextClicked();
+        Tap(Complete(), "nextBtn");
         Host.Run(1);
 
         Assert.Contains(Host.Log, l => l == "[Ads] show interstitial: levelFinish");

@@ -30,9 +30,7 @@ public class ShopTests : IDisposable
     HomeView Home()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Assert.True(Host.RunUntil(() => Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
-        Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
-        Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
+        Boot.ClaimDailyGift();
         return home;
     }
 
@@ -64,15 +62,15 @@ public class ShopTests : IDisposable
     public void APurchaseIsAnsweredUnpaidGrantsNothingAndReportsTheFailure()
     {
         HomeView home = Home();
-        home.OnBtnGoldClicked();
+        Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         Assert.Equal(new[] { "$1.99", "$1.99", "$4.99", "$9.99", "$19.99" }, shop.shopContent.GetComponentsInChildren<ShopItem>().Select(item => item.price.text));
         PurchaseFailureReason? failure = null;
         IAPManager.instance.RegisterPurchaseEvent(product => { }, reason => failure = reason);
         int coins = Coins;
 
-        Pack(shop, IAPConfig.ID_240_COIN).OnBuyClick();
-        Pack(shop, IAPConfig.ID_REMOVE_AD).OnBuyClick();
+        Boot.Tap(Pack(shop, IAPConfig.ID_240_COIN), "OnBuyClick");
+        Boot.Tap(Pack(shop, IAPConfig.ID_REMOVE_AD), "OnBuyClick");
         Host.Run(1);
 
         Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
@@ -86,12 +84,12 @@ public class ShopTests : IDisposable
     public void APaidPurchaseAddsItsCoinsAndClosesTheShop()
     {
         HomeView home = Home();
-        home.OnBtnGoldClicked();
+        Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         int coins = Coins;
         StandardPurchasingModule.AnswerPaidForTests = true;
 
-        Pack(shop, IAPConfig.ID_660_COIN).OnBuyClick();
+        Boot.Tap(Pack(shop, IAPConfig.ID_660_COIN), "OnBuyClick");
         Host.Run(2);
 
         Assert.Equal(coins + 660, Coins);
@@ -102,7 +100,7 @@ public class ShopTests : IDisposable
     public void AShopVideoPaysItsRewardOnceAndClosesTheShop()
     {
         HomeView home = Home();
-        home.OnBtnGoldClicked();
+        Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         int coins = Coins, videos = GameData.GetVideoADCountForToday();
 
@@ -121,16 +119,16 @@ public class ShopTests : IDisposable
         int price = ServerConfig.Instance.ServerData.gameUnclock.GetUnlockGameCoin("NUMBERLINK");
         UnLockGameView unlock = UnlockNumberLink(home, price - 1);
 
-        unlock.OnBtnUnlockGameClicked();
-        Shop().OnBack();
+        Boot.Tap(unlock, "unlockObject");
+        Boot.Tap(Shop(), "btnBack");
         Assert.True(Host.RunUntil(() => Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView) != null, 5), "no video offer after the shop");
-        Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView).Close();
+        Boot.Tap(Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView), "Close");
         Host.Run(1);
         Assert.Equal(price - 1, Coins);
         Assert.False(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
 
         Coins = price;
-        unlock.OnBtnUnlockGameClicked();
+        Boot.Tap(unlock, "unlockObject");
         Host.Run(1);
 
         Assert.Equal(0, Coins);
@@ -142,9 +140,9 @@ public class ShopTests : IDisposable
     public void AShopOpenedFromAnotherScreenReportsPurchasesFromThere()
     {
         HomeView home = Home();
-        UnlockNumberLink(home, 0).OnBtnUnlockGameClicked();
+        Boot.Tap(UnlockNumberLink(home, 0), "unlockObject");
 
-        Pack(Shop(), IAPConfig.ID_240_COIN).OnBuyClick();
+        Boot.Tap(Pack(Shop(), IAPConfig.ID_240_COIN), "OnBuyClick");
 
         Assert.Equal(IAPFrom.other, Boot.Field<IAPFrom>(IAPManager.instance, "iAPFrom"));
     }
@@ -162,21 +160,21 @@ public class ShopTests : IDisposable
         HomeView home = Home();
         foreach (TimeRewardItem reward in ServerConfig.Instance.ServerData.timedReward.GetRewards())
             reward.weight = reward.rewardStr == "coin50" ? 1 : 0;
-        home.OnBtnTimeRewardClicked();
+        Boot.Tap(home, "OnBtnTimeRewardClicked");
         Host.Run(1);
         SlotView slot = Boot.Shown<SlotView>(UIType.SlotView);
         GameObject extraSpin = Boot.Field<GameObject>(slot, "panelDouble");
         int coins = Coins;
 
-        slot.OnBtnSpinClicked();
+        Boot.Tap(slot, "btnSpinAnimator");
         Assert.True(Host.RunUntil(() => extraSpin.activeSelf, 10), "no extra spin offered");
         Assert.Equal(new[] { "coin50", "coin50", "coin50" }, new[] { "s1", "s2", "s3" }.Select(reel => Landed(Boot.Field<SlotComponent>(slot, reel))));
         Assert.Equal(coins + 50, Coins);
 
-        slot.OnBtnWatchVideoClicked();
+        Boot.Tap(slot, "OnBtnWatchVideoClicked");
         Host.Run(1);
         Assert.Equal(Vector3.one, Boot.Field<GameObject>(slot, "panelNewPlayer").transform.localScale);
-        slot.OnBtnSpinClicked();
+        Boot.Tap(slot, "btnSpinAnimator");
         Assert.True(Host.RunUntil(() => Boot.Shown<SlotView>(UIType.SlotView) == null, 10), "the slot stayed open");
         Assert.Equal(coins + 100, Coins);
     }

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -120,6 +121,24 @@ namespace UnityEngine
             }
         }
 
+        static bool IsClosure(object o)
+        {
+            return o.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false);
+        }
+
+        /// <summary>A listener with a fixed argument: the lambda's captured parts (and the scopes it
+        /// nests in), pointed at the copies.</summary>
+        static object CopyClosure(object closure, Dictionary<object, object> map, int depth)
+        {
+            object copy = s_MemberwiseClone.Invoke(closure, null);
+            foreach (FieldInfo f in AllFields(copy.GetType()))
+            {
+                object v = f.GetValue(copy);
+                if (v != null) f.SetValue(copy, IsClosure(v) ? CopyClosure(v, map, depth) : Copy(v, map, depth + 1));
+            }
+            return copy;
+        }
+
         static object Copy(object v, Dictionary<object, object> map, int depth)
         {
             if (v is Object)
@@ -127,9 +146,14 @@ namespace UnityEngine
                 object mapped;
                 return map.TryGetValue(v, out mapped) ? mapped : v;
             }
-            object target;
-            if (v is Delegate call && call.Target != null && map.TryGetValue(call.Target, out target))
+            if (v is Delegate call && call.Target != null)
+            {
+                object target;
+                if (call.Target is Object) { if (!map.TryGetValue(call.Target, out target)) return v; }
+                else if (IsClosure(call.Target)) target = CopyClosure(call.Target, map, depth);
+                else return v;
                 return Delegate.CreateDelegate(call.GetType(), target, call.Method);
+            }
             if (v is Array arr)
             {
                 var copy = (Array)arr.Clone();

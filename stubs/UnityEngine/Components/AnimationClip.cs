@@ -1,9 +1,10 @@
-// Stand-in for Unity's engine: AnimationClip and RuntimeAnimatorController (clips have length 0).
+// Stand-in for Unity's engine: AnimationClip and RuntimeAnimatorController (a clip's length is 0 unless
+// the scene table gives one).
 namespace UnityEngine
 {
     public sealed class AnimationClip : Object
     {
-        public float length { get { return 0f; } }
+        public float length { get; set; }
     }
 
     public class RuntimeAnimatorController : Object

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Animator (records the state played; every state's length is 0).
+// Stand-in for Unity's engine: Animator (records the state played; nothing moves).
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -7,7 +7,7 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
-        /// <summary>None unless set: no prefab carries one here.</summary>
+        /// <summary>None unless the scene table gives one.</summary>
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         /// <summary>A stable hash of the name (FNV-1a), the same for Play(string) and Play(int).</summary>
