@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Kami;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Start
 {
@@ -9,12 +10,15 @@ namespace Start
     {
         static void Kami()
         {
-            // The board reads the current level on start; its mask, square background and the mask's
-            // circle are filled in by the engine.
+            // The board reads the current level on start and fills its palette (on a canvas) with one
+            // color button per color of the level; its mask, square background and the mask's circle are
+            // filled in by the engine.
             Host.Scenes["KamiGame"] = () =>
             {
                 Camera();
-                BaseKamiGame game = new GameObject("KamiGame").AddComponent<BaseKamiGame>();
+                KamiGame game = new GameObject("KamiGame").AddComponent<KamiGame>();
+                game.colorPanel = ViewChild<Image>(new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)), "palette").transform;
+                game.colorButtonPrefab = Resources.Load<GameObject>("Kami/KamiColorButton");
                 game.itemPrefab = Resources.Load<GameObject>("Kami/KamiItem");
                 game.itemHalfPrefab = Resources.Load<GameObject>("Kami/KamiItemHalf");
                 game.linePrefab = Resources.Load<GameObject>("Kami/KamiLine");
@@ -39,6 +43,11 @@ namespace Start
             Host.Prefabs["Kami/KamiItem"] = go => KamiItemPrefab(go, 0.5f);
             Host.Prefabs["Kami/KamiItemHalf"] = go => KamiItemPrefab(go, 0.25f);
             Host.Prefabs["Kami/KamiLine"] = go => go.AddComponent<KamiLineItem>();
+            Host.Prefabs["Kami/KamiColorButton"] = go =>
+            {
+                go.AddComponent<Image>();
+                go.AddComponent<Button>();
+            };
         }
 
         static void KamiItemPrefab(GameObject go, float colliderHeight)

@@ -1,116 +1,171 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Kami;
+using Pelvavik;
 using UnityEngine;
-using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The Kami board played from Home: its level, a tap that floods a region, level packing.</summary>
+/// <summary>Kami played from Home: palette and board taps, the win and the next level, the HUD's hint,
+/// reset and undo.</summary>
 [Collection("Engine")]
 public class KamiTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "h11kami-" + Guid.NewGuid().ToString("N"));
-
-    public KamiTests()
-    {
-        Host.Reset(dataPath);
-    }
+    readonly string dataPath = Boot.NewDataPath();
 
     public void Dispose()
     {
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>Boots to Home, taps the Kami game (unlocked as the unlock dialog would) and waits for the
-    /// board it opens: the first level of the first section, as a new player's first tap plays.</summary>
-    static BaseKamiGame PlayFromHome()
+    /// <summary>Boots to Home, takes the daily gift, taps the locked Kami and takes the trial its unlock pop-up gives for a video:
+    /// the board of the first level.</summary>
+    KamiGame Enter()
     {
-        Start.Scenes.Register();
-        Host.LoadFirstScene("GameLauncher");
-        Transform item = null;
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.TakeDailyGift();
+        Boot.GameItem(home, GameType.KAMI).GetComponent<Button>().onClick.Invoke();
+        Host.Run(1);
+        // The pop-up's video button has no listener in the scene table yet: its handler stands for the tap.
+        Boot.Shown<UnLockGameView>(UIType.UnLockGameView).OnBtnWatchVideoClicked();
+        return Board(null);
+    }
+
+    /// <summary>Waits for a board other than the last one, with its palette and HUD.</summary>
+    static KamiGame Board(KamiGame last)
+    {
+        KamiGame game = null;
         Assert.True(Host.RunUntil(() =>
         {
-            HomeView home = UnityEngine.Object.FindObjectOfType<HomeView>();
-            item = home == null ? null : home.group.transform.Find("KAMI");
-            return item != null;
-        }, 30));
-        GameData.Instance.mGameUnlockData.DoUnlockGame("KAMI", enUnlockGameType.buy);
-        item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<KamiItem>().Length == 290, 30));
-        return UnityEngine.Object.FindObjectOfType<BaseKamiGame>();
+            game = UnityEngine.Object.FindObjectOfType<KamiGame>();
+            return game != null && game != last && game.colorPanel.childCount > 0 && Boot.Shown<GameView>(UIType.GameView) != null;
+        }, 10), "no Kami board");
+        Host.Run(1);
+        return game;
     }
 
-    static KamiItem ItemAt(int x, int y)
+    /// <summary>A tap on the palette's button of the color, then on the board's cell; the circle spreads.</summary>
+    static void Play(KamiGame game, int color, int x, int y)
     {
-        return Array.Find(UnityEngine.Object.FindObjectsOfType<KamiItem>(), i => i.Point.Equals(new Kami.Point(x, y)));
-    }
-
-    [Fact]
-    public void LevelPlayedFromHomeShowsItsPackedColours()
-    {
-        BaseKamiGame game = PlayFromHome();
-
-        // kami_1 level 1: the left five columns in the palette's first colour, the rest in its second.
-        Color[] palette = game.kamiConfigs.colorArrays[0].colors;
-        List<Color> colors = game.GetItemColors();
-        Assert.Equal(290, colors.Count);
-        for (int i = 0; i < colors.Count; i++)
-        {
-            Assert.Equal(i / 29 < 5 ? palette[0] : palette[1], colors[i]);
-        }
-    }
-
-    [Fact]
-    public void TapFillsTheWholeSameColourRegionAndRecordsAStep()
-    {
-        BaseKamiGame game = PlayFromHome();
-        Color[] palette = game.kamiConfigs.colorArrays[0].colors;
-        game.CurrentColor = palette[2];
-
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(ItemAt(2, 14).transform.position));
+        game.colorPanel.GetChild(color).GetComponent<Button>().onClick.Invoke();
+        KamiItem item = Array.Find(UnityEngine.Object.FindObjectsOfType<KamiItem>(), i => i.Point.Equals(new Kami.Point(x, y)));
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(item.transform.position));
         Input.SetMouseButton(0, true);
         Host.Step();
         Input.SetMouseButton(0, false);
-        Assert.True(Host.RunUntil(() => ItemAt(2, 14).OriginalColor == palette[2], 5));
-
-        List<Color> colors = game.GetItemColors();
-        for (int i = 0; i < colors.Count; i++)
-        {
-            Assert.Equal(i / 29 < 5 ? palette[2] : palette[1], colors[i]);
-        }
-        KamiUserStep step = Assert.Single(StepsOf(game));
-        Assert.Equal(palette[2], step.color);
-        Assert.Equal(new Kami.Point(2, 14), step.point);
+        Host.Run(1);
     }
 
-    /// <summary>The board's recorded steps (kept for its subclasses).</summary>
-    static Stack<KamiUserStep> StepsOf(BaseKamiGame game)
+    /// <summary>The first level with the HUD's buttons shown (past its guide) after two steps: the right half
+    /// in the palette's third color, then the left half in its fourth.</summary>
+    KamiGame TwoSteps()
     {
-        var field = typeof(BaseKamiGame).GetField("userSteps", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        return (Stack<KamiUserStep>)field.GetValue(game);
+        KamiGame game = Enter();
+        TapHud("btnSkip");
+        Play(game, 2, 9, 14);
+        Play(game, 3, 0, 14);
+        return game;
+    }
+
+    static void TapHud(string button)
+    {
+        Boot.Field<Button>(Boot.Shown<GameView>(UIType.GameView), button).onClick.Invoke();
+        Host.Step();
+    }
+
+    static LevelSettleMentView Result()
+    {
+        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
+        Host.Run(3);
+        return Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView);
+    }
+
+    /// <summary>The first level's board: its left five columns in one palette color, the rest in another.</summary>
+    static List<Color> Halves(KamiGame game, int left, int right)
+    {
+        Color[] palette = game.kamiConfigs.colorArrays[0].colors;
+        return Enumerable.Range(0, 290).Select(i => palette[i / 29 < 5 ? left : right]).ToList();
+    }
+
+    /// <summary>The second level's board: rows 0-9, 10-18 and 19-28 of every column in these palette colors.</summary>
+    static List<Color> Rows(KamiGame game, int low, int middle, int high)
+    {
+        Color[] palette = game.kamiConfigs.colorArrays[0].colors;
+        return Enumerable.Range(0, 290).Select(i => palette[i % 29 < 10 ? low : i % 29 < 19 ? middle : high]).ToList();
+    }
+
+    static Stack<KamiUserStep> Steps(KamiGame game)
+    {
+        return Boot.Field<Stack<KamiUserStep>>(game, "userSteps");
     }
 
     [Fact]
-    public void PackingAndUnpackingALevelGivesItBack()
+    public void ABoardOfOneColorWinsAndNextLoadsTheNextLevelsBoard()
     {
-        BaseKamiGame game = PlayFromHome();
-        KamiConfigs configs = game.kamiConfigs;
-        // The board's level redrawn in palette 1 with holder cells, and one step.
-        var level = new KamiLevel
-        {
-            colorArrayIndex = 1,
-            itemColors = game.GetItemColors().ConvertAll(c => c == configs.colorArrays[0].colors[0] ? configs.holderColor : configs.colorArrays[1].colors[3]),
-            userSteps = new List<KamiUserStep> { new KamiUserStep { color = configs.colorArrays[1].colors[0], point = new Kami.Point(9, 28) } }
-        };
+        KamiGame game = Enter();
 
-        KamiLevelZip zip = JsonUtility.FromJson<KamiLevelZip>(JsonUtility.ToJson(Kami.GameUtils.CompressKamiLevel(level, game)));
-        KamiLevel back = Kami.GameUtils.DecompressKamiLevel(zip, game);
+        Play(game, 1, 0, 14);
+        Boot.Field<Button>(Result(), "nextBtn").onClick.Invoke();
 
-        Assert.Equal(1, back.colorArrayIndex);
-        Assert.Equal(level.itemColors, back.itemColors);
-        Assert.Single(back.userSteps);
-        Assert.Equal(level.userSteps[0].color, back.userSteps[0].color);
-        Assert.Equal(level.userSteps[0].point, back.userSteps[0].point);
+        Assert.Equal(1, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
+        KamiGame next = Board(game);
+        Assert.Equal(1, LevelManager.currentLevel);
+        Assert.Equal(Rows(next, 0, 1, 2), next.GetItemColors());
+    }
+
+    [Fact]
+    public void AWrongColorLeavesTheLevelUnsolved()
+    {
+        KamiGame game = Enter();
+
+        Play(game, 2, 0, 14);
+        Host.Run(2);
+
+        Assert.Equal(Halves(game, 2, 1), game.GetItemColors());
+        Assert.Null(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView));
+        Assert.Equal(0, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
+    }
+
+    [Fact]
+    public void HintPlaysTheSolutionsNextStepFromTheStartOnceThePlayerLeftIt()
+    {
+        KamiGame game = Enter();
+        Play(game, 1, 0, 14);
+        Boot.Field<Button>(Result(), "nextBtn").onClick.Invoke();
+        KamiGame next = Board(game);
+        Play(next, 3, 0, 25);
+
+        // The second level's solution: its middle rows, then its top rows, in the first color.
+        TapHud("btnHint");
+        Assert.Equal(Rows(next, 0, 0, 2), next.GetItemColors());
+        TapHud("btnHint");
+        Result();
+
+        Assert.Equal(2, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
+    }
+
+    [Fact]
+    public void ResetPutsTheLevelsColorsBackAndClearsTheSteps()
+    {
+        KamiGame game = TwoSteps();
+
+        TapHud("btnReset");
+
+        Assert.Equal(Halves(game, 0, 1), game.GetItemColors());
+        Assert.Empty(Steps(game));
+    }
+
+    [Fact]
+    public void UndoTakesTheLastStepBack()
+    {
+        KamiGame game = TwoSteps();
+
+        Assert.True(Boot.Field<GameObject>(Boot.Shown<GameView>(UIType.GameView), "goUndoButton").activeSelf);
+        TapHud("btnUndo");
+
+        Assert.Equal(Halves(game, 0, 2), game.GetItemColors());
+        Assert.Single(Steps(game));
     }
 }

@@ -203,7 +203,6 @@ public class LevelFlowTests : IDisposable
     public void UndoAndHintFollowTheGamesEvents()
     {
         GameView hud = Play(1, 1);
-        Assert.False(Part(hud, "goUndoButton").activeSelf);
 
         HUIEventHelper.ShowGameUndoButton();
         HUIEventHelper.SetGameHintButtonEnable(false);

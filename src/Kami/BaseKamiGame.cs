@@ -55,9 +55,6 @@ namespace Kami
             itemLayer = itemPrefab.layer;
             CalculateSize();
             IsAllPointAlive = true;
-            // The level played from Home: its section holds one packed level (KamiLevelZip JSON) per line.
-            string levelJson = Pelvavik.GameConfig.GetSectionStr(GameType.KAMI, LevelManager.currentSection).Split('\n')[LevelManager.currentLevel];
-            SetItemColors(GameUtils.DecompressKamiLevel(JsonUtility.FromJson<KamiLevelZip>(levelJson), this).itemColors);
         }
 
         protected virtual void Update()
