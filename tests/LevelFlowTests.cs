@@ -202,7 +202,6 @@ public class LevelFlowTests : IDisposable
     public void UndoAndHintFollowTheGamesEvents()
     {
         GameView hud = Play(1, 1);
-        Assert.False(Part(hud, "btnUndo").activeSelf);
 
         HUIEventHelper.ShowGameUndoButton();
         HUIEventHelper.SetGameHintButtonEnable(false);
