@@ -59,8 +59,9 @@ namespace Start
             Host.Prefabs["Blocks/BlocksEdge"] = go => go.AddComponent<LineRenderer>();
 
             // Level design tool: the generated or loaded levels in a list (a row per level with its
-            // preview grid, tick and edit button) and the edit panel, hidden until a row is edited.
-            // Its buttons call the selector's public methods; the input fields are its Text fields.
+            // preview grid, tick and edit button) and the edit panel, hidden until a row is edited
+            // (cells to paint, brushes, size). Their buttons are bound to the selector's and the
+            // panel's public methods; what is typed in their fields shows in their Text fields.
             Host.Scenes["BlocksLevelSelector"] = () =>
             {
                 Camera();
@@ -80,9 +81,29 @@ namespace Start
                 modify.colorPrefab = Resources.Load<GameObject>("Blocks/BlocksLevelModifyColorItem");
                 modify.cellPrefab = Resources.Load<GameObject>("Blocks/BlocksLevelModifyCellStatusItem");
                 selector.panelModify.SetActive(false);
+                Buttons(selector, selector.clear, selector.generateNewData, selector.selectFront50, selector.selectFront100,
+                    selector.loadData, selector.showOnlySelected, selector.save, selector.exchange, selector.insert);
+                Typed(selector, "chapterCount", "pieceCount", "shapeIndex", "oriIndexText", "newIndexText");
+                Buttons(modify, modify.setCellCount, modify.clear, modify.save, modify.back);
+                Typed(modify, "cellCountView", "colorCountView");
             };
             Host.Prefabs["Blocks/BlocksLevelSelectorItem"] = go =>
-                go.AddComponent<BlocksLevelSelectorItem>().imagePrefb = Resources.Load<GameObject>("Blocks/BlocksLevelSelectorCell");
+            {
+                BlocksLevelSelectorItem item = go.AddComponent<BlocksLevelSelectorItem>();
+                item.imagePrefb = Resources.Load<GameObject>("Blocks/BlocksLevelSelectorCell");
+                Bind(item, item.onChecked, "toggle");
+                Bind(item, item.modifyItem);
+            };
+            Host.Prefabs["Blocks/BlocksLevelModifyCellStatusItem"] = go =>
+            {
+                BlocksLevelModifyCellStatusItem cell = go.AddComponent<BlocksLevelModifyCellStatusItem>();
+                Bind(cell, cell.onClicked);
+            };
+            Host.Prefabs["Blocks/BlocksLevelModifyColorItem"] = go =>
+            {
+                BlocksLevelModifyColorItem brush = go.AddComponent<BlocksLevelModifyColorItem>();
+                Bind(brush, brush.onChecked, "toggle");
+            };
         }
 
         static void BlocksCell(GameObject go, Vector2 pivot)

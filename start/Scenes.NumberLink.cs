@@ -22,14 +22,18 @@ namespace Start
                 game.gameMesssageEvent.AddListener(controller.OnGameMessage);
             };
             // The level tool: the board is made first so that it has started when the controller's
-            // dropdowns first call it; the saved levels are kept by a helper beside the controller.
+            // dropdowns first call it; the saved levels are kept by a helper beside the controller,
+            // whose buttons generate, link, save and preview.
             Host.Scenes["NumberLinkLevelGenerator"] = () =>
             {
                 LevelGenerator generator = NumberLinkBoard<LevelGenerator>("LevelGenerator");
                 GameObject tool = new GameObject("GeneratorController", typeof(NumberLinkLevelHelper));
-                tool.AddComponent<GeneratorController>().levelGenerator = generator;
+                GeneratorController controller = tool.AddComponent<GeneratorController>();
+                controller.levelGenerator = generator;
+                Buttons(controller, controller.GeneratePoint, controller.LinkNumber, controller.SaveLevel, controller.PreviewLevel);
             };
-            // The tool's preview of the saved levels.
+            // The tool's preview of the saved levels, with its buttons (previous, next, delete, reset,
+            // hint, the order panel's open, swap and close, back).
             Host.Scenes["NumberLinkLevelPreview"] = () =>
             {
                 NumberLinkGame game = NumberLinkBoard<NumberLinkGame>("NumberLinkGame");
@@ -38,6 +42,8 @@ namespace Start
                 preview.linkGame = game;
                 game.successEvent = new UnityEvent();
                 game.successEvent.AddListener(preview.OnGameSuccess);
+                Buttons(preview, preview.PreviewLevel, preview.NextLevel, preview.DeleteCurrentLevel, preview.ResetLevel, preview.ShowLevelHint,
+                    preview.LevelOrderSetting, preview.ChangeLevelOrder, preview.CloseSetting, preview.Back);
             };
             Host.Prefabs["NumberLink/Line"] = go =>
             {

@@ -25,7 +25,8 @@ namespace Start
                 new GameObject("OneStrokeGuideManager").AddComponent<OneStrokeGuideManager>();
             };
 
-            // The level tool on the same grid: a press on a node draws the solution (OneStrokeLevelGenerator).
+            // The level tool on the same grid: a press on a node draws the solution (OneStrokeLevelGenerator);
+            // the save button writes the level (its result, whether the file was written, is dropped).
             Host.Scenes["OneStrokeLevelGenerator"] = () =>
             {
                 Camera();
@@ -35,6 +36,7 @@ namespace Start
                 generator.linesPanel = OneStrokePanel("Lines", canvas, 0);
                 generator.nodesPanel = OneStrokePanel("Nodes", canvas, 0);
                 new GameObject("OneStrokeAreaUtils").AddComponent<OneStrokeAreaUtils>().gameAreaPanel = area;
+                Bind(generator, () => generator.save(), "save");
             };
 
             // The rules guide pages through one page per rule (more than one line, direction, trigger,

@@ -29,10 +29,11 @@ namespace Start
             // Level design tool, on a canvas in screen pixels (the camera sees 1080 x 1920): the
             // level list (generate, load, convert, select, save, exchange, insert; a row per level
             // with its outline preview, tick and edit button) and the editor panel, hidden until a
-            // row is edited: a 990-pixel grid of nodes to click pieces into (the node, line and row
-            // line prefabs are made by the engine), and TouchManager's right-click undo and obstacle
-            // marking over the square between the outer nodes' middles. Its buttons call the public
-            // methods; the input fields are its Text fields.
+            // row is edited: a 990-pixel grid of nodes to click pieces into (the line and row line
+            // prefabs are made by the engine), and TouchManager's right-click undo and obstacle
+            // marking over the square between the outer nodes' middles. Their buttons are bound to the
+            // selector's and the editor's public methods, a node's to its OnNodeClicked; what is typed
+            // in their fields shows in their Text fields.
             Host.Scenes["TangramLevelSelector"] = () =>
             {
                 Camera();
@@ -62,9 +63,25 @@ namespace Start
                 editor.cells = TangramPanel("Cells", selector.modifyPanel, new Vector2(0, 100), new Vector2(990, 990));
                 editor.cells.AddComponent<GridLayoutGroup>();
                 selector.modifyPanel.AddComponent<TouchManager>().cellAreaPanel = TangramPanel("CellArea", selector.modifyPanel, new Vector2(0, 100), new Vector2(900, 900));
+                editor.nodePrefab = Resources.Load<GameObject>("Tangram/TangramGeneratorNode");
+                Buttons(selector, selector.clear, selector.generateNewData, selector.selectFront50, selector.selectFront100,
+                    selector.loadData, selector.convertLevelData, selector.showOnlySelected, selector.save, selector.exchange, selector.insert);
+                Typed(selector, "chapterCount", "pieceCount", "oriIndexText", "newIndexText");
+                Buttons(editor, editor.setCellCount, editor.clear, editor.save, editor.back);
+                Typed(editor, "cellCountView");
             };
             // A row takes the list's ScrollCellIndex message.
-            Host.Prefabs["Tangram/TangramLevelSelectorItem"] = go => go.AddComponent<TangramLevelSelectorItem>();
+            Host.Prefabs["Tangram/TangramLevelSelectorItem"] = go =>
+            {
+                TangramLevelSelectorItem item = go.AddComponent<TangramLevelSelectorItem>();
+                Bind(item, item.onChecked, "toggle");
+                Bind(item, item.modifyButtonClicked);
+            };
+            Host.Prefabs["Tangram/TangramGeneratorNode"] = go =>
+            {
+                TangramGeneratorNodeController node = go.AddComponent<TangramGeneratorNodeController>();
+                Bind(node, node.OnNodeClicked);
+            };
         }
 
         /// <summary>A panel of the given size centred at position in its parent (none: in the world).</summary>

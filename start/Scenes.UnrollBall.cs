@@ -19,22 +19,28 @@ namespace Start
                     Resources.Load<GameObject>("UnrollBall/GuideHand");
             };
             // The level tool: a 4x4 board with the counts its dropdowns show first (blanks 2, path 4,
-            // decoys 0); the saved levels are kept by a helper beside the controller.
+            // decoys 0); the saved levels are kept by a helper beside the controller, whose buttons
+            // generate, find the path, fill, shuffle, save and preview.
             Host.Scenes["UnrollBallLevelGenerator"] = () =>
             {
                 LevelGenerator generator = UnrollBallBoard<LevelGenerator>("LevelGenerator");
                 generator.cellSize = 4;
                 generator.emptyCellCount = 2;
                 generator.pathPointCount = 4;
-                new GameObject("LevelGeneratorController", typeof(LevelDataHelper)).AddComponent<LevelGeneratorController>();
+                LevelGeneratorController controller = new GameObject("LevelGeneratorController", typeof(LevelDataHelper)).AddComponent<LevelGeneratorController>();
+                Buttons(controller, controller.GenerateLevel, controller.FindPath, controller.FillEmptyCell, controller.ShufflePointsOnPath,
+                    controller.SaveLevel, controller.PreviewLevel);
             };
-            // The tool's preview of the saved levels.
+            // The tool's preview of the saved levels, with its buttons (previous, next, hint, reset,
+            // check, delete, the order panel's open, reorder and close, back).
             Host.Scenes["UnrollBallLevelPreview"] = () =>
             {
                 UnrollBallGame game = UnrollBallBoard<UnrollBallGame>("UnrollBallGame");
                 game.ballPrefab = Resources.Load<GameObject>("UnrollBall/Ball");
                 game.circlePointOffset = 0.3f;
-                new GameObject("GamePreview", typeof(LevelDataHelper)).AddComponent<GamePreview>();
+                GamePreview preview = new GameObject("GamePreview", typeof(LevelDataHelper)).AddComponent<GamePreview>();
+                Buttons(preview, preview.PrevLevel, preview.NextLevel, preview.LevelHints, preview.ResetLevel, preview.CheckLevelConnection,
+                    preview.DeleteCurrentLevel, preview.AdjustLevelOrder, preview.ReorderLevel, preview.CloseLevelPanel, preview.Back);
             };
             // A tile: its line, lock, hint and hole pictures, shown by the code when needed.
             Host.Prefabs["UnrollBall/Item"] = go =>

@@ -27,13 +27,15 @@ namespace Start
             Views();
             GameViews();
             ShopViews();
-            // Sudoku generator tool: its buttons call genEnd, genStart and save; the cell template shows
-            // its digit in child 0.
+            // Sudoku generator tool: its buttons call genEnd, genStart and save, the count of blanks is
+            // typed in a field; the cell template shows its digit in child 0.
             Host.Scenes["SudokuGen"] = () =>
             {
                 SudokuGen gen = new GameObject("SudokuGen").AddComponent<SudokuGen>();
                 gen.cell = new GameObject("cell");
                 new GameObject("Text", typeof(UnityEngine.UI.Text)).transform.SetParent(gen.cell.transform);
+                Buttons(gen, gen.genEnd, gen.genStart, gen.save);
+                Typed(gen, "emptyCellCount");
             };
         }
 
@@ -46,6 +48,25 @@ namespace Start
             Button button = Part<Button>(view, field ?? handler.Method.Name);
             button.onClick.AddListener(handler);
             return button;
+        }
+
+        /// <summary>A prefab's buttons, one bound to each handler as Bind binds one.</summary>
+        static void Buttons(Component view, params UnityAction[] handlers)
+        {
+            foreach (UnityAction handler in handlers) Bind(view, handler);
+        }
+
+        /// <summary>
+        /// A prefab's input fields: each shows what the player types in the view's Text field of that
+        /// name (found or made as Part finds it), its text component.
+        /// </summary>
+        static void Typed(Component view, params string[] fields)
+        {
+            foreach (string field in fields)
+            {
+                Text shown = Part<Text>(view, field);
+                shown.gameObject.AddComponent<InputField>().textComponent = shown;
+            }
         }
 
         /// <summary>A prefab's toggle with its persistent listener, found or made as Bind finds a button.</summary>
