@@ -295,9 +295,8 @@ public class BlocksTests : IDisposable
 
     static BlocksLevelSelector Generate(BlocksLevelSelector tool, int pieces)
     {
-        tool.pieceCount.text = pieces.ToString();
-        tool.shapeIndex.text = "";
-        tool.generateNewData();
+        Boot.Type(tool.pieceCount, pieces.ToString());
+        Boot.Tap(tool, "generateNewData");
         Host.Step();
         return tool;
     }
@@ -336,16 +335,21 @@ public class BlocksTests : IDisposable
         string file = Path.Combine(Directory.GetCurrentDirectory(), "Blocks", "BlocksChapterData_97.json");
         try
         {
-            tool.chapterCount.text = "97";
-            tool.save();
+            Boot.Type(tool.chapterCount, "97");
+            Boot.Tap(tool, "save");
             Assert.False(File.Exists(file));
 
-            tool.selectFront50();
-            tool.save();
+            // Fifty ticked, then the first row's tick taken off and put back.
+            Boot.Tap(tool, "selectFront50");
+            Toggle tick = tool.ScrollList.content.GetChild(0).GetComponent<BlocksLevelSelectorItem>().toggle;
+            tick.isOn = false;
+            Assert.Equal("49", tool.selectedCount.text);
+            tick.isOn = true;
+            Boot.Tap(tool, "save");
             Assert.True(File.Exists(file));
 
-            tool.clear();
-            tool.loadData();
+            Boot.Tap(tool, "clear");
+            Boot.Tap(tool, "loadData");
             Assert.Equal(50, tool.levels.Count);
             Assert.Equal(50, tool.selectedIndex.Count);
             Assert.Equal(JsonUtility.ToJson(BlocksLevelManager.LoadChapterDataFromGenerator(97).getLevels()[49]), JsonUtility.ToJson(tool.levels[49]));
@@ -361,14 +365,14 @@ public class BlocksTests : IDisposable
     {
         BlocksLevelSelector tool = Generate(OpenTool(), 4);
         BlocksLevelData a = tool.levels[0], b = tool.levels[1], c = tool.levels[2];
-        tool.oriIndexText.text = "1";
-        tool.newIndexText.text = "3";
+        Boot.Type(tool.oriIndexText, "1");
+        Boot.Type(tool.newIndexText, "3");
 
-        tool.exchange();
+        Boot.Tap(tool, "exchange");
         Assert.Same(c, tool.levels[0]);
         Assert.Same(a, tool.levels[2]);
 
-        tool.insert();
+        Boot.Tap(tool, "insert");
         Assert.Equal(new[] { b, a, c }, tool.levels.GetRange(0, 3));
     }
 
@@ -376,7 +380,7 @@ public class BlocksTests : IDisposable
     public void EditingALevelPaintsItsCellsAndSetsItsSize()
     {
         BlocksLevelSelector tool = Generate(OpenTool(), 4);
-        tool.ScrollList.content.GetChild(0).GetComponent<BlocksLevelSelectorItem>().modifyItem();
+        Boot.Tap(tool.ScrollList.content.GetChild(0), "modifyItem");
         Host.Step();
         BlocksLevelModify modify = BlocksLevelModify.instance;
         Assert.True(modify.gameObject.activeInHierarchy);
@@ -384,20 +388,20 @@ public class BlocksTests : IDisposable
 
         // The border brush (last in the palette) on the first cell.
         Transform colors = modify.pieceColors.transform;
-        colors.GetChild(colors.childCount - 1).GetComponent<BlocksLevelModifyColorItem>().onChecked(true);
-        modify.grid.transform.GetChild(0).GetComponent<BlocksLevelModifyCellStatusItem>().onClicked();
-        modify.save();
+        colors.GetChild(colors.childCount - 1).GetComponent<BlocksLevelModifyColorItem>().toggle.isOn = true;
+        Boot.Tap(modify.grid.transform.GetChild(0), "onClicked");
+        Boot.Tap(modify, "save");
         Assert.Equal(BlocksLevelGenerator.STATUS_NO_CELL, tool.levels[0].getCellsStatus()[0][0]);
 
-        modify.cellCountView.text = "7";
-        modify.colorCountView.text = "3";
-        modify.setCellCount();
+        Boot.Type(modify.cellCountView, "7");
+        Boot.Type(modify.colorCountView, "3");
+        Boot.Tap(modify, "setCellCount");
         Host.Step();
         Assert.Equal(49, modify.grid.transform.childCount);
-        colors.GetChild(1).GetComponent<BlocksLevelModifyColorItem>().onChecked(true);
-        modify.grid.transform.GetChild(7 * 2 + 3).GetComponent<BlocksLevelModifyCellStatusItem>().onClicked();
-        modify.save();
-        modify.back();
+        colors.GetChild(1).GetComponent<BlocksLevelModifyColorItem>().toggle.isOn = true;
+        Boot.Tap(modify.grid.transform.GetChild(7 * 2 + 3), "onClicked");
+        Boot.Tap(modify, "save");
+        Boot.Tap(modify, "back");
         Assert.Equal(7, tool.levels[0].getCellsStatus().Count);
         Assert.Equal(2, tool.levels[0].getCellsStatus()[2][3]);
         Assert.True(tool.panelSelector.activeInHierarchy);

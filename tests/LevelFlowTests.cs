@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Boot;
 
 /// <summary>Playing a level from the hub: the game HUD, pause, completion, the result screen and where
 /// it leads. Kami stands for every game: its level manager loads its scene and the test reports the
@@ -26,19 +27,6 @@ public class LevelFlowTests : IDisposable
     {
         T view = UnityEngine.Object.FindObjectOfType<T>();
         return view != null && view.gameObject.activeInHierarchy ? view : null;
-    }
-
-    /// <summary>A child of a view by name (not Transform.Find, which makes missing ones on placeholders).</summary>
-    static GameObject Part(Component view, string name)
-    {
-        foreach (Transform child in view.transform)
-            if (child.name == name) return child.gameObject;
-        return null;
-    }
-
-    static void Tap(Component view, string button)
-    {
-        Part(view, button).GetComponent<Button>().onClick.Invoke();
     }
 
     static List<BaseContext> Stack()

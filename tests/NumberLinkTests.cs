@@ -260,29 +260,27 @@ public class NumberLinkTests : IDisposable
         LevelGenerator generator = UnityEngine.Object.FindObjectOfType<LevelGenerator>();
         GeneratorController tool = UnityEngine.Object.FindObjectOfType<GeneratorController>();
 
-        tool.SaveLevel(); // an empty board
+        Boot.Tap(tool, "SaveLevel"); // an empty board
         Assert.Equal("所有的点必须相连", tool.toastText.text);
 
         tool.pointDropdown.value = 8; // 9 numbers: the whole 5x5 lattice, every neighbour double-linked
         Host.Run(0.5f);
-        tool.SaveLevel();
+        Boot.Tap(tool, "SaveLevel");
         Assert.Equal("关卡保存成功", tool.toastText.text);
         Tap(Cell(generator, 1, 0)); // one line fewer: a new level, the first one kept
-        tool.SaveLevel();
+        Boot.Tap(tool, "SaveLevel");
         Assert.Equal("关卡保存成功", tool.toastText.text);
 
-        tool.PreviewLevel();
+        Boot.Tap(tool, "PreviewLevel");
         NumberLinkGame game = Board("NumberLinkLevelPreview");
         NumberLinkPreviewController preview = UnityEngine.Object.FindObjectOfType<NumberLinkPreviewController>();
         Assert.Equal("Level:2/2", preview.textLevel.text);
         Assert.Equal(3, Count(game, 0, 0));
-        preview.PreviewLevel();
+        Boot.Tap(preview, "PreviewLevel");
         Assert.Equal("Level:1/2", preview.textLevel.text);
         Assert.Equal(4, Count(game, 0, 0));
 
-        preview.ShowLevelHint();
-        preview.ShowLevelHint();
-        preview.ShowLevelHint();
+        for (int i = 0; i < 3; i++) Boot.Tap(preview, "ShowLevelHint");
         Assert.InRange(HintLines(game), 1, 24);
     }
 }

@@ -217,12 +217,12 @@ public class OneStrokeTests : IDisposable
         Host.LoadFirstScene("OneStrokeLevelGenerator");
         Host.Step();
         OneStrokeLevelGenerator generator = OneStrokeLevelGenerator.instance;
-        generator.chapterIndex = 2;
+        generator.chapterIndex = 2; // the chapter and the one-way mode are the tool's inspector settings
         // A triangle: two-way 30-34, 34-58, then one-way 58 to 30.
         foreach (int node in new[] { 30, 34, 58 }) Press(node);
         generator.oneWay = true;
         Press(30);
-        Assert.True(generator.save());
+        Boot.Tap(generator, "save");
         string file = Path.Combine("OneStroke", "OneStrokeChapterData_2.json");
         string text = File.ReadAllText(file);
         File.Delete(file);

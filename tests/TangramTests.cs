@@ -224,8 +224,8 @@ public class TangramTests : IDisposable
     public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPieces()
     {
         TangramLevelSelector selector = Editor();
-        selector.pieceCount.text = "5";
-        selector.generateNewData();
+        Boot.Type(selector.pieceCount, "5");
+        Boot.Tap(selector, "generateNewData");
 
         Assert.Equal(200, selector.levels.Count);
         foreach (LevelData level in selector.levels)
@@ -247,7 +247,7 @@ public class TangramTests : IDisposable
     static void ClickNodes(params int[] points)
     {
         for (int i = 0; i < points.Length; i += 2)
-            TangramLevelGenerator2.instance.nodes[points[i + 1]][points[i]].OnNodeClicked();
+            Boot.Tap(TangramLevelGenerator2.instance.nodes[points[i + 1]][points[i]], "OnNodeClicked");
     }
 
     /// <summary>Presses and releases a mouse button at a point of the editor's grid.</summary>
@@ -267,9 +267,9 @@ public class TangramTests : IDisposable
     public void ClosedPolygonsDrawnInTheEditorBecomeTheLevelsPiecesAndObstacles()
     {
         TangramLevelSelector selector = Editor();
-        selector.pieceCount.text = "4";
-        selector.generateNewData();
-        selector.ScrollList.content.GetChild(0).GetComponent<TangramLevelSelectorItem>().modifyButtonClicked();
+        Boot.Type(selector.pieceCount, "4");
+        Boot.Tap(selector, "generateNewData");
+        Boot.Tap(selector.ScrollList.content.GetChild(0), "modifyButtonClicked");
         Host.Run(0.5f);
         TangramLevelGenerator2 editor = TangramLevelGenerator2.instance;
         // Each of the 11 x 11 grid's 220 edges is drawn once from each end.
@@ -291,7 +291,7 @@ public class TangramTests : IDisposable
         // In obstacle mode a click inside the right half marks it.
         editor.zhangai.isOn = true;
         MouseClick(0, new Vector2(9, 3));
-        editor.save();
+        Boot.Tap(editor, "save");
 
         LevelData level = selector.levels[0];
         Assert.Same(left, Assert.Single(level.getPieces()));

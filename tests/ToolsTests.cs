@@ -31,11 +31,11 @@ public class ToolsTests : IDisposable
         bool existed = File.Exists(file);
         try
         {
-            // The buttons, then the count typed in the field.
-            gen.genEnd();
-            gen.emptyCellCount.text = "30";
-            gen.genStart();
-            gen.save();
+            // The buttons, the count typed in its field before genStart.
+            Boot.Tap(gen, "genEnd");
+            Boot.Type(gen.emptyCellCount, "30");
+            Boot.Tap(gen, "genStart");
+            Boot.Tap(gen, "save");
             Host.Step();
 
             int[] saved = File.ReadAllLines(file).Last().Split('|').Select(int.Parse).ToArray();

@@ -175,10 +175,10 @@ public class UnrollBallTests : IDisposable
         tool.blankDropdown.value = 1;
         tool.pathPointDropdown.value = 3;
         tool.distractionDropdown.value = 1;
-        tool.GenerateLevel();
-        tool.FindPath();
+        Boot.Tap(tool, "GenerateLevel");
+        Boot.Tap(tool, "FindPath");
         Assert.True(Host.RunUntil(() => Boot.Field<List<int>>(tool.levelGenerator, "pathHints").Count > 0, 10));
-        tool.FillEmptyCell();
+        Boot.Tap(tool, "FillEmptyCell");
         return tool;
     }
 
@@ -189,7 +189,7 @@ public class UnrollBallTests : IDisposable
         // The shuffle's slides, seen frame by frame as (from, to) of the tile that moved.
         List<int[]> slides = new List<int[]>();
         int[] last = Values(tool.levelGenerator);
-        tool.ShufflePointsOnPath();
+        Boot.Tap(tool, "ShufflePointsOnPath");
         do
         {
             int[] now = Values(tool.levelGenerator);
@@ -204,8 +204,8 @@ public class UnrollBallTests : IDisposable
             Host.Step();
         } while (Boot.Field<bool>(tool.levelGenerator, "isShuffling"));
         Assert.NotEmpty(slides);
-        tool.SaveLevel();
-        tool.PreviewLevel();
+        Boot.Tap(tool, "SaveLevel");
+        Boot.Tap(tool, "PreviewLevel");
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "UnrollBallLevelPreview", 5));
         Host.Run(0.5f);
 
