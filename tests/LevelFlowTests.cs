@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Boot;
 
 /// <summary>Playing a level from the hub: the game HUD, pause, completion, the result screen and where
 /// it leads. Kami stands for every game: its level manager loads its scene and the test reports the
@@ -26,17 +27,6 @@ public class LevelFlowTests : IDisposable
     {
         T view = UnityEngine.Object.FindObjectOfType<T>();
         return view != null && view.gameObject.activeInHierarchy ? view : null;
-    }
-
-    /// <summary>A child of a view by name (not Transform.Find, which makes missing ones on placeholders).</summary>
-    static GameObject Part(Component view, string name)
-    {
-        return Boot.Descendant(view.transform, name);
-    }
-
-    static void Tap(Component view, string button)
-    {
-        Boot.Tap(view, button);
     }
 
     static List<BaseContext> Stack()
