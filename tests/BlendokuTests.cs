@@ -24,6 +24,7 @@ public class BlendokuTests : IDisposable
     HomeView Home()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("BLENDOKU", enUnlockGameType.buy);
         return home;
     }
@@ -124,7 +125,7 @@ public class BlendokuTests : IDisposable
         // The result screen's next button: level 2 (clone) in the same scene.
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LevelSettleMentView>() != null, 5), "no result screen");
         Host.Run(3);
-        UnityEngine.Object.FindObjectOfType<LevelSettleMentView>().OnBtnNextClicked();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<LevelSettleMentView>(), "nextBtn");
         Assert.True(Host.RunUntil(() => Cells().Any(c => c.getData().cloneIndex != -1), 5), "next level not shown");
     }
 
@@ -135,7 +136,7 @@ public class BlendokuTests : IDisposable
         LevelManager.playNewbieLevel(GameType.BLENDOKU);
         Assert.True(Host.RunUntil(() => BlendokuController.Instance != null, 10), "no game scene");
         Host.Step();
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
         Host.Run(6);
         Assert.Null(UnityEngine.Object.FindObjectOfType<GuideHand>());
@@ -206,12 +207,12 @@ public class BlendokuTests : IDisposable
         Play(2, 0);
         GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
-        view.OnBtnHintClicked();
+        Boot.Tap(view, "btnHint");
         GameItemController cell = Cells().First(c => !c.isFixed() && !c.isCorrect());
         Tap(cell);
         Assert.True(cell.isFixed() && cell.isCorrect());
 
-        view.OnBtnResetClicked();
+        Boot.Tap(view, "btnReset");
         Host.Step();
         Assert.True(Cells().First(c => c.getData().index == cell.getData().index).isFixed());
         AssertCellsHoldTheirColours();
@@ -228,7 +229,7 @@ public class BlendokuTests : IDisposable
 
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
         GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
-        view.OnBtnHintClicked();
+        Boot.Tap(view, "btnHint");
         Assert.Equal(1, PlayerPrefs.GetInt("KEY_BLENDOKU_HINT_SHOW_TIMES"));
         GameItemController cell = Cells().First(c => !c.isFixed() && c.getData().cloneIndex == -1);
         Tap(cell);
@@ -236,7 +237,7 @@ public class BlendokuTests : IDisposable
         Assert.True(cell.isFixed());
         Assert.Equal(1, Cells().Count(c => c.isFixed() && !c.getData().defaultShow));
 
-        view.OnBtnResetClicked();
+        Boot.Tap(view, "btnReset");
         Host.Step();
         GameItemController again = Cells().First(c => c.getData().index == cell.getData().index);
         Assert.True(again.isFixed());

@@ -23,6 +23,7 @@ public class BlocksTests : IDisposable
     GameView PlayGuideLevel()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
         return WaitForBoard(0);
     }
@@ -32,6 +33,7 @@ public class BlocksTests : IDisposable
     GameView PlayFromSectionList()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.SetLevelCompleted(GameType.BLOCKS, 1, 0);
         Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
         SectionSelectView sections = null;
@@ -146,7 +148,7 @@ public class BlocksTests : IDisposable
         DropOnItsCells(Piece(3));
         Assert.True(BlocksGuideManager.instance.isCurrentPiece(2));
 
-        hud.OnBtnSkipNewbieGuide();
+        Boot.Tap(hud, "btnSkip");
         DropOnItsCells(Piece(1));
         DropOnItsCells(Piece(2));
         Assert.Equal(1, Progress());
@@ -157,11 +159,11 @@ public class BlocksTests : IDisposable
     {
         GameView hud = PlayGuideLevel();
         DropOnItsCells(Piece(3));
-        hud.OnBtnHintClicked();
+        Boot.Tap(hud, "btnHint");
         Assert.True(Piece(2).checkPositionCorrect());
         Assert.True(BlocksGuideManager.instance.isCurrentPiece(1));
 
-        hud.OnBtnResetClicked();
+        Boot.Tap(hud, "btnReset");
         Host.Step();
         Assert.True(InTray(Piece(3)));
         Assert.True(Piece(2).checkPositionCorrect());
@@ -214,7 +216,7 @@ public class BlocksTests : IDisposable
         GameView hud = PlayFromSectionList();
         int coins = GameData.GetPlayerData().Coin;
 
-        hud.OnBtnHintClicked();
+        Boot.Tap(hud, "btnHint");
 
         BlocksPieceController hinted = Array.Find(Pieces(), p => p.checkPositionCorrect());
         Assert.NotNull(hinted);
@@ -235,13 +237,13 @@ public class BlocksTests : IDisposable
     public void ResetSendsDroppedPiecesBackAndKeepsHintedOnes()
     {
         GameView hud = PlayFromSectionList();
-        hud.OnBtnHintClicked();
+        Boot.Tap(hud, "btnHint");
         int hinted = BlocksLevelLoader.instance.hintedIndex[0];
         BlocksPieceController dropped = Array.Find(Pieces(), p => p.getPieceData().getPieceIndex() != hinted);
         int droppedIndex = dropped.getPieceData().getPieceIndex();
         DropOnItsCells(dropped);
 
-        hud.OnBtnResetClicked();
+        Boot.Tap(hud, "btnReset");
         Host.Step();
 
         Assert.Equal(4, Pieces().Length);

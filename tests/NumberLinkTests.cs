@@ -22,6 +22,7 @@ public class NumberLinkTests : IDisposable
     NumberLinkGame Play(int section, int level)
     {
         Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("NUMBERLINK", enUnlockGameType.buy);
         LevelManager.playGame(GameType.NUMBERLINK, section, level);
         return Board("NumberLinkGame");
@@ -185,11 +186,11 @@ public class NumberLinkTests : IDisposable
         Drag(Cell(game, 2, 0), Cell(game, 2, 4));
         GameView hud = UnityEngine.Object.FindObjectOfType<GameView>();
 
-        hud.OnBtnHintClicked();
+        Boot.Tap(hud, "btnHint");
         int hinted = HintLines(game);
         Assert.InRange(hinted, 1, 4);
 
-        hud.OnBtnResetClicked();
+        Boot.Tap(hud, "btnReset");
         Host.Step();
         Assert.Equal(hinted, HintLines(game));
         Assert.Equal(hinted, Lines());
@@ -207,6 +208,7 @@ public class NumberLinkTests : IDisposable
     public void FirstTapOnHomePlaysTheSlideGuideAndItsLinkCompletesIt()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("NUMBERLINK", enUnlockGameType.buy);
         Boot.GameItem(home, GameType.NUMBERLINK).GetComponent<Button>().onClick.Invoke();
         NumberLinkGame game = Board("NumberLinkGame");
@@ -241,12 +243,13 @@ public class NumberLinkTests : IDisposable
     public void SkipUnlocksTheGuideBoardAndIsHarmlessOnANormalLevel()
     {
         NumberLinkGame game = Play(1, 1);
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         Drag(Cell(game, 12), Cell(game, 22));
         Assert.Equal(0, Count(game, 4, 2));
 
-        game = Play(2, 0);
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        LevelManager.playGame(GameType.NUMBERLINK, 2, 0);
+        game = Board("NumberLinkGame");
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         Drag(Cell(game, 0, 0), Cell(game, 2, 0));
         Assert.Equal(1, Lines());
     }

@@ -26,6 +26,7 @@ public class OneStrokeTests : IDisposable
     void PlayFromHome()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame(GameType.ONESTROKE.ToString(), enUnlockGameType.buy);
         Boot.GameItem(home, GameType.ONESTROKE).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         WaitBoard(4);
@@ -36,6 +37,7 @@ public class OneStrokeTests : IDisposable
     void PlayFromSections(int done, int nodes)
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame(GameType.ONESTROKE.ToString(), enUnlockGameType.buy);
         LevelManager.gameType = GameType.ONESTROKE;
         for (LevelManager.currentLevel = 0; LevelManager.currentLevel < done; LevelManager.currentLevel++)
@@ -50,6 +52,17 @@ public class OneStrokeTests : IDisposable
         sections.group.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         WaitBoard(nodes);
         Assert.Equal(done, LevelManager.currentLevel);
+    }
+
+    /// <summary>Closes the rules guide that a level with a new rule opens over the HUD, page by page.</summary>
+    static void CloseRulesGuide()
+    {
+        OnestrokeUserGuideView guide;
+        while ((guide = Boot.Shown<OnestrokeUserGuideView>(UIType.OnestrokeUserGuideView)) != null)
+        {
+            Boot.Tap(guide, "onCloseClicked");
+            Host.Run(1);
+        }
     }
 
     static void WaitBoard(int nodes)
@@ -111,7 +124,7 @@ public class OneStrokeTests : IDisposable
 
         Draw(24);
         Assert.Equal(-1, Current());
-        Game().OnBtnSkipNewbieGuide();
+        Boot.Tap(Game(), "btnSkip");
         Draw(24, 60);
         Assert.Equal(60, Current());
     }
@@ -120,7 +133,7 @@ public class OneStrokeTests : IDisposable
     public void AMoveAlongNoLineIsRefused()
     {
         PlayFromHome();
-        Game().OnBtnSkipNewbieGuide();
+        Boot.Tap(Game(), "btnSkip");
 
         Draw(24, 56);
 
@@ -131,11 +144,11 @@ public class OneStrokeTests : IDisposable
     public void UndoGivesTheLineBack()
     {
         PlayFromHome();
-        Game().OnBtnSkipNewbieGuide();
+        Boot.Tap(Game(), "btnSkip");
         Draw(24, 20, 24);
         Assert.Equal(20, Current());
 
-        Game().OnBtnUndoClicked();
+        Boot.Tap(Game(), "btnUndo");
         Assert.Equal(24, Current());
         Draw(24, 20);
 
@@ -148,7 +161,7 @@ public class OneStrokeTests : IDisposable
         PlayFromHome();
         Draw(20, 24, 60);
 
-        Game().OnBtnResetClicked();
+        Boot.Tap(Game(), "btnReset");
         Host.Step();
 
         Assert.Equal(-1, Current());
@@ -166,10 +179,10 @@ public class OneStrokeTests : IDisposable
         ScrollRect pages = guide.pageView.GetComponent<ScrollRect>();
         Assert.Equal(0f, pages.horizontalNormalizedPosition);
 
-        guide.onCloseClicked();
+        Boot.Tap(guide, "onCloseClicked");
         Host.Run(1);
         Assert.Equal(1f / 3, pages.horizontalNormalizedPosition, 3);
-        guide.onCloseClicked();
+        Boot.Tap(guide, "onCloseClicked");
         Host.Run(1);
 
         Assert.True(guide == null);
@@ -183,10 +196,11 @@ public class OneStrokeTests : IDisposable
     public void ATriggerNodeReversesTheOneWayLines()
     {
         PlayFromSections(2, 5);
+        CloseRulesGuide();
         // The one-way line runs from 10 into the trigger 64.
         Draw(64, 10);
         Assert.Equal(64, Current());
-        Game().OnBtnResetClicked();
+        Boot.Tap(Game(), "btnReset");
 
         // Through the wormhole 14 to 68, into the trigger, and back along the line it turned round.
         Draw(10, 14, 64, 10);
@@ -199,7 +213,8 @@ public class OneStrokeTests : IDisposable
     public void AHintTakesOnlyTheSolutionAndItsWinEndsIt()
     {
         PlayFromSections(1, 3);
-        Game().OnBtnHintClicked();
+        CloseRulesGuide();
+        Boot.Tap(Game(), "btnHint");
         Draw(19);
         Assert.Equal(-1, Current());
 
@@ -230,6 +245,7 @@ public class OneStrokeTests : IDisposable
         // The chapter as the game downloads a section (a new process: no section read yet).
         GameConfig.Create();
         Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         string cached = PathHelper.GetCacheFullNameFromUrl(GameConfig.GetSection(GameType.ONESTROKE, 2).Url);
         Directory.CreateDirectory(Path.GetDirectoryName(cached));
         File.WriteAllText(cached, Encrypt(text));

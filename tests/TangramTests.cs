@@ -36,6 +36,7 @@ public class TangramTests : IDisposable
     List<PieceController> FromHome()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         return WaitForLevel();
     }
@@ -45,6 +46,7 @@ public class TangramTests : IDisposable
     List<PieceController> FromSectionList(int level)
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         for (int i = 0; i < level; i++) GameData.SetLevelCompleted(GameType.TANGRAM, 1, i);
         Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         SectionSelectView sections = null;
@@ -115,7 +117,7 @@ public class TangramTests : IDisposable
 
         // The result screen's next button deals the next level on the same board.
         TangramLevelLoader loader = TangramLevelLoader.instance;
-        UnityEngine.Object.FindObjectOfType<LevelSettleMentView>().OnBtnNextClicked();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<LevelSettleMentView>(), "nextBtn");
         Assert.True(Host.RunUntil(() => LevelManager.currentLevel == 1 && Pieces().Count == 5, 10));
         Assert.True(Pieces().TrueForAll(p => p.isInSelectedArea()));
         Assert.Same(loader, TangramLevelLoader.instance);
@@ -127,7 +129,7 @@ public class TangramTests : IDisposable
         List<PieceController> pieces = FromHome();
         Assert.True(TangramGuideManager.instance.isInGuideLevel());
 
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         Drag(pieces[1], pieces[1].getCorrectPos());
         Assert.True(AtCorrectPos(pieces[1]));
     }
@@ -195,14 +197,14 @@ public class TangramTests : IDisposable
         Drag(pieces[0], pieces[0].getCorrectPos());
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
 
-        view.OnBtnHintClicked();
+        Boot.Tap(view, "btnHint");
         Assert.True(AtCorrectPos(pieces[0]));
         Assert.True(AtCorrectPos(pieces[1]));
         Assert.Equal(new List<int> { 1 }, TangramLevelLoader.instance.hintedIndex);
         Assert.True(pieces[2].isInSelectedArea());
 
         // Reset deals the tray again; the hinted piece stays in place and cannot be moved.
-        view.OnBtnResetClicked();
+        Boot.Tap(view, "btnReset");
         Host.Step();
         pieces = Pieces();
         Assert.True(pieces[0].isInSelectedArea());

@@ -33,6 +33,7 @@ public class UnrollBallTests : IDisposable
     UnrollBallGame PlayFromHome(Action beforeTap = null)
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("UNROLLBALL", enUnlockGameType.buy);
         if (beforeTap != null) beforeTap();
         Boot.GameItem(home, GameType.UNROLLBALL).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
@@ -84,7 +85,7 @@ public class UnrollBallTests : IDisposable
     public void AGuideLevelSkippedAndPlayedAgainTeachesItsFirstSlide()
     {
         UnrollBallGame game = PlayFromHome();
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnSkipNewbieGuide();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         LevelManager.playGame(GameType.UNROLLBALL, 1, 0);
         Host.Run(1f);
 
@@ -97,6 +98,7 @@ public class UnrollBallTests : IDisposable
     UnrollBallGame PlaySecondLevel()
     {
         HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         GameData.Instance.mGameUnlockData.DoUnlockGame("UNROLLBALL", enUnlockGameType.buy);
         GameData.SetLevelCompleted(GameType.UNROLLBALL, 1, 0);
         Boot.GameItem(home, GameType.UNROLLBALL).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
@@ -142,7 +144,7 @@ public class UnrollBallTests : IDisposable
         UnrollBallGame game = PlaySecondLevel();
         int tiles = UnityEngine.Object.FindObjectsOfType<SquareItem>().Length;
 
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnHintClicked();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnHint");
         Host.Step();
         Assert.Equal(tiles + 8, UnityEngine.Object.FindObjectsOfType<SquareItem>().Length); // level 2 has 8 solved cells
 
@@ -158,7 +160,7 @@ public class UnrollBallTests : IDisposable
         Drag(game, 14, 15);
         Assert.NotEqual(before, Values(game));
 
-        UnityEngine.Object.FindObjectOfType<GameView>().OnBtnResetClicked();
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnReset");
         Host.Step();
 
         Assert.Equal(before, Values(game));
