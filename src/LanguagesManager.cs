@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The player's language: the device language, mapped onto the languages the game has strings
-/// for.
+/// The player's language: the one chosen in the language setting, else the device language, mapped
+/// onto the languages the game has strings for.
 /// </summary>
 public class LanguagesManager : MonoSingleton<LanguagesManager>
 {
@@ -16,7 +16,7 @@ public class LanguagesManager : MonoSingleton<LanguagesManager>
 
     public void Initialize()
     {
-        LanguageType = Application.systemLanguage;
+        LanguageType = HPrefs.GetValue<SystemLanguage>("PUZZLEBOX_LANGUAGE", Application.systemLanguage);
         MultiUtils.Load(GetLanguageType());
     }
 
@@ -34,12 +34,14 @@ public class LanguagesManager : MonoSingleton<LanguagesManager>
     }
 
     /// <summary>
-    /// The language setting's choice: loads its strings and raises OnLanguageChangedEvent.
+    /// The language setting's choice: keeps it for the next start, loads its strings and raises
+    /// OnLanguageChangedEvent.
     /// </summary>
     public void ChangeLanguage(SystemLanguage language)
     {
         enLanguage old = GetLanguageType();
         LanguageType = language;
+        HPrefs.SetValue<SystemLanguage>("PUZZLEBOX_LANGUAGE", language);
         MultiUtils.Load(GetLanguageType());
         if (OnLanguageChangedEvent != null)
         {

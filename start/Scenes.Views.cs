@@ -41,11 +41,13 @@ namespace Start
                 view.honorFlags = Sprites("Honor/flag", (tiers + 2) / 3);
                 view.honorFlagsGray = Sprites("Honor/flagGray", (tiers + 2) / 3);
             };
-            // The missions view (no view class: the plain BaseView) and its rows, which share the view's
-            // coin counter: the daily missions, the tiered ones and one unlock mission per game that
-            // starts locked.
+            // The missions view, its close button and its rows, which share the view's coin counter: the
+            // daily missions, the tiered ones and one unlock mission per game that starts locked. Each
+            // row's claim and go-now buttons call that row's own handlers.
             Host.Prefabs["View/MissionView"] = go =>
             {
+                MissionView view = go.AddComponent<MissionView>();
+                Bind(view, view.OnBtnCloseClicked);
                 GoldInfoUI gold = ViewChild<GoldInfoUI>(go, "goldInfoUI");
                 Text goldText = ViewChild<Text>(gold.gameObject, "txtGold");
                 var rows = new System.Collections.Generic.List<MissionItemDailyBase>
@@ -67,6 +69,13 @@ namespace Start
                 {
                     row.goldInfoUI = gold;
                     row.goldText = goldText;
+                    Bind(row, Handler(row, "onClaimClicked"), "claim");
+                    Bind(row, Handler(row, "onGoNowClicked"), "goNow");
+                }
+                // Each row class declares handlers of its own (not overrides), so the row's are found by name.
+                UnityEngine.Events.UnityAction Handler(MissionItemDailyBase row, string name)
+                {
+                    return (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), row, name);
                 }
             };
             // The coin fly: each amount's panel holds its coins; its gold tab has its own counter.

@@ -27,6 +27,7 @@ namespace Start
             Views();
             GameViews();
             ShopViews();
+            Dialogs();
             // Sudoku generator tool: its buttons call genEnd, genStart and save; the cell template shows
             // its digit in child 0.
             Host.Scenes["SudokuGen"] = () =>
