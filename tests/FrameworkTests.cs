@@ -102,15 +102,10 @@ public class FrameworkTests : IDisposable
     }
 
     [Fact]
-    public void AViewTypeWithoutAClassOpensAsAPlainView()
+    public void AViewTypeWithoutAClassIsAnError()
     {
-        ContextManager.Instance.Push(new NewFeaturesContext());
-        GameObject ui = UIManager.Instance.GetSingleUI(UIType.NewFeaturesView);
-        Assert.Equal(typeof(BaseView), ui.GetComponent<BaseView>().GetType());
-        Assert.True(ui.activeSelf);
-
-        ContextManager.Instance.Pop(UIType.NewFeaturesView, true);
-        Assert.False(ui.activeSelf);
+        Assert.Throws<InvalidOperationException>(() => ContextManager.Instance.Push(new NewFeaturesContext()));
+        Assert.Null(UIManager.Instance.GetSingleUI(UIType.NewFeaturesView, false));
     }
 
     [Fact]

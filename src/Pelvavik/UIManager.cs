@@ -8,8 +8,8 @@ namespace Pelvavik
 {
     /// <summary>
     /// Keeps one instance of each view under a UI canvas that lives across scenes. A view's prefab
-    /// is Resources/&lt;UIType.Path&gt;; its component is the class named like the view type, or the
-    /// plain BaseView when the project has no such class.
+    /// is Resources/&lt;UIType.Path&gt;; its component is the class named like the view type. A view
+    /// type without such a class is an error.
     /// </summary>
     public class UIManager : Singleton<UIManager>
     {
@@ -41,17 +41,17 @@ namespace Pelvavik
             {
                 return null;
             }
+            Type viewType = Type.GetType(uiType.Name);
+            if (viewType == null || !typeof(BaseView).IsAssignableFrom(viewType))
+            {
+                throw new InvalidOperationException("No view class " + uiType.Name);
+            }
             Object preload;
             GameObject prefab = mPreloads.TryGetValue(uiType.Path, out preload) && preload != null
                 ? preload as GameObject
                 : Resources.Load<GameObject>(uiType.Path);
             ui = Object.Instantiate(prefab, GetCanvas().transform, false);
             ui.name = uiType.Name;
-            Type viewType = Type.GetType(uiType.Name);
-            if (viewType == null || !typeof(BaseView).IsAssignableFrom(viewType))
-            {
-                viewType = typeof(BaseView);
-            }
             if (ui.GetComponent(viewType) == null)
             {
                 ui.AddComponent(viewType);
