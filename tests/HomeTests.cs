@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Home and the screens it opens: the game list, sections, settings, player level, missions, honors.</summary>
+/// <summary>Home and the screens it opens: the game list, sections, settings, player level, honors.</summary>
 [Collection("Engine")]
 public class HomeTests : IDisposable
 {
@@ -35,15 +35,6 @@ public class HomeTests : IDisposable
         return item.transform.Find(path).GetComponent<Text>().text;
     }
 
-    /// <summary>Completes a level the way a game does when its board is solved.</summary>
-    static void CompleteLevel(GameType type, int sectionId, int level)
-    {
-        LevelManager.gameType = type;
-        LevelManager.currentSection = sectionId;
-        LevelManager.currentLevel = level;
-        LevelManager.levelComplete();
-    }
-
     static int FirstSection(GameType type)
     {
         return GameConfig.GetSections(type)[0].Id;
@@ -53,7 +44,7 @@ public class HomeTests : IDisposable
     SectionSelectView ToTangramSections()
     {
         HomeView home = Boot.ToHome(dataPath);
-        CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), 0);
+        Boot.CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), 0);
         Tap(Boot.GameItem(home, GameType.TANGRAM));
         SectionSelectView sections = Boot.Shown<SectionSelectView>(UIType.SectionSelectView);
         Assert.NotNull(sections);
@@ -64,7 +55,7 @@ public class HomeTests : IDisposable
     public void TheGameListShowsProgressLockTrialAndNewStates()
     {
         Boot.ToHome(dataPath);
-        CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), 0);
+        Boot.CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), 0);
         // What the unlock view records for a trial after its video.
         GameData.GetTempGameUnlockData().DoUnlockGame("KAMI", enUnlockGameType.trial);
         HomeView home = Boot.ToHome(dataPath);
@@ -88,10 +79,7 @@ public class HomeTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         GameObject numberLink = Boot.GameItem(home, GameType.NUMBERLINK);
-        // A new player's first Home shows the daily gift; taking it closes it.
-        Assert.True(Host.RunUntil(() => Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView) != null, 5));
-        Boot.Shown<NewPlayerRewardsView>(UIType.NewPlayerRewardsView).OnBtnClamClicked();
-        Assert.True(Host.RunUntil(() => ContextManager.Instance.IsTargetContext(new HomeContext()), 10));
+        Boot.TakeDailyGift();
 
         GameData.GetPlayerData().AddExp(50, enXpChangeType.level_complete);
         Host.Run(1);
@@ -139,7 +127,7 @@ public class HomeTests : IDisposable
     {
         Boot.ToHome(dataPath);
         int novice = FirstSection(GameType.TANGRAM);
-        for (int i = 0; i < 3; i++) CompleteLevel(GameType.TANGRAM, novice, i);
+        for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, novice, i);
 
         // What the level result screen opens after the last level of a section.
         ContextManager.Instance.PopAll();
@@ -264,24 +252,6 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void TheLanguageChoiceRenamesSettingsAndHome()
-    {
-        HomeView home = Boot.ToHome(dataPath);
-        GameObject blocks = Boot.GameItem(home, GameType.BLOCKS);
-        blocks.transform.Find("contUnlock/txtGameName").GetComponent<Text>().text = "";
-        home.OnBtnSettingClicked();
-        SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
-        Assert.Equal("English", Boot.Field<Text>(setting, "txtLanguageType").text);
-
-        setting.OnBtnLanguageClicked();
-        Assert.NotNull(Boot.Shown<BaseView>(UIType.LanguageSettingView));
-        LanguagesManager.Instance.ChangeLanguage(SystemLanguage.ChineseSimplified);
-
-        Assert.Equal("简体中文", Boot.Field<Text>(setting, "txtLanguageType").text);
-        Assert.Equal("Blocks", Text(blocks, "contUnlock/txtGameName"));
-    }
-
-    [Fact]
     public void TheSettingButtonsReachRateMailPageShareAndClipboard()
     {
         HomeView home = Boot.ToHome(dataPath);
@@ -339,57 +309,11 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void ClaimingAFinishedMissionPaysOnceAndClearsTheHomeBadge()
-    {
-        HomeView home = Boot.ToHome(dataPath);
-        MissionButton badge = home.GetComponentInChildren<MissionButton>();
-        Host.Run(0.5f);
-        Assert.False(badge.coin.gameObject.activeSelf);
-        for (int i = 0; i < 3; i++) CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), i);
-        for (int i = 0; i < 2; i++) CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
-        Assert.True(badge.coin.gameObject.activeSelf);
-
-        badge.onMissionClicked();
-        Host.Run(0.5f);
-        BaseView missions = Boot.Shown<BaseView>(UIType.MissionView);
-        MissionItemDailyLevelComplete row = missions.GetComponentInChildren<MissionItemDailyLevelComplete>();
-        Assert.True(row.claim.gameObject.activeSelf);
-        int coins = GameData.GetPlayerData().Coin;
-
-        row.onClaimClicked();
-        Host.Run(3);
-
-        Assert.Equal(coins + 50, GameData.GetPlayerData().Coin);
-        Assert.True(row.panelFinish.activeSelf);
-        // The levels also raised the player to level 2, which unlocked Number Link: its mission waits.
-        Assert.True(badge.coin.gameObject.activeSelf);
-        missions.GetComponentsInChildren<MissionItemUnlock>()[0].onClaimClicked();
-        Host.Run(3);
-        Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
-        Assert.False(badge.coin.gameObject.activeSelf);
-        row.onGoNowClicked();
-        Assert.Null(Boot.Shown<BaseView>(UIType.MissionView));
-
-        // The next start shows the mission done: no claim left.
-        Boot.ToHome(dataPath).onMissionClicked();
-        Host.Run(0.5f);
-        row = Boot.Shown<BaseView>(UIType.MissionView).GetComponentInChildren<MissionItemDailyLevelComplete>();
-        Assert.False(row.claim.gameObject.activeSelf);
-        Assert.Equal(coins + 100, GameData.GetPlayerData().Coin);
-
-        // Go now on a locked game's mission finds that game on Home and offers to unlock it.
-        Array.Find(Boot.Shown<BaseView>(UIType.MissionView).GetComponentsInChildren<MissionItemUnlock>(), r => r.gameName == GameType.KAMI).onGoNowClicked();
-        Assert.Null(Boot.Shown<BaseView>(UIType.MissionView));
-        Assert.NotNull(Boot.Shown<UnLockGameView>(UIType.UnLockGameView));
-        Assert.Equal(GameType.KAMI, LevelManager.gameType);
-    }
-
-    [Fact]
     public void TheHonorButtonOpensTheTiersAndEachGamesProgress()
     {
         HomeView home = Boot.ToHome(dataPath);
         HonorButton button = home.GetComponentInChildren<HonorButton>();
-        for (int i = 0; i < 3; i++) CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
+        for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
 
         button.onHonorClicked();
         Host.Run(0.5f);

@@ -40,15 +40,6 @@ public class HubTests : IDisposable
         GameData.Instance.Initialize(serverData);
     }
 
-    /// <summary>Completes a level the way a game does when its board is solved.</summary>
-    static void CompleteLevel(GameType gameType, int sectionId, int level)
-    {
-        LevelManager.gameType = gameType;
-        LevelManager.currentSection = sectionId;
-        LevelManager.currentLevel = level;
-        LevelManager.levelComplete();
-    }
-
     [Fact]
     public void CompletingALevelRecordsItOnceAndPaysExperienceAndLevelUpCoins()
     {
@@ -57,13 +48,13 @@ public class HubTests : IDisposable
         int sectionId = GameConfig.GetSections(GameType.TANGRAM)[0].Id;
 
         // A novice level gives 10 exp, and level 1 needs 20 and pays 30 coins.
-        CompleteLevel(GameType.TANGRAM, sectionId, 0);
-        CompleteLevel(GameType.TANGRAM, sectionId, 0);
+        Boot.CompleteLevel(GameType.TANGRAM, sectionId, 0);
+        Boot.CompleteLevel(GameType.TANGRAM, sectionId, 0);
         Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, sectionId));
         Assert.Equal(10, GameData.GetPlayerData().Exp);
         Assert.Equal(200, GameData.GetPlayerData().Coin);
 
-        CompleteLevel(GameType.TANGRAM, sectionId, 1);
+        Boot.CompleteLevel(GameType.TANGRAM, sectionId, 1);
         Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.TANGRAM, sectionId));
         Assert.Equal(1, GameData.GetPlayerData().Level);
         Assert.Equal(0, GameData.GetPlayerData().Exp);
@@ -89,8 +80,8 @@ public class HubTests : IDisposable
         Start();
         int sectionId = GameConfig.GetSections(GameType.TANGRAM)[0].Id;
         ResponseSection locked = GameConfig.GetSections(GameType.TANGRAM).Find(s => s.NeedUnlock);
-        CompleteLevel(GameType.TANGRAM, sectionId, 0);
-        CompleteLevel(GameType.TANGRAM, sectionId, 1);
+        Boot.CompleteLevel(GameType.TANGRAM, sectionId, 0);
+        Boot.CompleteLevel(GameType.TANGRAM, sectionId, 1);
         GameLockData.Instance.updateLockState();
         GameLockData.Instance.UnlockSection(GameType.TANGRAM, locked.Id);
 
