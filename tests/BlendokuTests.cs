@@ -225,7 +225,8 @@ public class BlendokuTests : IDisposable
         Host.Run(1);
         // The first clone level shows the clone guide once.
         Assert.True(GuideViewOpen());
-        UnityEngine.Object.FindObjectsOfType<BaseView>().First(v => v.context is BlendokuGuideContext).UIPopSelf();
+        Boot.Tap(Boot.Shown<BlendokuGuideView>(UIType.BlendokuGuideView), "OnBtnCloseClicked");
+        Host.Run(0.5f);
 
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
         GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
