@@ -44,14 +44,16 @@ public class LaunchTests : System.IDisposable
     }
 
     [Fact]
-    public void GoingToTheBackgroundSchedulesTheNotificationsWhoseConditionsHold()
+    public void GoingToTheBackgroundSchedulesTheNoCoinsNotificationAndReturningClearsIt()
     {
         Boot.ToHome(dataPath);
+        while (GameData.DoCoinHint()) { } // hints spend the coins until one more is not paid
+        int noCoins = new NoCoinsNotification().GetId();
 
         Host.Pause(true);
-        Host.Focus(false);
+        Assert.Contains(HLocalNotification.Scheduled, n => n.Id == noCoins);
 
-        // A player who has not played today is reminded; nothing else holds for a new player.
-        Assert.Contains(HLocalNotification.Scheduled, n => n.Id == 8);
+        Host.Pause(false);
+        Assert.DoesNotContain(HLocalNotification.Scheduled, n => n.Id == noCoins);
     }
 }

@@ -121,8 +121,14 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationFocus(focus) to the active scripts.</summary>
         public static void Focus(bool focus) { SendToLive("OnApplicationFocus", focus); }
 
-        /// <summary>Sends OnApplicationPause(pause) to the active scripts (the app to or from the background).</summary>
-        public static void Pause(bool pause) { SendToLive("OnApplicationPause", pause); }
+        /// <summary>The app to (true) or from the background, as Android's player tells the active scripts:
+        /// OnApplicationFocus(false) then OnApplicationPause(true), and on return the reverse.</summary>
+        public static void Pause(bool pause)
+        {
+            if (pause) Focus(false);
+            SendToLive("OnApplicationPause", pause);
+            if (!pause) Focus(true);
+        }
 
         /// <summary>Sends OnApplicationQuit to the active scripts, as the player does when it exits.</summary>
         public static void Quit() { SendToLive("OnApplicationQuit"); }
