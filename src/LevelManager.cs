@@ -238,10 +238,9 @@ public class LevelManager
         
 		// The static state above must be set before the manager starts and before
 		// getCurrentSection is used for the context.
-		getManager().playGame(currentSection, currentLevel);
-
         ContextManager.Instance.PopAll(new List<UIType>() { UIType.SceneLoadingView });
         ContextManager.Instance.Push(new GameContext(getCurrentSection().Name, currentLevel+1));
+		getManager().playGame(currentSection, currentLevel);
 
         if (IsFirstSection()) {
             GA.StartLevel (gameType.ToString () + "-" + getCurrentSection ().GetEnName () + "-" + (currentLevel + 1));

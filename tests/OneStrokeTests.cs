@@ -180,6 +180,22 @@ public class OneStrokeTests : IDisposable
     }
 
     [Fact]
+    public void TheRulesGuideShowsOnALevelReachedByNext()
+    {
+        PlayFromHome();
+        Draw(20, 24, 60, 56, 20, 60);
+        LevelSettleMentView result = null;
+        Assert.True(Host.RunUntil(() => (result = Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView)) != null, 10));
+        Host.Run(3);
+
+        Boot.Field<Button>(result, "nextBtn").onClick.Invoke();
+        WaitBoard(3);
+        Host.Run(1);
+
+        Assert.NotNull(Boot.Shown<OnestrokeUserGuideView>(UIType.OnestrokeUserGuideView));
+    }
+
+    [Fact]
     public void ATriggerNodeReversesTheOneWayLines()
     {
         PlayFromSections(2, 5);
