@@ -3,8 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Honor tiers by player level: the player holds the highest tier whose level he has reached. The
-/// share of players passed is worked out from how far up the level table the player is. The last
-/// honor and the last share shown are kept in prefs, so the views can show a change.
+/// last honor and the last share shown are kept in prefs, so the views can show a change.
 /// </summary>
 public static class HonorManager
 {
@@ -32,17 +31,14 @@ public static class HonorManager
     }
 
     /// <summary>
-    /// Updates the share of players passed: the player's level over the highest level, in percent,
-    /// at most 99.
+    /// The share of players passed is a figure only the game's server gives; none is reached here, so
+    /// this reports failure and stores nothing.
     /// </summary>
     public static void getUserExceed(Action<bool> callback = null)
     {
-        var playerData = GameData.GetPlayerData();
-        float passed = (float)Math.Round(99f * playerData.Level / playerData.GetMaxLevel());
-        HPrefs.SetValue("KEY_PASSED_PLAYERS", passed);
         if (callback != null)
         {
-            callback(true);
+            callback(false);
         }
     }
 

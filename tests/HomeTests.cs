@@ -400,6 +400,7 @@ public class HomeTests : IDisposable
         Assert.True(current.currentLevelPanel.activeSelf);
         Assert.Same(view.honorIcons[0], current.honorIcon.sprite);
         Assert.Same(view.honorGrayIcons[1], view.honorItemsContent.transform.GetChild(3).GetComponent<HonorItem>().honorIcon.sprite);
+        Assert.Contains(">0%<", view.honorDes.text); // no share of players passed: only the server knows it
         Assert.Equal(GameConfig.GetGames().Count, view.gamesProgressInfoContent.transform.childCount);
         GameProgressInfo tangram = Array.Find(view.gamesProgressInfoContent.GetComponentsInChildren<GameProgressInfo>(), p => p.gameType == GameType.TANGRAM);
         Assert.Equal("1 / 2", tangram.sectionDes.text);
