@@ -660,6 +660,8 @@ public class TangramLevelGenerator : MonoBehaviour
                 LogUtil.Log("===========vertexs " + vertexsIndex1 + "原始:" + pos + " 最终" + newPos);
                 vertexs1[vertexsIndex1] = newPos;
             }
+            // Flooring can turn a thin piece over, across its neighbour's edge; such a level is dropped.
+            successful &= SharpUtils.PointsAreCounterClockwise(V3ToV2(vertexs1.ToArray())) == SharpUtils.PointsAreCounterClockwise(V3ToV2(vertexstemp.ToArray()));
 
             for (int vertexsIndex1 = 0; vertexsIndex1 < vertexs1.Count; vertexsIndex1++)
             {

@@ -221,26 +221,39 @@ public class TangramTests : IDisposable
     }
 
     [Fact]
-    public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPieces()
+    public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPiecesWithoutOverlap()
     {
         TangramLevelSelector selector = Editor();
-        selector.pieceCount.text = "5";
+        selector.pieceCount.text = "3";
         selector.generateNewData();
 
         Assert.Equal(200, selector.levels.Count);
         foreach (LevelData level in selector.levels)
         {
-            Assert.Equal(5, level.getPieces().Count);
+            Assert.Equal(3, level.getPieces().Count);
             float area = 0;
-            foreach (TangramPieceData piece in level.getPieces())
-            {
-                area += ShapAreaUtils.computArea(piece.getVertexs());
-                // Vertices are kept around the middle of the piece's centre cell.
-                Vector3 centre = new Vector3(piece.getCenterIndex() % 10 + 0.5f, piece.getCenterIndex() / 10 + 0.5f);
-                Assert.True(piece.getVertexs().TrueForAll(v => Mathf.Min((centre + v).x, (centre + v).y) >= 0 && Mathf.Max((centre + v).x, (centre + v).y) <= 10));
-            }
+            foreach (TangramPieceData piece in level.getPieces()) area += ShapAreaUtils.computArea(piece.getVertexs());
             Assert.Equal(100, area, 2);
+            // Two points of every cell, off every line through two of the board's nodes, lie in one piece each.
+            for (int cell = 0; cell < 100; cell++)
+                foreach (Vector2 point in new[] { new Vector2(cell % 10 + 1 / 23f, cell / 10 + 1 / 29f), new Vector2(cell % 10 + 22 / 23f, cell / 10 + 28 / 29f) })
+                    Assert.Single(level.getPieces(), piece => Inside(piece, point));
         }
+    }
+
+    /// <summary>Whether a point of the board is inside the piece's outline: a ray from it crosses the outline an odd number of times.</summary>
+    static bool Inside(TangramPieceData piece, Vector2 p)
+    {
+        // Vertices are kept around the middle of the piece's centre cell.
+        Vector3 centre = new Vector3(piece.getCenterIndex() % 10 + 0.5f, piece.getCenterIndex() / 10 + 0.5f);
+        List<Vector3> v = piece.getVertexs();
+        bool inside = false;
+        for (int i = 0, j = v.Count - 1; i < v.Count; j = i++)
+        {
+            Vector3 a = v[i] + centre, b = v[j] + centre;
+            if ((a.y > p.y) != (b.y > p.y) && p.x < a.x + (p.y - a.y) * (b.x - a.x) / (b.y - a.y)) inside = !inside;
+        }
+        return inside;
     }
 
     /// <summary>Clicks the editor's grid nodes at (column, row) points in turn.</summary>
