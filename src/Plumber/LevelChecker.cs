@@ -8,14 +8,19 @@ namespace Plumber
     /// Follows the water of a level's pipes. Two pipes join when an opening of one faces an opening
     /// of the other across their cells' shared side; the water of a joined group is the mix of its
     /// sources' colours. A level is solved when no opening leads nowhere, every pipe has water and
-    /// each destination gets water of its own colour.
+    /// each destination gets water of its own colour. It is built once per level, and each check
+    /// reads the pipes that the grid's cells hold then: the editor takes pipes away and puts new
+    /// ones in as it draws.
     /// </summary>
     public class LevelChecker
     {
         private readonly ILevelCheckerCallBack callBack;
         private readonly int maxRow;
         private readonly int maxCell;
-        private List<PipeComponent> pipes = new List<PipeComponent>();
+        /// <summary>
+        /// The pipes read for the check under way.
+        /// </summary>
+        private List<PipeComponent> pipes;
 
         /// <summary>
         /// callBack may be null (the editor reads the results itself); vertices are the cells of
@@ -28,9 +33,21 @@ namespace Plumber
             this.maxCell = maxCell;
         }
 
+        /// <summary>
+        /// The pipes standing when the checker is built. Each check reads the cells again, so they
+        /// are not kept.
+        /// </summary>
         public void SetPipes(List<PipeComponent> pipes)
         {
-            this.pipes = pipes;
+        }
+
+        /// <summary>
+        /// The pipes now in the cells of the grid (a pooled cell put away is inactive and holds none).
+        /// </summary>
+        private void ReadPipes()
+        {
+            pipes = new List<PipeComponent>();
+            PipePoint.PipePoints.ForEach(cell => pipes.AddRange(cell.GetPipeComponents()));
         }
 
         /// <summary>
@@ -39,6 +56,7 @@ namespace Plumber
         /// </summary>
         public void RebuildColor()
         {
+            ReadPipes();
             Dictionary<PipeComponent, EColor> water = FindWater(Join(new List<PipeComponent>()));
             bool connectedNew = false;
             foreach (PipeComponent pipe in pipes)
@@ -92,6 +110,7 @@ namespace Plumber
         /// </summary>
         public void CheckLevelCompleted(Action<ECheckResult, string, List<PipeComponent>> onChecked)
         {
+            ReadPipes();
             List<PipeComponent> leaking = new List<PipeComponent>();
             Dictionary<PipeComponent, EColor> water = FindWater(Join(leaking));
             List<PipeComponent> destinations = pipes.FindAll(p => p.BasePipe.IsDestination());

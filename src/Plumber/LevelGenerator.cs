@@ -573,13 +573,13 @@ namespace Plumber
         {
             get
             {
-                if (_levelChecker == null || IsEditor)
+                if (_levelChecker == null)
                 {
                     PipeComponent[] pipeComponents = transform.GetComponentsInChildren<PipeComponent>();
                     List<int> vertices = new List<int>();
                     Array.ForEach(pipeComponents, s => vertices.Add(s.Vertex));
-                    // The checker is built lazily from the current child pipes, and anew on each use
-                    // in editor mode, whose pipes change all the time. There it gets no callback target.
+                    // The checker is built lazily from the current child pipes. In editor mode it
+                    // gets no callback target.
                     _levelChecker = new LevelChecker(IsEditor?null:this, MaxRow, MaxCell, vertices);
                     _levelChecker.SetPipes(new List<PipeComponent>(pipeComponents));
 
