@@ -70,7 +70,7 @@ public class GameLockData : BaseMonoSingleton<GameLockData>
         {
             if (lockData.GameType == gameType)
             {
-                isLock |= lockData.lockSections.Contains(sectionId);
+                isLock |= (lockData.lockSections.Find(x => x == sectionId) > 0);
                 gameLockData = lockData;
                 break;
             }

@@ -5,7 +5,6 @@ using DG.Tweening;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils = Pelvavik.Utils;
 using System.Linq;
 
 /// <summary>
