@@ -20,29 +20,37 @@ public class BlendokuTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>Home with the game bought (as the unlock dialog would).</summary>
     HomeView Home()
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("BLENDOKU", enUnlockGameType.buy);
         return home;
     }
 
-    /// <summary>A new player's tap on the game in Home: its guide level, the first of section 1.</summary>
+    /// <summary>A new player's tap on the game in Home and the trial its unlock pop-up gives for a video:
+    /// its guide level, the first of the first section.</summary>
     void PlayGuideLevel()
     {
-        Boot.GameItem(Home(), GameType.BLENDOKU).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.Enter(Home(), GameType.BLENDOKU, "btnVideo");
         Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
     }
 
-    /// <summary>A level played as the section list's tap plays it.</summary>
+    /// <summary>A level as the section list plays it, the game bought in its unlock pop-up (the coins topped
+    /// up as many levels would).</summary>
     void Play(int section, int level)
     {
-        Home();
-        LevelManager.playGame(GameType.BLENDOKU, section, level);
-        Host.Step();
+        HomeView home = Home();
+        GameData.GetPlayerData().AddCoin(200, enCoinChangeType.shop, false);
+        Boot.PlayFromSections(home, GameType.BLENDOKU, section, level, "unlockObject");
         Assert.True(Host.RunUntil(() => Cells().Length > 0, 10), "no level");
+    }
+
+    /// <summary>The result screen's next button.</summary>
+    static void Next()
+    {
+        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
+        Host.Run(3);
+        Boot.Tap(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView), "nextBtn");
     }
 
     static GameItemController[] Tiles()
@@ -85,7 +93,7 @@ public class BlendokuTests : IDisposable
 
     static int Completed(int section)
     {
-        return GameData.GetCompletedSectionCount(GameType.BLENDOKU, section);
+        return GameData.GetCompletedSectionCount(GameType.BLENDOKU, Boot.Section(GameType.BLENDOKU, section));
     }
 
     static bool GuideViewOpen()
@@ -116,24 +124,21 @@ public class BlendokuTests : IDisposable
         Host.Step();
         Assert.Equal(color, end.getFilledColor());
         Assert.Null(UnityEngine.Object.FindObjectOfType<GuideHand>());
-        Assert.Equal(0, Completed(1));
+        Assert.Equal(0, Completed(0));
 
         FillAll(Cells());
-        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5), "level not completed");
+        Assert.True(Host.RunUntil(() => Completed(0) == 1, 5), "level not completed");
         Assert.False(GuideViewOpen()); // the plain guide level has no variant guide
 
         // The result screen's next button: level 2 (clone) in the same scene.
-        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LevelSettleMentView>() != null, 5), "no result screen");
-        Host.Run(3);
-        Boot.Tap(UnityEngine.Object.FindObjectOfType<LevelSettleMentView>(), "nextBtn");
+        Next();
         Assert.True(Host.RunUntil(() => Cells().Any(c => c.getData().cloneIndex != -1), 5), "next level not shown");
     }
 
     [Fact]
     public void SkipRightAwayEndsTheGuideAndLeavesTheTilesFree()
     {
-        Home();
-        LevelManager.playNewbieLevel(GameType.BLENDOKU);
+        Boot.Enter(Home(), GameType.BLENDOKU, "btnVideo");
         Assert.True(Host.RunUntil(() => BlendokuController.Instance != null, 10), "no game scene");
         Host.Step();
         Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
@@ -153,7 +158,7 @@ public class BlendokuTests : IDisposable
     [Fact]
     public void ADecoyInACellDoesNotCompleteItsColourDoes()
     {
-        Play(2, 1); // trap: two decoy options besides the cells' colours
+        Play(1, 1); // trap: two decoy options besides the cells' colours
         GameItemController[] cells = Cells();
         GameItemController[] decoys = Options().Where(o => !cells.Any(c => c.getColor() == o.getFilledColor())).ToArray();
         Assert.Equal(2, decoys.Length);
@@ -162,37 +167,39 @@ public class BlendokuTests : IDisposable
         Tap(last);
         FillAll(cells.Where(c => c != last));
         Host.Run(3);
-        Assert.Equal(0, Completed(2));
+        Assert.Equal(1, Completed(1));
 
         Tap(Holder(last));
         Tap(last);
-        Assert.True(Host.RunUntil(() => Completed(2) == 1, 5), "level not completed");
+        Assert.True(Host.RunUntil(() => Completed(1) == 2, 5), "level not completed");
     }
 
     [Fact]
     public void EachVariantLoadsAsItsDataSaysAndIsSolved()
     {
-        Play(1, 1);
+        Play(0, 1);
         // Clone: one option for the two linked cells.
         Assert.Equal(Cells().Where(c => !c.isFixed()).Select(c => c.getColor()).Distinct().Count(), Options().Length);
         FillAll(Cells());
-        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5));
+        Assert.True(Host.RunUntil(() => Completed(0) == 2, 5));
 
-        LevelManager.playGame(GameType.BLENDOKU, 1, 2);
-        Host.Step();
+        Next();
+        Assert.True(Host.RunUntil(() => LevelManager.currentLevel == 2 && Cells().Length > 0, 5), "no next level");
         // Unorder: no cell shown, every colour an option.
         Assert.All(Cells(), c => Assert.Equal(string.Empty, c.getFilledColor()));
         Assert.Equal(Cells().Length, Options().Length);
         FillAll(Cells());
-        Assert.True(Host.RunUntil(() => Completed(1) == 2, 5));
+        Assert.True(Host.RunUntil(() => Completed(0) == 3, 5));
 
-        LevelManager.playGame(GameType.BLENDOKU, 2, 0);
-        Host.Step();
+        // The section done, next goes to the section list, where the second section is open now.
+        Next();
+        Boot.TapSection(1);
+        Assert.True(Host.RunUntil(() => BlendokuController.Instance != null && Cells().Length > 0, 10), "no second section");
         // Chaos: the cells hold their own colours shuffled; the option tiles are empty.
         AssertCellsHoldTheirColours();
         Assert.All(Options(), o => Assert.Equal(string.Empty, o.getFilledColor()));
         FillAll(Cells());
-        Assert.True(Host.RunUntil(() => Completed(2) == 1, 5));
+        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5));
     }
 
     /// <summary>The cells' colours are their targets in some order (a chaos level can be solved).</summary>
@@ -204,8 +211,7 @@ public class BlendokuTests : IDisposable
     [Fact]
     public void AChaosResetAfterAHintKeepsTheLevelSolvable()
     {
-        Play(2, 0);
-        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
+        Play(1, 0);
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
         Boot.Tap(view, "btnHint");
         GameItemController cell = Cells().First(c => !c.isFixed() && !c.isCorrect());
@@ -221,7 +227,7 @@ public class BlendokuTests : IDisposable
     [Fact]
     public void HintArmedThenTappedFixesThatCellAndResetKeepsIt()
     {
-        Play(1, 1);
+        Play(0, 1);
         Host.Run(1);
         // The first clone level shows the clone guide once.
         Assert.True(GuideViewOpen());
@@ -229,7 +235,6 @@ public class BlendokuTests : IDisposable
         Host.Run(0.5f);
 
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
-        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
         Boot.Tap(view, "btnHint");
         Assert.Equal(1, PlayerPrefs.GetInt("KEY_BLENDOKU_HINT_SHOW_TIMES"));
         GameItemController cell = Cells().First(c => !c.isFixed() && c.getData().cloneIndex == -1);
@@ -251,7 +256,7 @@ public class BlendokuTests : IDisposable
     [Fact]
     public void AClonePartnerFollowsItsCell()
     {
-        Play(1, 1);
+        Play(0, 1);
         GameItemController cell = Cells().First(c => c.getData().cloneIndex != -1);
         GameItemController partner = Cells().First(c => c.getData().index == cell.getData().cloneIndex);
         Tap(Holder(cell));

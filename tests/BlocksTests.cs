@@ -24,7 +24,7 @@ public class BlocksTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
+        Boot.Enter(home, GameType.BLOCKS);
         return WaitForBoard(0);
     }
 
@@ -34,11 +34,7 @@ public class BlocksTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.SetLevelCompleted(GameType.BLOCKS, 1, 0);
-        Boot.GameItem(home, GameType.BLOCKS).GetComponent<Button>().onClick.Invoke();
-        SectionSelectView sections = null;
-        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 10), "no section list");
-        sections.group.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        Boot.PlayFromSections(home, GameType.BLOCKS, 0, 1);
         return WaitForBoard(1);
     }
 
@@ -67,7 +63,7 @@ public class BlocksTests : IDisposable
 
     static int Progress()
     {
-        return GameData.GetCompletedSectionCount(GameType.BLOCKS, 1);
+        return GameData.GetCompletedSectionCount(GameType.BLOCKS, Boot.Section(GameType.BLOCKS, 0));
     }
 
     /// <summary>
@@ -135,6 +131,7 @@ public class BlocksTests : IDisposable
         DropOnItsCells(Piece(1));
 
         Assert.Equal(1, Progress());
+        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(Pelvavik.UIType.LevelSettleMentView) != null, 5), "no result screen");
     }
 
     [Fact]
@@ -175,21 +172,11 @@ public class BlocksTests : IDisposable
     }
 
     [Fact]
-    public void ALevelFromTheSectionListIsSolvedByDroppingEachPieceOnItsCells()
+    public void DropsOverAnotherPieceOrOffTheBoardAreRefusedAndTheTrayTakesAPieceBack()
     {
         PlayFromSectionList();
         Assert.Equal(9, BlocksAreaUtils.CELL_COUNT);
         Assert.Equal(4, Pieces().Length);
-
-        for (int i = 1; i <= 4; i++) DropOnItsCells(Piece(i));
-
-        Assert.Equal(2, Progress());
-    }
-
-    [Fact]
-    public void DropsOverAnotherPieceOrOffTheBoardAreRefusedAndTheTrayTakesAPieceBack()
-    {
-        PlayFromSectionList();
         DropOnItsCells(Piece(1));
         DropOnItsCells(Piece(3));
 
@@ -211,46 +198,33 @@ public class BlocksTests : IDisposable
     }
 
     [Fact]
-    public void HintPlacesTheFirstMisplacedPieceAndLocksIt()
+    public void HintPlacesTheFirstMisplacedPieceAndLocksItAndResetKeepsIt()
     {
         GameView hud = PlayFromSectionList();
         int coins = GameData.GetPlayerData().Coin;
 
         Boot.Tap(hud, "btnHint");
 
-        BlocksPieceController hinted = Array.Find(Pieces(), p => p.checkPositionCorrect());
-        Assert.NotNull(hinted);
-        Assert.Single(Array.FindAll(Pieces(), p => p.checkPositionCorrect()));
-        Assert.Contains(hinted.getPieceData().getPieceIndex(), BlocksLevelLoader.instance.hintedIndex);
+        BlocksPieceController hinted = Assert.Single(Array.FindAll(Pieces(), p => p.checkPositionCorrect()));
+        int hintedIndex = hinted.getPieceData().getPieceIndex();
+        Assert.Contains(hintedIndex, BlocksLevelLoader.instance.hintedIndex);
         Assert.True(Cell(hinted).hintedImage.enabled);
         Assert.True(GameData.GetPlayerData().Coin < coins);
-        // Locked where it is; the other pieces still take the finger and finish the level.
+        // Locked where it is.
         Vector3 at = hinted.transform.localPosition;
         Drop(hinted, 0, 0);
         Assert.Equal(at, hinted.transform.localPosition);
-        foreach (BlocksPieceController piece in Pieces())
-            if (piece != hinted) DropOnItsCells(piece);
-        Assert.Equal(2, Progress());
-    }
 
-    [Fact]
-    public void ResetSendsDroppedPiecesBackAndKeepsHintedOnes()
-    {
-        GameView hud = PlayFromSectionList();
-        Boot.Tap(hud, "btnHint");
-        int hinted = BlocksLevelLoader.instance.hintedIndex[0];
-        BlocksPieceController dropped = Array.Find(Pieces(), p => p.getPieceData().getPieceIndex() != hinted);
-        int droppedIndex = dropped.getPieceData().getPieceIndex();
-        DropOnItsCells(dropped);
-
+        // Reset sends a dropped piece back to the tray and keeps the hinted one.
+        int dropped = Array.Find(Pieces(), p => p != hinted).getPieceData().getPieceIndex();
+        DropOnItsCells(Piece(dropped));
         Boot.Tap(hud, "btnReset");
         Host.Step();
-
         Assert.Equal(4, Pieces().Length);
-        Assert.True(Piece(hinted).checkPositionCorrect());
-        Assert.True(InTray(Piece(droppedIndex)));
+        Assert.True(Piece(hintedIndex).checkPositionCorrect());
+        Assert.True(InTray(Piece(dropped)));
         foreach (BlocksPieceController piece in Pieces())
-            if (piece.getPieceData().getPieceIndex() != hinted) DropOnItsCells(piece);
+            if (piece.getPieceData().getPieceIndex() != hintedIndex) DropOnItsCells(piece);
         Assert.Equal(2, Progress());
     }
 

@@ -26,9 +26,7 @@ public class KamiTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        Boot.GameItem(home, GameType.KAMI).GetComponent<Button>().onClick.Invoke();
-        Host.Run(1);
-        Boot.Tap(Boot.Shown<UnLockGameView>(UIType.UnLockGameView), "btnVideo");
+        Boot.Enter(home, GameType.KAMI, "btnVideo");
         return Board(null);
     }
 
@@ -55,17 +53,6 @@ public class KamiTests : IDisposable
         Host.Step();
         Input.SetMouseButton(0, false);
         Host.Run(1);
-    }
-
-    /// <summary>The first level with the HUD's buttons shown (past its guide) after two steps: the right half
-    /// in the palette's third color, then the left half in its fourth.</summary>
-    KamiGame TwoSteps()
-    {
-        KamiGame game = Enter();
-        TapHud("btnSkip");
-        Play(game, 2, 9, 14);
-        Play(game, 3, 0, 14);
-        return game;
     }
 
     static void TapHud(string button)
@@ -106,7 +93,7 @@ public class KamiTests : IDisposable
         KamiGame game = Enter();
 
         Play(game, 1, 0, 14);
-        Boot.Field<Button>(Result(), "nextBtn").onClick.Invoke();
+        Boot.Tap(Result(), "nextBtn");
 
         Assert.Equal(1, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
         KamiGame next = Board(game);
@@ -132,7 +119,7 @@ public class KamiTests : IDisposable
     {
         KamiGame game = Enter();
         Play(game, 1, 0, 14);
-        Boot.Field<Button>(Result(), "nextBtn").onClick.Invoke();
+        Boot.Tap(Result(), "nextBtn");
         KamiGame next = Board(game);
         Play(next, 3, 0, 25);
 
@@ -146,25 +133,21 @@ public class KamiTests : IDisposable
     }
 
     [Fact]
-    public void ResetPutsTheLevelsColorsBackAndClearsTheSteps()
+    public void UndoTakesTheLastStepBackAndResetPutsTheLevelsColorsBack()
     {
-        KamiGame game = TwoSteps();
-
-        TapHud("btnReset");
-
-        Assert.Equal(Halves(game, 0, 1), game.GetItemColors());
-        Assert.Empty(Steps(game));
-    }
-
-    [Fact]
-    public void UndoTakesTheLastStepBack()
-    {
-        KamiGame game = TwoSteps();
+        // Past the HUD's guide, the right half in the palette's third color, then the left half in its fourth.
+        KamiGame game = Enter();
+        TapHud("btnSkip");
+        Play(game, 2, 9, 14);
+        Play(game, 3, 0, 14);
 
         Assert.True(Boot.Field<GameObject>(Boot.Shown<GameView>(UIType.GameView), "goUndoButton").activeSelf);
         TapHud("btnUndo");
-
         Assert.Equal(Halves(game, 0, 2), game.GetItemColors());
         Assert.Single(Steps(game));
+
+        TapHud("btnReset");
+        Assert.Equal(Halves(game, 0, 1), game.GetItemColors());
+        Assert.Empty(Steps(game));
     }
 }

@@ -4,7 +4,6 @@ using System.IO;
 using NumberLink;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>NumberLink played from Home with a finger (the mouse the board polls), and its level tools.</summary>
@@ -18,13 +17,13 @@ public class NumberLinkTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>Boots to Home with NumberLink unlocked and plays a level as the section list does.</summary>
+    /// <summary>Boots to Home and plays a level as the section list does, NumberLink bought with the new
+    /// player's coins in its unlock pop-up.</summary>
     NumberLinkGame Play(int section, int level)
     {
-        Boot.ToHome(dataPath);
+        HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("NUMBERLINK", enUnlockGameType.buy);
-        LevelManager.playGame(GameType.NUMBERLINK, section, level);
+        Boot.PlayFromSections(home, GameType.NUMBERLINK, section, level, "unlockObject");
         return Board("NumberLinkGame");
     }
 
@@ -109,6 +108,11 @@ public class NumberLinkTests : IDisposable
         return UnityEngine.Object.FindObjectsOfType<LineItem>().Length;
     }
 
+    static int Completed(int section)
+    {
+        return GameData.GetCompletedSectionCount(GameType.NUMBERLINK, Boot.Section(GameType.NUMBERLINK, section));
+    }
+
     static string Message()
     {
         return UnityEngine.Object.FindObjectOfType<NumberLinkGameController>().textMessage.text;
@@ -117,19 +121,21 @@ public class NumberLinkTests : IDisposable
     [Fact]
     public void DrawingTheBundledSolutionCompletesTheLevelAndSavesProgress()
     {
-        NumberLinkGame game = Play(2, 0);
+        NumberLinkGame game = Play(1, 0);
 
         DrawSolution(game, NumberLinkLevelManager.GetLevelData());
 
-        Assert.True(Host.RunUntil(() => GameData.GetCompletedSectionCount(GameType.NUMBERLINK, 2) == 1, 5), "level not completed");
+        Assert.True(Host.RunUntil(() => Completed(1) == 1, 5), "level not completed");
         Assert.Equal(12, Lines());
+        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(Pelvavik.UIType.LevelSettleMentView) != null, 5), "no result screen");
     }
 
     [Fact]
     public void DragAddsALineAndATapOnItRemovesIt()
     {
-        NumberLinkGame game = Play(2, 0);
+        NumberLinkGame game = Play(1, 0);
         Assert.Equal(3, Count(game, 0, 0));
+        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip"); // harmless on a normal level
 
         Drag(Cell(game, 0, 0), Cell(game, 2, 0));
         Assert.Equal(2, Count(game, 0, 0));
@@ -147,7 +153,7 @@ public class NumberLinkTests : IDisposable
     public void ALineAcrossAnotherIsRefused()
     {
         // Level 2-1 has no number in the middle: (2,0)-(2,4) and (0,2)-(4,2) would cross there.
-        NumberLinkGame game = Play(2, 0);
+        NumberLinkGame game = Play(1, 0);
         Drag(Cell(game, 2, 0), Cell(game, 2, 4));
 
         Drag(Cell(game, 0, 2), Cell(game, 4, 2));
@@ -161,7 +167,7 @@ public class NumberLinkTests : IDisposable
     [Fact]
     public void AThirdLineOnAPairRemovesBothAndTooManyLinesAreToldOf()
     {
-        NumberLinkGame game = Play(2, 0);
+        NumberLinkGame game = Play(1, 0);
         Drag(Cell(game, 2, 4), Cell(game, 4, 4));
         Drag(Cell(game, 4, 4), Cell(game, 2, 4));
         Assert.Equal(2, Lines());
@@ -179,8 +185,7 @@ public class NumberLinkTests : IDisposable
     [Fact]
     public void HintDrawsSolutionLinesThatResetKeeps()
     {
-        NumberLinkGame game = Play(2, 0);
-        GameData.GetPlayerData().AddCoin(1000, enCoinChangeType.hint, false, 0f);
+        NumberLinkGame game = Play(1, 0);
         Drag(Cell(game, 0, 0), Cell(game, 2, 0));
         Drag(Cell(game, 0, 0), Cell(game, 2, 0));
         Drag(Cell(game, 2, 0), Cell(game, 2, 4));
@@ -209,22 +214,21 @@ public class NumberLinkTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("NUMBERLINK", enUnlockGameType.buy);
-        Boot.GameItem(home, GameType.NUMBERLINK).GetComponent<Button>().onClick.Invoke();
+        Boot.Enter(home, GameType.NUMBERLINK, "btnVideo");
         NumberLinkGame game = Board("NumberLinkGame");
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<NumberItem>().Length);
         Assert.Equal("Slide to link two equal numbers", Message());
 
         Drag(Cell(game, 1), Cell(game, 7));
 
-        Assert.True(Host.RunUntil(() => GameData.GetCompletedSectionCount(GameType.NUMBERLINK, 1) == 1, 5), "guide not completed");
+        Assert.True(Host.RunUntil(() => Completed(0) == 1, 5), "guide not completed");
         Assert.True(GameData.IsNumberGuideLevelDone(0));
     }
 
     [Fact]
     public void SecondGuideLocksItsNumbersUntilTheTapThenTheDragCompletesIt()
     {
-        NumberLinkGame game = Play(1, 1);
+        NumberLinkGame game = Play(0, 1);
         Assert.Equal(3, Lines());
         Assert.Equal(-1, Count(game, 0, 2));
         Assert.Equal("Tap over a line to remove it", Message());
@@ -235,23 +239,17 @@ public class NumberLinkTests : IDisposable
         Assert.Equal(0, Count(game, 0, 2));
         Drag(Cell(game, 12), Cell(game, 22));
 
-        Assert.True(Host.RunUntil(() => GameData.GetCompletedSectionCount(GameType.NUMBERLINK, 1) == 1, 5), "guide not completed");
+        Assert.True(Host.RunUntil(() => Completed(0) == 1, 5), "guide not completed");
         Assert.True(GameData.IsNumberGuideLevelDone(1));
     }
 
     [Fact]
-    public void SkipUnlocksTheGuideBoardAndIsHarmlessOnANormalLevel()
+    public void SkipUnlocksTheGuideBoard()
     {
-        NumberLinkGame game = Play(1, 1);
+        NumberLinkGame game = Play(0, 1);
         Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
         Drag(Cell(game, 12), Cell(game, 22));
         Assert.Equal(0, Count(game, 4, 2));
-
-        LevelManager.playGame(GameType.NUMBERLINK, 2, 0);
-        game = Board("NumberLinkGame");
-        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
-        Drag(Cell(game, 0, 0), Cell(game, 2, 0));
-        Assert.Equal(1, Lines());
     }
 
     [Fact]

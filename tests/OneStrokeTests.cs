@@ -21,37 +21,29 @@ public class OneStrokeTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>Boots to Home and taps OneStroke (unlocked as the unlock dialog would): a new player's
-    /// tap plays the guide level, the first level of the first section.</summary>
+    /// <summary>Boots to Home and taps OneStroke: a new player's tap plays the guide level, the first level of
+    /// the first section.</summary>
     void PlayFromHome()
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame(GameType.ONESTROKE.ToString(), enUnlockGameType.buy);
-        Boot.GameItem(home, GameType.ONESTROKE).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.Enter(home, GameType.ONESTROKE);
         WaitBoard(4);
     }
 
-    /// <summary>Home with the first levels of the first section done; the OneStroke tap opens the section
-    /// list, and the first section's tap plays its next level.</summary>
-    void PlayFromSections(int done, int nodes)
+    /// <summary>A level of a section as the section list plays it.</summary>
+    void PlayFromSections(int section, int level, int nodes)
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame(GameType.ONESTROKE.ToString(), enUnlockGameType.buy);
-        LevelManager.gameType = GameType.ONESTROKE;
-        for (LevelManager.currentLevel = 0; LevelManager.currentLevel < done; LevelManager.currentLevel++)
-        {
-            LevelManager.currentSection = 1;
-            LevelManager.levelComplete();
-        }
-        Boot.GameItem(home, GameType.ONESTROKE).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        SectionSelectView sections = null;
-        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 10));
-        Host.Run(1);
-        sections.group.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.PlayFromSections(home, GameType.ONESTROKE, section, level);
         WaitBoard(nodes);
-        Assert.Equal(done, LevelManager.currentLevel);
+        Assert.Equal(level, LevelManager.currentLevel);
+    }
+
+    static int Completed(int section)
+    {
+        return GameData.GetCompletedSectionCount(GameType.ONESTROKE, Boot.Section(GameType.ONESTROKE, section));
     }
 
     /// <summary>Closes the rules guide that a level with a new rule opens over the HUD, page by page.</summary>
@@ -108,16 +100,6 @@ public class OneStrokeTests : IDisposable
     }
 
     [Fact]
-    public void WalkingTheGuideLevelsSolutionCompletesItAndSavesProgress()
-    {
-        PlayFromHome();
-
-        Draw(20, 24, 60, 56, 20, 60);
-
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 1));
-    }
-
-    [Fact]
     public void TheTutorialTakesOnlyTheNextSolutionNodeUntilSkipped()
     {
         PlayFromHome();
@@ -130,28 +112,18 @@ public class OneStrokeTests : IDisposable
     }
 
     [Fact]
-    public void AMoveAlongNoLineIsRefused()
+    public void AMoveAlongNoLineOrAUsedLineIsRefusedAndUndoGivesTheLineBack()
     {
         PlayFromHome();
         Boot.Tap(Game(), "btnSkip");
-
         Draw(24, 56);
-
         Assert.Equal(24, Current());
-    }
 
-    [Fact]
-    public void UndoGivesTheLineBack()
-    {
-        PlayFromHome();
-        Boot.Tap(Game(), "btnSkip");
         Draw(24, 20, 24);
         Assert.Equal(20, Current());
-
         Boot.Tap(Game(), "btnUndo");
         Assert.Equal(24, Current());
         Draw(24, 20);
-
         Assert.Equal(20, Current());
     }
 
@@ -168,13 +140,13 @@ public class OneStrokeTests : IDisposable
         // The guide's finger is back on the first node.
         Assert.Equal(OneStrokeAreaUtils.instance.getNodePosition(20), OneStrokeGuideManager.instance.fingerIns.transform.localPosition);
         Draw(20, 24, 60, 56, 20, 60);
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 1));
+        Assert.Equal(1, Completed(0));
     }
 
     [Fact]
     public void TheRulesGuideShowsEachNewRulesPageThenCloses()
     {
-        PlayFromSections(1, 3);
+        PlayFromSections(0, 1, 3);
         OnestrokeUserGuideView guide = UIManager.Instance.GetSingleUI(UIType.OnestrokeUserGuideView, false).GetComponent<OnestrokeUserGuideView>();
         ScrollRect pages = guide.pageView.GetComponent<ScrollRect>();
         Assert.Equal(0f, pages.horizontalNormalizedPosition);
@@ -189,19 +161,20 @@ public class OneStrokeTests : IDisposable
         Assert.True(HPrefs.GetValue<bool>(OnestrokeUserGuideView.KEY_GUIDE_SHOWN_DIRECTION));
         // The double line walked back and forth, then the one-way lines round the triangle.
         Draw(25, 19, 25, 67, 19);
-        Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 1));
+        Assert.Equal(2, Completed(0));
     }
 
     [Fact]
-    public void TheRulesGuideShowsOnALevelReachedByNext()
+    public void WalkingTheGuideLevelsSolutionCompletesItAndNextOpensTheRulesGuideOfTheNextLevel()
     {
         PlayFromHome();
         Draw(20, 24, 60, 56, 20, 60);
+        Assert.Equal(1, Completed(0));
         LevelSettleMentView result = null;
         Assert.True(Host.RunUntil(() => (result = Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView)) != null, 10));
         Host.Run(3);
 
-        Boot.Field<Button>(result, "nextBtn").onClick.Invoke();
+        Boot.Tap(result, "nextBtn");
         WaitBoard(3);
         Host.Run(1);
 
@@ -211,7 +184,7 @@ public class OneStrokeTests : IDisposable
     [Fact]
     public void ATriggerNodeReversesTheOneWayLines()
     {
-        PlayFromSections(2, 5);
+        PlayFromSections(0, 2, 5);
         CloseRulesGuide();
         // The one-way line runs from 10 into the trigger 64.
         Draw(64, 10);
@@ -222,20 +195,20 @@ public class OneStrokeTests : IDisposable
         Draw(10, 14, 64, 10);
         Assert.Equal(10, Current());
         Draw(10, 40);
-        Assert.Equal(3, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 1));
+        Assert.Equal(3, Completed(0));
     }
 
     [Fact]
     public void AHintTakesOnlyTheSolutionAndItsWinEndsIt()
     {
-        PlayFromSections(1, 3);
+        PlayFromSections(0, 1, 3);
         CloseRulesGuide();
         Boot.Tap(Game(), "btnHint");
         Draw(19);
         Assert.Equal(-1, Current());
 
         Draw(25, 19, 25, 67, 19);
-        Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 1));
+        Assert.Equal(2, Completed(0));
         int logged = Host.Log.Count;
         Draw(25);
         Assert.DoesNotContain(Host.Log.GetRange(logged, Host.Log.Count - logged), l => l.StartsWith("Exception"));
@@ -258,20 +231,18 @@ public class OneStrokeTests : IDisposable
         string text = File.ReadAllText(file);
         File.Delete(file);
 
-        // The chapter as the game downloads a section (a new process: no section read yet).
-        GameConfig.Create();
-        Boot.ToHome(dataPath);
+        // The chapter as the game downloads the second section (a new process: no section read yet).
+        HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        string cached = PathHelper.GetCacheFullNameFromUrl(GameConfig.GetSection(GameType.ONESTROKE, 2).Url);
+        string cached = PathHelper.GetCacheFullNameFromUrl(GameConfig.GetSections(GameType.ONESTROKE)[1].Url);
         Directory.CreateDirectory(Path.GetDirectoryName(cached));
         File.WriteAllText(cached, Encrypt(text));
-
-        LevelManager.playGame(GameType.ONESTROKE, 2, 0);
+        Boot.PlayFromSections(home, GameType.ONESTROKE, 1, 0);
         WaitBoard(3);
         Draw(30, 58);
         Assert.Equal(30, Current());
         Draw(30, 34, 58, 30);
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.ONESTROKE, 2));
+        Assert.Equal(1, Completed(1));
     }
 
     static void Press(int node)

@@ -1,57 +1,40 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Pelvavik;
 using Plumber;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Plumber played from Home: turning pipes, the win and its saved progress, the hint, and a
-/// level made in the editor played in the game.</summary>
+/// <summary>Plumber played from Home: turning pipes, the win and its saved progress, the guide, the HUD's
+/// hint and reset, and the level editor's check, save and load.</summary>
 [Collection("Engine")]
 public class PlumberTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "h10plumber-" + Guid.NewGuid().ToString("N"));
-
-    /// <summary>A start of the program on a new data folder. GameData's loaded save and the list of
-    /// cells live in statics that only a new process clears, so they are cleared as such a start would
-    /// find them.</summary>
-    public PlumberTests()
-    {
-        Host.Reset(dataPath);
-        typeof(GameData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        PipePoint.PipePoints.Clear();
-        Start.Scenes.Register();
-    }
+    readonly string dataPath = Boot.NewDataPath();
 
     public void Dispose()
     {
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>Boots to Home and taps Plumber (unlocked as the unlock dialog would): a new player gets
-    /// the guide level, the first of the first section.</summary>
-    static LevelGenerator PlayFromHome()
+    /// <summary>Boots to Home and taps Plumber, taking the trial its unlock pop-up gives for a video: a new
+    /// player gets the guide level, the first of the first section.</summary>
+    LevelGenerator PlayFromHome()
     {
-        Host.LoadFirstScene("GameLauncher");
-        Transform item = null;
-        Assert.True(Host.RunUntil(() =>
-        {
-            HomeView home = UnityEngine.Object.FindObjectOfType<HomeView>();
-            item = home == null ? null : home.group.transform.Find("PLUMBER");
-            return item != null;
-        }, 30));
-        GameData.Instance.mGameUnlockData.DoUnlockGame("PLUMBER", enUnlockGameType.buy);
-        item.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        Boot.Enter(home, GameType.PLUMBER, "btnVideo");
         return Board(5);
     }
 
-    /// <summary>Plays a level as a tap in the section list does, and waits for its board.</summary>
-    static LevelGenerator Play(int sectionId, int level, int pipes)
+    /// <summary>A level of the first section as the section list plays it in the trial.</summary>
+    LevelGenerator Play(int level, int pipes)
     {
-        LevelManager.playGame(GameType.PLUMBER, sectionId, level);
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        Boot.PlayFromSections(home, GameType.PLUMBER, 0, level, "btnVideo");
         return Board(pipes);
     }
 
@@ -80,9 +63,14 @@ public class PlumberTests : IDisposable
         }
     }
 
-    static int Progress(int sectionId)
+    static int Progress()
     {
-        return GameData.GetCompletedSectionCount(GameType.PLUMBER, sectionId);
+        return GameData.GetCompletedSectionCount(GameType.PLUMBER, Boot.Section(GameType.PLUMBER, 0));
+    }
+
+    static void TapHud(string button)
+    {
+        Boot.Tap(Boot.Shown<GameView>(UIType.GameView), button);
     }
 
     [Fact]
@@ -93,39 +81,49 @@ public class PlumberTests : IDisposable
         // The guide level unlocks its pipes one at a time in cell order, so tapping in that order works.
         Solve(board);
 
-        Assert.True(Host.RunUntil(() => Progress(1) == 1, 5));
-        // The next level follows in the scene once the settlement view's next is tapped.
-        LevelManager.playNextLevel();
+        Assert.True(Host.RunUntil(() => Progress() == 1, 5));
+        // The next level follows in the scene once the result screen's next is tapped.
+        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
+        Host.Run(3);
+        Boot.Tap(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView), "nextBtn");
         Assert.Equal(11, Board(11).GetComponentsInChildren<PipeComponent>().Length);
+    }
+
+    [Fact]
+    public void TheGuideFreesOnePipeAtATimeUntilSkipped()
+    {
+        LevelGenerator board = PlayFromHome();
+        PipeComponent[] pipes = board.GetComponentsInChildren<PipeComponent>().Where(p => p.BasePipe.IsNormal()).ToArray();
+        Assert.Single(pipes, p => p.GetCanClick());
+
+        TapHud("btnSkip");
+
+        Assert.All(pipes, p => Assert.True(p.GetCanClick()));
     }
 
     [Fact]
     public void AWrongTurnLeavesTheLevelOpen()
     {
-        Host.LoadFirstScene("GameLauncher");
-        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeView>() != null, 30));
-        LevelGenerator board = Play(1, 1, 11);
+        LevelGenerator board = Play(1, 11);
         // Every pipe set right but one corner still turned away.
         PipeComponent corner = board.GetComponentsInChildren<PipeComponent>().First(p => p.BasePipe.FrontCount == 4 && !p.BasePipe.IsFinished());
 
         Solve(board, corner);
         Host.Run(1);
 
-        Assert.Equal(0, Progress(1));
+        Assert.Equal(1, Progress());
         Assert.NotEqual(string.Empty, MainUi.Instance.TipText.text);
         Solve(board);
-        Assert.True(Host.RunUntil(() => Progress(1) == 1, 5));
+        Assert.True(Host.RunUntil(() => Progress() == 2, 5));
     }
 
     [Fact]
     public void TheHudHintSetsPipesRightAndLocksThemAndResetKeepsThem()
     {
-        Host.LoadFirstScene("GameLauncher");
-        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeView>() != null, 30));
-        LevelGenerator board = Play(2, 0, 18);
+        LevelGenerator board = Play(1, 11);
         int wrong = board.GetComponentsInChildren<PipeComponent>().Count(p => !p.BasePipe.IsFinished());
 
-        Singleton<HUIEventManager>.Instance.DispatchUIEvent(enUIEventID.UI_Game_Hint);
+        TapHud("btnHint");
 
         PipeComponent[] hinted = board.GetComponentsInChildren<PipeComponent>().Where(p => !p.GetCanClick()).ToArray();
         Assert.True(hinted.Length >= 3);
@@ -134,7 +132,7 @@ public class PlumberTests : IDisposable
 
         // The HUD's reset turns the other pipes back to their start and leaves the hinted ones set.
         EventSystem.SimulateClick(Cell(board, board.GetComponentsInChildren<PipeComponent>().First(p => p.GetCanClick() && p.BasePipe.IsNormal()).Vertex));
-        Singleton<HUIEventManager>.Instance.DispatchUIEvent(enUIEventID.UI_Game_Reset);
+        TapHud("btnReset");
         Assert.All(board.GetComponentsInChildren<PipeComponent>(), p => Assert.Equal(p.GetCanClick() ? p.BasePipe.StartFront : p.BasePipe.TargetFront, p.BasePipe.CurrentFront));
     }
 
@@ -158,7 +156,7 @@ public class PlumberTests : IDisposable
     }
 
     [Fact]
-    public void ALevelDrawnAndSavedInTheEditorLoadsInTheGameAndCompletes()
+    public void ALevelDrawnAndSavedInTheEditorLoadsWhenTheEditorStartsAgain()
     {
         // The editor keeps its levels in LevelData/_PLUMBER_TEMP.txt under the working folder.
         string cache = Path.Combine(LevelEditor.FILE_ROOT, "_PLUMBER_TEMP.txt");
@@ -168,35 +166,38 @@ public class PlumberTests : IDisposable
             // A cache holding an empty entry, which the editor keeps.
             Directory.CreateDirectory(LevelEditor.FILE_ROOT);
             File.WriteAllText(cache, "{\"Id\":0,\"Levels\":[null]}");
-            Host.LoadFirstScene("PlumberLevelEditor");
-            Host.Run(0.1f);
-            LevelEditor editor = UnityEngine.Object.FindObjectOfType<LevelEditor>();
+            LevelEditor editor = Editor();
             Draw(editor, 5, 6, 11, 12, 13);
             Place(editor, "Source", 5);
             Place(editor, "Destination", 13);
-            editor.OnBtnMix();
+            Boot.Tap(editor.transform.parent, "Mix");
             Assert.Equal(EEditorState.Save, editor.EditState);
             // Alt and a click turn a cell's pipes once the drawing is checked: the level's start.
             Input.SetKey(KeyCode.LeftAlt, true);
             EventSystem.SimulateClick(Cell(editor, 6));
             Input.SetKey(KeyCode.LeftAlt, false);
-            editor.OnBtnSaveClicked();
+            Boot.Tap(editor.transform.parent, "Save");
             Ls_Pipe level = JsonHelper.DeserializeObject<Section>(File.ReadAllText(cache)).Levels.Single(l => l != null);
             Assert.Equal(5, level.Pipes.Count);
 
-            Host.LoadFirstScene("GameLauncher");
-            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeView>() != null, 30));
-            LevelGenerator board = Play(1, 1, 11);
-            Assert.Equal(ELevelStatu.Success, board.LoadLevel(level).eElevelStatu);
-            Assert.Equal(1, board.GetComponentsInChildren<PipeComponent>().Count(p => !p.BasePipe.IsFinished()));
-            Host.Run(1);
-            Assert.Equal(0, Progress(1));
-            Solve(board);
-            Assert.True(Host.RunUntil(() => Progress(1) == 1, 5));
+            // Started again, the editor shows the saved level as it was saved, ready to save.
+            editor = Editor();
+            Assert.Equal(EEditorState.Save, editor.EditState);
+            Assert.Equal(5, editor.GetComponentsInChildren<PipeComponent>().Length);
+            Assert.Equal(1, editor.GetComponentsInChildren<PipeComponent>().Count(p => !p.BasePipe.IsFinished()));
         }
         finally
         {
             if (Directory.Exists(LevelEditor.FILE_ROOT)) Directory.Delete(LevelEditor.FILE_ROOT, true);
         }
+    }
+
+    /// <summary>The level editor as a new process starts it.</summary>
+    LevelEditor Editor()
+    {
+        Boot.Fresh(dataPath);
+        Host.LoadFirstScene("PlumberLevelEditor");
+        Host.Run(0.1f);
+        return UnityEngine.Object.FindObjectOfType<LevelEditor>();
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -20,8 +19,7 @@ public class TangramTests : IDisposable
     /// <summary>The loader's pieces in tray order, then its obstacles.</summary>
     static List<PieceController> Pieces()
     {
-        var field = typeof(TangramLevelLoader).GetField("controllers", BindingFlags.Instance | BindingFlags.NonPublic);
-        return (List<PieceController>)field.GetValue(TangramLevelLoader.instance);
+        return Boot.Field<List<PieceController>>(TangramLevelLoader.instance, "controllers");
     }
 
     /// <summary>Waits for the game scene to lay out a level.</summary>
@@ -37,7 +35,7 @@ public class TangramTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.Enter(home, GameType.TANGRAM);
         return WaitForLevel();
     }
 
@@ -47,14 +45,15 @@ public class TangramTests : IDisposable
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        for (int i = 0; i < level; i++) GameData.SetLevelCompleted(GameType.TANGRAM, 1, i);
-        Boot.GameItem(home, GameType.TANGRAM).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        SectionSelectView sections = null;
-        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 10), "no section list");
-        sections.group.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.PlayFromSections(home, GameType.TANGRAM, 0, level);
         List<PieceController> pieces = WaitForLevel();
         Assert.Equal(level, LevelManager.currentLevel);
         return pieces;
+    }
+
+    static int Completed()
+    {
+        return GameData.GetCompletedSectionCount(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0));
     }
 
     static Vector2 ScreenPoint(Vector3 world)
@@ -102,7 +101,7 @@ public class TangramTests : IDisposable
     {
         List<PieceController> pieces = FromHome();
         Assert.True(LevelManager.isGuideLevel());
-        Assert.Equal(0, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+        Assert.Equal(0, Completed());
 
         // Out of turn the guide's second piece does not move.
         Drag(pieces[1], pieces[1].getCorrectPos());
@@ -113,7 +112,7 @@ public class TangramTests : IDisposable
             Assert.True(AtCorrectPos(piece));
         }
         Host.Run(1);
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+        Assert.Equal(1, Completed());
 
         // The result screen's next button deals the next level on the same board.
         TangramLevelLoader loader = TangramLevelLoader.instance;
@@ -148,12 +147,12 @@ public class TangramTests : IDisposable
 
         foreach (PieceController piece in pieces)
         {
-            Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+            Assert.Equal(2, Completed());
             Drag(piece, piece.getCorrectPos());
             Assert.True(AtCorrectPos(piece));
         }
         Host.Run(1);
-        Assert.Equal(3, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+        Assert.Equal(3, Completed());
     }
 
     [Fact]
@@ -175,7 +174,7 @@ public class TangramTests : IDisposable
         Drag(moved, moved.getCorrectPos() + new Vector3(0, 20 * cell));
         Assert.True(moved.isInSelectedArea());
         Host.Run(1);
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.TANGRAM, 1));
+        Assert.Equal(1, Completed());
     }
 
     /// <summary>True when the piece with its origin at origin lies on the board.</summary>

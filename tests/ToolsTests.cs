@@ -8,11 +8,11 @@ using Xunit;
 [Collection("Engine")]
 public class ToolsTests : IDisposable
 {
-    readonly string dataPath = Path.Combine(Path.GetTempPath(), "h8tools-" + Guid.NewGuid().ToString("N"));
+    readonly string dataPath = Boot.NewDataPath();
 
     public ToolsTests()
     {
-        Host.Reset(dataPath);
+        Boot.Fresh(dataPath);
     }
 
     public void Dispose()
@@ -23,7 +23,6 @@ public class ToolsTests : IDisposable
     [Fact]
     public void SudokuToolSavesTheShownPuzzleWithItsSolution()
     {
-        Start.Scenes.Register();
         Host.LoadFirstScene("SudokuGen");
         Host.Step();
         SudokuGen gen = UnityEngine.Object.FindObjectOfType<SudokuGen>();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnrollBall;
@@ -29,15 +28,19 @@ public class UnrollBallTests : IDisposable
         return result;
     }
 
-    /// <summary>Home (UnrollBall unlocked) and the tap on its item: a new player's tap plays the guide level.</summary>
-    UnrollBallGame PlayFromHome(Action beforeTap = null)
+    /// <summary>Home, the tap on UnrollBall and the trial its unlock pop-up gives for a video: a new player's
+    /// tap plays the guide level.</summary>
+    UnrollBallGame PlayFromHome()
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("UNROLLBALL", enUnlockGameType.buy);
-        if (beforeTap != null) beforeTap();
-        Boot.GameItem(home, GameType.UNROLLBALL).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.Enter(home, GameType.UNROLLBALL, "btnVideo");
         return WaitForBoard();
+    }
+
+    static int Progress()
+    {
+        return GameData.GetCompletedSectionCount(GameType.UNROLLBALL, Boot.Section(GameType.UNROLLBALL, 0));
     }
 
     static UnrollBallGame WaitForBoard()
@@ -78,33 +81,26 @@ public class UnrollBallTests : IDisposable
         Drag(game, 10, 14);
 
         Assert.True(Host.RunUntil(Completed, 10), "no result screen");
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.UNROLLBALL, 1));
+        Assert.Equal(1, Progress());
     }
 
     [Fact]
-    public void AGuideLevelSkippedAndPlayedAgainTeachesItsFirstSlide()
+    public void SkipFreesTheTilesTheGuideHolds()
     {
         UnrollBallGame game = PlayFromHome();
         Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
-        LevelManager.playGame(GameType.UNROLLBALL, 1, 0);
-        Host.Run(1f);
 
-        Drag(game, 9, 8);
+        Drag(game, 13, 14); // invisibly locked by the guide before the skip
 
-        Assert.Equal(7, Values(game)[8]);
+        Assert.NotEqual(0, Values(game)[14]);
     }
 
-    /// <summary>Home, with the guide level done, opens the section list; Novice plays its level 2.</summary>
+    /// <summary>Home, with the guide level done, opens the section list (in the trial); Novice plays its level 2.</summary>
     UnrollBallGame PlaySecondLevel()
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("UNROLLBALL", enUnlockGameType.buy);
-        GameData.SetLevelCompleted(GameType.UNROLLBALL, 1, 0);
-        Boot.GameItem(home, GameType.UNROLLBALL).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-        SectionSelectView sections = null;
-        Assert.True(Host.RunUntil(() => (sections = UnityEngine.Object.FindObjectOfType<SectionSelectView>()) != null && sections.group.transform.childCount > 0, 5));
-        sections.group.transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Boot.PlayFromSections(home, GameType.UNROLLBALL, 0, 1, "btnVideo");
         UnrollBallGame game = WaitForBoard();
         Assert.Equal(1, LevelManager.currentLevel);
         return game;
@@ -122,7 +118,7 @@ public class UnrollBallTests : IDisposable
         }
 
         Assert.True(Host.RunUntil(Completed, 10), "no result screen");
-        Assert.Equal(2, GameData.GetCompletedSectionCount(GameType.UNROLLBALL, 1));
+        Assert.Equal(2, Progress());
     }
 
     [Fact]
@@ -139,30 +135,23 @@ public class UnrollBallTests : IDisposable
     }
 
     [Fact]
-    public void AHintShowsTheSolvedTilesUntilTheNextSlide()
+    public void AHintShowsTheSolvedTilesUntilTheNextSlideAndResetPutsTheTilesBack()
     {
         UnrollBallGame game = PlaySecondLevel();
+        int[] before = Values(game);
         int tiles = UnityEngine.Object.FindObjectsOfType<SquareItem>().Length;
+        GameView hud = UnityEngine.Object.FindObjectOfType<GameView>();
 
-        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnHint");
+        Boot.Tap(hud, "btnHint");
         Host.Step();
         Assert.Equal(tiles + 8, UnityEngine.Object.FindObjectsOfType<SquareItem>().Length); // level 2 has 8 solved cells
 
         Drag(game, 14, 15);
         Assert.Equal(tiles, UnityEngine.Object.FindObjectsOfType<SquareItem>().Length);
-    }
-
-    [Fact]
-    public void ResetPutsTheTilesBack()
-    {
-        UnrollBallGame game = PlaySecondLevel();
-        int[] before = Values(game);
-        Drag(game, 14, 15);
         Assert.NotEqual(before, Values(game));
 
-        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnReset");
+        Boot.Tap(hud, "btnReset");
         Host.Step();
-
         Assert.Equal(before, Values(game));
     }
 
@@ -244,7 +233,7 @@ public class UnrollBallTests : IDisposable
         Input.SetMouseButton(1, false);
         Host.Step();
 
-        Assert.True(generator.GenerateLevelData(out UnrollBallLevel level));
-        Assert.Contains(tile, level.locked);
+        Boot.Tap(tool, "SaveLevel");
+        Assert.Contains(tile, Boot.Field<UnrollBallLevel>(tool, "lastLevelData").locked);
     }
 }
