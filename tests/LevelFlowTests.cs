@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -23,34 +23,22 @@ public class LevelFlowTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    static T Shown<T>() where T : Component
+    /// <summary>A new player's Home, the daily gift taken, Kami tried through its unlock pop-up's video
+    /// and played from its guide level on to the given level of its first section by Next.</summary>
+    GameView Play(int level)
     {
-        T view = UnityEngine.Object.FindObjectOfType<T>();
-        return view != null && view.gameObject.activeInHierarchy ? view : null;
-    }
-
-    static List<BaseContext> Stack()
-    {
-        return (List<BaseContext>)typeof(ContextManager).GetField("mContexts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ContextManager.Instance);
-    }
-
-    /// <summary>Boots to Home with the first done levels of Kami's first section completed and plays
-    /// one level as the section list does; returns the HUD once it takes taps.</summary>
-    GameView Play(int level, int done)
-    {
-        Boot.ToHome(dataPath);
+        HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("KAMI", enUnlockGameType.buy);
-        for (int i = 0; i < done; i++) GameData.SetLevelCompleted(GameType.KAMI, 1, i);
-        LevelManager.playGame(GameType.KAMI, 1, level);
+        Boot.Play(home, GameType.KAMI);
+        for (int i = 0; i < level; i++) Boot.Next();
         return WaitForHud("Novice", level);
     }
 
     static GameView WaitForHud(string section, int level)
     {
-        Assert.True(Host.RunUntil(() => Shown<GameView>() != null && SceneManager.GetActiveScene().name == "KamiGame" && LevelManager.currentLevel == level, 10), "no game HUD");
+        Assert.True(Host.RunUntil(() => Shown<GameView>(UIType.GameView) != null && SceneManager.GetActiveScene().name == "KamiGame" && LevelManager.currentLevel == level, 10), "no game HUD");
         Host.Run(0.5f);
-        GameView hud = Shown<GameView>();
+        GameView hud = Shown<GameView>(UIType.GameView);
         Assert.Equal(section + " - " + (level + 1), Part(hud, "txtLevel").GetComponent<Text>().text);
         return hud;
     }
@@ -58,28 +46,21 @@ public class LevelFlowTests : IDisposable
     static LevelSettleMentView Complete()
     {
         LevelManager.levelComplete();
-        Assert.True(Host.RunUntil(() => Shown<LevelSettleMentView>() != null, 5), "no result screen");
+        Assert.True(Host.RunUntil(() => Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
         Host.Run(3);
-        return Shown<LevelSettleMentView>();
+        return Shown<LevelSettleMentView>(UIType.LevelSettleMentView);
     }
 
     [Fact]
-    public void CompletingALevelSavesProgressPaysExperienceAndOpensTheResultScreen()
+    public void CompletingALevelSavesProgressPaysExperienceAndNextPlaysTheFollowingOne()
     {
-        Play(0, 0);
+        Play(0);
         LevelSettleMentView result = Complete();
 
-        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.KAMI, 1));
+        Assert.Equal(1, GameData.GetCompletedSectionCount(GameType.KAMI, Section(GameType.KAMI, 0)));
         Assert.Equal(10, GameData.GetPlayerData().Exp);
-        Assert.Null(Shown<GameView>());
-        Assert.True(Part(result, "nextBtn").activeSelf);
-    }
-
-    [Fact]
-    public void NextPlaysTheFollowingLevelWithOneGameScreen()
-    {
-        Play(0, 0);
-        Tap(Complete(), "nextBtn");
+        Assert.Null(Shown<GameView>(UIType.GameView));
+        Tap(result, "nextBtn");
 
         WaitForHud("Novice", 1);
         Assert.Equal(1, GameData.GetLastPlayLevel(GameType.KAMI));
@@ -87,31 +68,34 @@ public class LevelFlowTests : IDisposable
     }
 
     [Fact]
-    public void ANewlyFinishedSectionLeadsHomeToTheSectionList()
+    public void ANewlyFinishedSectionLeadsToTheSectionListAndItsReplayedLastLevelToTheNextSection()
     {
-        Play(2, 2);
+        Play(2);
         Tap(Complete(), "nextBtn");
 
-        Assert.True(Host.RunUntil(() => Shown<SectionSelectView>() != null, 5), "no section list");
+        Assert.True(Host.RunUntil(() => Shown<SectionSelectView>(UIType.SectionSelectView) != null, 5), "no section list");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
-        Assert.Equal(3, GameData.GetCompletedSectionCount(GameType.KAMI, 1));
+        Assert.Equal(3, GameData.GetCompletedSectionCount(GameType.KAMI, Section(GameType.KAMI, 0)));
         Assert.Empty(Stack().FindAll(c => c is GameContext));
-    }
+        Host.Run(1.5f);
+        Transform novice = Shown<SectionSelectView>(UIType.SectionSelectView).group.transform.GetChild(0);
+        Assert.Equal(Animator.StringToHash("AchStar"), Field<int>(novice.Find("imgBadge").GetComponent<Animator>(), "m_StateHash"));
 
-    [Fact]
-    public void AReplayedLastLevelLeadsOnToTheNextSection()
-    {
-        Play(2, 3);
+        // The finished section lists its levels; the last one played again leads on.
+        novice.GetComponent<Button>().onClick.Invoke();
+        Assert.True(Host.RunUntil(() => Shown<LevelSelectView>(UIType.LevelSelectView) != null, 5), "no level list");
+        Shown<LevelSelectView>(UIType.LevelSelectView).content.transform.Cast<Transform>().Single(t => t.name == "3").GetComponent<Button>().onClick.Invoke();
+        WaitForHud("Novice", 2);
         Tap(Complete(), "nextBtn");
 
         WaitForHud("Regular", 0);
-        Assert.Equal(2, LevelManager.currentSection);
+        Assert.Equal(Section(GameType.KAMI, 1), LevelManager.currentSection);
     }
 
     [Fact]
     public void TheGuideLevelShowsSkipInsteadOfTheActionButtons()
     {
-        GameView hud = Play(0, 0);
+        GameView hud = Play(0);
         bool skipped = false;
         HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Skip_NewbieGuide, e => skipped = true);
         Assert.False(Part(hud, "buttons").activeSelf);
@@ -123,58 +107,55 @@ public class LevelFlowTests : IDisposable
         Assert.False(Part(hud, "btnSkip").activeSelf);
     }
 
+    /// <summary>Hints take coins without end in OneStroke, whose reset gives the hint back (Kami's hint
+    /// solves its short levels at once): its guide level skipped, a hint, then reset and hint in turn.</summary>
     [Fact]
-    public void HintWithTooFewCoinsOpensTheShop()
+    public void HintPaysItsPriceItsDailyMissionHalvesItAndWithTooFewCoinsTheShopOpens()
     {
-        GameView hud = Play(1, 1);
-        PlayerData player = GameData.GetPlayerData();
-        player.AddCoin(GameData.GetHintCoin() - 1 - player.Coin, enCoinChangeType.shop, false);
-        bool hinted = false;
-        HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Game_Hint, e => hinted = true);
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        GameView hud = Boot.Play(home, GameType.ONESTROKE);
+        Tap(hud, "btnSkip");
+        int coins = GameData.GetPlayerData().Coin, price = GameData.GetHintCoin(), half = Mathf.RoundToInt(price * 0.5f), hinted = 0;
+        HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Game_Hint, e => hinted++);
+        Button hint = Field<Button>(hud, "btnHint");
 
         Tap(hud, "btnHint");
         Host.Run(1);
+        Assert.Equal(1, hinted);
+        Assert.Equal(coins - price, GameData.GetPlayerData().Coin);
+        Assert.Equal((coins - price).ToString(), Part(hud, "txtGold").GetComponent<Text>().text);
+        Assert.False(hint.interactable);
+        Tap(hud, "btnReset");
+        Assert.True(hint.interactable);
 
-        Assert.NotNull(Shown<ShopView>());
-        Assert.False(hinted);
-        Assert.Equal(GameData.GetHintCoin() - 1, player.Coin);
-    }
-
-    [Fact]
-    public void HintPaysItsPriceAndAsksTheGameForAHint()
-    {
-        GameView hud = Play(1, 1);
-        int coins = GameData.GetPlayerData().Coin;
-        bool hinted = false;
-        HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Game_Hint, e => hinted = true);
-
-        Tap(hud, "btnHint");
+        for (int i = 1; i < ServerConfig.GetInstance().ServerData.mission.dailyHint.Target; i++) { Tap(hud, "btnHint"); Tap(hud, "btnReset"); }
+        Tap(hud, "btnMission");
+        Host.Run(0.5f);
+        MissionView missions = Shown<MissionView>(UIType.MissionView);
+        missions.GetComponentInChildren<MissionItemDailyHint>().claim.onClick.Invoke();
+        Host.Run(3);
+        Tap(missions, "OnBtnCloseClicked");
         Host.Run(1);
-
-        Assert.True(hinted);
-        Assert.Equal(coins - GameData.GetHintCoin(), GameData.GetPlayerData().Coin);
-        Assert.Equal((coins - GameData.GetHintCoin()).ToString(), Part(hud, "txtGold").GetComponent<Text>().text);
-    }
-
-    [Fact]
-    public void DuringTheHalfOffTheHudShowsTheHalvedPriceAndItsCountdown()
-    {
-        Boot.ToHome(dataPath);
-        GameData.AddHalfOverTime(600);
-        GameData.Instance.mGameUnlockData.DoUnlockGame("KAMI", enUnlockGameType.buy);
-        LevelManager.playGame(GameType.KAMI, 1, 0);
-        GameView hud = WaitForHud("Novice", 0);
-
-        int price = Mathf.RoundToInt(ServerConfig.GetInstance().ServerData.global.hintCost * 0.5f);
-        Assert.Equal(price.ToString(), Part(hud, "txtHintCoint").GetComponent<Text>().text);
+        Assert.Equal(half.ToString(), Part(hud, "txtHintCoint").GetComponent<Text>().text);
         Assert.True(Part(hud, "contHalfTip").activeSelf);
-        Assert.StartsWith("00:09:5", Part(hud, "txtHalfCountDown").GetComponent<Text>().text);
+        Assert.StartsWith("00:59:5", Part(hud, "txtHalfCountDown").GetComponent<Text>().text);
+
+        for (int i = 0; i < 30 && GameData.GetPlayerData().Coin >= half; i++) { Tap(hud, "btnHint"); Tap(hud, "btnReset"); }
+        hinted = 0;
+        coins = GameData.GetPlayerData().Coin;
+        Tap(hud, "btnHint");
+        Host.Run(1);
+
+        Assert.NotNull(Shown<ShopView>(UIType.ShopView));
+        Assert.Equal(0, hinted);
+        Assert.Equal(coins, GameData.GetPlayerData().Coin);
     }
 
     [Fact]
     public void ResetAndUndoAskTheGameAndShopOpensTheShop()
     {
-        GameView hud = Play(1, 1);
+        GameView hud = Play(1);
         var asked = new List<enUIEventID>();
         HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Game_Reset, e => asked.Add(e.m_eventID));
         HUIEventManager.Instance.AddUIEventListener(enUIEventID.UI_Game_Undo, e => asked.Add(e.m_eventID));
@@ -185,55 +166,40 @@ public class LevelFlowTests : IDisposable
         Host.Run(1);
 
         Assert.Equal(new[] { enUIEventID.UI_Game_Reset, enUIEventID.UI_Game_Undo }, asked);
-        Assert.NotNull(Shown<ShopView>());
-    }
-
-    [Fact]
-    public void UndoAndHintFollowTheGamesEvents()
-    {
-        GameView hud = Play(1, 1);
-
-        HUIEventHelper.ShowGameUndoButton();
-        HUIEventHelper.SetGameHintButtonEnable(false);
-        Host.Run(0.5f);
-
-        Assert.True(Part(hud, "btnUndo").activeSelf);
-        Assert.False(Part(hud, "btnHint").GetComponent<Button>().interactable);
+        Assert.NotNull(Shown<ShopView>(UIType.ShopView));
     }
 
     [Fact]
     public void PauseTogglesSoundAndAskingAFriendSharesAScreenshot()
     {
-        Tap(Play(1, 1), "btnPause");
-        PauseView pause = Shown<PauseView>();
+        Tap(Play(1), "btnPause");
+        PauseView pause = Shown<PauseView>(UIType.PauseView);
         Part(pause, "soundToggle").GetComponent<Toggle>().isOn = true;
         Assert.True(AudioManager.IsMuted);
 
         Tap(pause, "OnAskFriends");
         Host.Run(0.5f);
 
-        Assert.Null(Shown<PauseView>());
-        Assert.NotNull(Shown<GameView>());
+        Assert.Null(Shown<PauseView>(UIType.PauseView));
+        Assert.NotNull(Shown<GameView>(UIType.GameView));
         Assert.Contains(Host.Log, l => l.StartsWith("ShareNative:") && l.Contains("level_share.jpg"));
     }
 
     [Fact]
-    public void PauseSectionSelectLeadsHomeToTheSectionList()
+    public void PauseSectionSelectLeadsToTheSectionListAndHomeLeavesTheLevelForHome()
     {
-        Tap(Play(1, 1), "btnPause");
-        Tap(Shown<PauseView>(), "OnSectionSelect");
+        Tap(Play(1), "btnPause");
+        Tap(Shown<PauseView>(UIType.PauseView), "OnSectionSelect");
 
-        Assert.True(Host.RunUntil(() => Shown<SectionSelectView>() != null, 5), "no section list");
+        Assert.True(Host.RunUntil(() => Shown<SectionSelectView>(UIType.SectionSelectView) != null, 5), "no section list");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
-        Assert.Null(Shown<GameView>());
-    }
+        Assert.Null(Shown<GameView>(UIType.GameView));
+        Host.Run(1.5f);
+        Shown<SectionSelectView>(UIType.SectionSelectView).group.transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
 
-    [Fact]
-    public void HomeLeavesTheLevelForHome()
-    {
-        Tap(Play(1, 1), "btnHome");
+        Tap(WaitForHud("Novice", 1), "btnHome");
 
-        Assert.True(Host.RunUntil(() => Shown<HomeView>() != null, 5), "no Home");
+        Assert.True(Host.RunUntil(() => Shown<HomeView>(UIType.HomeView) != null, 5), "no Home");
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
         Assert.Empty(Stack().FindAll(c => c is GameContext));
     }
@@ -241,7 +207,7 @@ public class LevelFlowTests : IDisposable
     [Fact]
     public void ALevelUpWithoutCoinsStillOffersNext()
     {
-        Play(1, 1);
+        Play(1);
         ServerConfig.GetInstance().ServerData.userLevel.levelCoin[1] = 0;
         LevelSettleMentView result = Complete();
 
@@ -253,7 +219,7 @@ public class LevelFlowTests : IDisposable
     [Fact]
     public void ALevelUpRewardIsDoubledByAVideoThenTheNextLevelPlays()
     {
-        Play(1, 1);
+        Play(1);
         ServerConfig.GetInstance().ServerData.adsettings.levelUpVideo = 1;
         LevelSettleMentView result = Complete();
         int coins = GameData.GetPlayerData().Coin;
@@ -271,14 +237,13 @@ public class LevelFlowTests : IDisposable
     [Fact]
     public void AnInterstitialFollowsTheRemoteConfig()
     {
-        // One completed level (plus one) is below the default interstitial_level_show of 3.
-        Play(1, 0);
-        Complete();
+        Play(1);
+        // As the server would send it: no interstitial before the fourth level.
+        RemoteConfig.Instance = new RemoteConfig { interstitial_level_show = 4 };
+        Tap(Complete(), "nextBtn");
+        WaitForHud("Novice", 2);
         Assert.DoesNotContain(Host.Log, l => l.StartsWith("[Ads] show interstitial"));
 
-        RemoteConfig.Instance = new RemoteConfig { interstitial_level_show = 1 };
-        LevelManager.playGame(GameType.KAMI, 1, 1);
-        WaitForHud("Novice", 1);
         Tap(Complete(), "nextBtn");
         Host.Run(1);
 
