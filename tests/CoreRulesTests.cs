@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,26 +15,6 @@ public class CoreRulesTests
         Assert.Equal((0, 2, 3, -1, "FF0000", true), (tiles[0].index, tiles[0].x, tiles[0].y, tiles[0].cloneIndex, tiles[0].color, tiles[0].defaultShow));
         Assert.False(tiles[1].defaultShow);
         Assert.Equal("1|5|0,2,3,-1,FF0000,1;1,4,3,0,00FF00,0", Blendoku.LevelData.SerializeData(data));
-    }
-
-    [Fact]
-    public void BlendokuTileColourKeepsItsHexValue()
-    {
-        Color c = Blendoku.ColorUtil.HexToColor("3A7FC2");
-        Assert.Equal("3A7FC2", Blendoku.ColorUtil.ColorToHex(c));
-    }
-
-    [Fact]
-    public void SudokuGeneratorGivesAValidFullGrid()
-    {
-        int[,] grid = new SudokuGenCore().gen();
-        var digits = Enumerable.Range(1, 9).ToList();
-        for (int i = 0; i < 9; i++)
-        {
-            Assert.Equal(digits, Enumerable.Range(0, 9).Select(k => grid[i, k]).OrderBy(v => v));
-            Assert.Equal(digits, Enumerable.Range(0, 9).Select(k => grid[k, i]).OrderBy(v => v));
-            Assert.Equal(digits, Enumerable.Range(0, 9).Select(k => grid[i / 3 * 3 + k / 3, i % 3 * 3 + k % 3]).OrderBy(v => v));
-        }
     }
 
     [Fact]

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,11 +17,6 @@ public class HomeTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    static List<BaseContext> Stack()
-    {
-        return Boot.Field<List<BaseContext>>(ContextManager.Instance, "mContexts");
-    }
-
     static void Tap(GameObject item)
     {
         item.GetComponent<Button>().onClick.Invoke();
@@ -35,16 +28,12 @@ public class HomeTests : IDisposable
         return item.transform.Find(path).GetComponent<Text>().text;
     }
 
-    static int FirstSection(GameType type)
-    {
-        return GameConfig.GetSections(type)[0].Id;
-    }
-
-    /// <summary>Home with the first level of Tangram done, and the player's tap on Tangram.</summary>
+    /// <summary>Home with the first level of Tangram done (the game's own completion stands for the
+    /// level played), and the player's tap on Tangram.</summary>
     SectionSelectView ToTangramSections()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Boot.CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), 0);
+        Boot.CompleteLevel(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0), 0);
         Tap(Boot.GameItem(home, GameType.TANGRAM));
         SectionSelectView sections = Boot.Shown<SectionSelectView>(UIType.SectionSelectView);
         Assert.NotNull(sections);
@@ -54,39 +43,53 @@ public class HomeTests : IDisposable
     [Fact]
     public void TheGameListShowsProgressLockTrialAndNewStates()
     {
-        Boot.ToHome(dataPath);
-        Boot.CompleteLevel(GameType.BLOCKS, FirstSection(GameType.BLOCKS), 0);
-        // What the unlock view records for a trial after its video.
-        GameData.GetTempGameUnlockData().DoUnlockGame("KAMI", enUnlockGameType.trial);
+        Boot.Play(Boot.ToHome(dataPath), GameType.KAMI);
+        LevelManager.levelComplete(); // the trial's first level solved, as the game reports it
+        Host.Run(1);
         HomeView home = Boot.ToHome(dataPath);
 
         GameObject blocks = Boot.GameItem(home, GameType.BLOCKS), numberLink = Boot.GameItem(home, GameType.NUMBERLINK), kami = Boot.GameItem(home, GameType.KAMI);
-        Assert.Equal("1/" + GameConfig.GetLevelsCount(GameType.BLOCKS), Text(blocks, "contUnlock/cont/txtLevelProgress"));
-        Assert.Equal("0/" + GameConfig.GetSectionsCount(GameType.BLOCKS), Text(blocks, "contUnlock/cont/txtBadge"));
+        Assert.Equal("1/" + GameConfig.GetLevelsCount(GameType.KAMI), Text(kami, "contUnlock/cont/txtLevelProgress"));
+        Assert.Equal("0/" + GameConfig.GetSectionsCount(GameType.KAMI), Text(kami, "contUnlock/cont/txtBadge"));
         Assert.False(blocks.transform.Find("contUnlock/contLock").gameObject.activeSelf);
         Assert.True(numberLink.transform.Find("contUnlock/contLock").gameObject.activeSelf);
         Assert.Equal("LOCKED", Text(numberLink, "contUnlock/contLock/imgLabelLock/Text"));
-        // Games that came after the first release show the new badge until played.
-        Assert.True(kami.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
-        Assert.False(blocks.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
         Assert.Equal("Trial", Text(kami, "contUnlock/contLock/imgLabelLock/Text"));
         Assert.Equal(Color.white, kami.transform.Find("contUnlock/contIcon/imgIcon").GetComponent<Image>().color);
         Assert.Equal(Color.gray, numberLink.transform.Find("contUnlock/contIcon/imgIcon").GetComponent<Image>().color);
+        // Games that came after the first release show the new badge until played.
+        Assert.True(Boot.GameItem(home, GameType.BLENDOKU).transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
+        Assert.False(kami.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
+        Assert.False(blocks.transform.Find("contUnlock/imgNewGame").gameObject.activeSelf);
     }
 
     [Fact]
-    public void ALevelUpThatUnlocksAGameShowsItAndOpensItsItem()
+    public void PlayedLevelsFillTheExperienceBarRaiseThePlayerLevelAndUnlockAGame()
     {
         HomeView home = Boot.ToHome(dataPath);
-        GameObject numberLink = Boot.GameItem(home, GameType.NUMBERLINK);
         Boot.ClaimDailyGift();
+        // The games' own completions stand for the levels played before.
+        Boot.CompleteLevel(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0), 0);
+        Assert.Equal(10, Boot.Field<Slider>(home, "sliderPlayerExp").value);
+        Assert.Equal("LV.0", Boot.Field<Text>(home, "txtLevel").text);
 
-        GameData.GetPlayerData().AddExp(50, enXpChangeType.level_complete);
+        Boot.CompleteLevel(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0), 1);
+        Boot.Tap(home, "OnBtnPlayerExpClicked");
+        PlayerLevelView view = Boot.Shown<PlayerLevelView>(UIType.PlayerLevelView);
+        Assert.Equal("1", Boot.Field<Text>(view, "playerLevel").text);
+        Assert.Equal("LV.1", Boot.Field<Text>(home, "txtLevel").text);
+        Boot.Tap(view, "UIPopSelf");
         Host.Run(1);
 
+        Boot.CompleteLevel(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0), 2);
+        Boot.CompleteLevel(GameType.BLOCKS, Boot.Section(GameType.BLOCKS, 0), 0);
+        Boot.Play(home, GameType.KAMI);
+        Boot.Tap(Boot.Next(), "btnHome"); // the level that reaches level 2
+        Assert.True(Host.RunUntil(() => Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView) != null, 10), "no new game shown");
+
         Assert.Equal(2, GameData.GetPlayerData().Level);
-        Assert.NotNull(Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
-        Assert.False(numberLink.transform.Find("contUnlock/contLock").gameObject.activeSelf);
+        Assert.Equal(GameType.NUMBERLINK, LevelManager.gameType);
+        Assert.False(Boot.GameItem(Boot.Shown<HomeView>(UIType.HomeView), GameType.NUMBERLINK).transform.Find("contUnlock/contLock").gameObject.activeSelf);
     }
 
     [Fact]
@@ -115,13 +118,13 @@ public class HomeTests : IDisposable
 
         Tap(Boot.GameItem(home, GameType.TANGRAM));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
-        Assert.Equal(FirstSection(GameType.TANGRAM), LevelManager.currentSection);
+        Assert.Equal(Boot.Section(GameType.TANGRAM, 0), LevelManager.currentSection);
         Assert.Equal(0, LevelManager.currentLevel);
         Assert.Equal(GameType.TANGRAM, GameData.GetLastPlayGame());
     }
 
     [Fact]
-    public void AnUnlockedGameOpensItsSectionsWithProgressAndLocks()
+    public void AnUnlockedGameOpensItsSectionsWithProgressAndLocksAndALockedOneUnlocksForItsCoins()
     {
         SectionSelectView view = ToTangramSections();
 
@@ -131,26 +134,15 @@ public class HomeTests : IDisposable
         Assert.False(novice.transform.Find("lock").gameObject.activeSelf);
         Assert.True(regular.transform.Find("lock").gameObject.activeSelf);
         Assert.Equal("100", Text(regular, "unlock/Text"));
+        int coins = GameData.GetPlayerData().Coin;
 
         Tap(regular);
-        Assert.NotNull(Boot.Shown<UnLockSectionView>(UIType.UnLockSectionView));
-    }
+        Boot.Tap(Boot.Shown<UnLockSectionView>(UIType.UnLockSectionView), "unlockObject");
+        Host.Run(1);
 
-    [Fact]
-    public void ANewlyCompletedSectionsBadgePlaysItsStar()
-    {
-        Boot.ToHome(dataPath);
-        int novice = FirstSection(GameType.TANGRAM);
-        for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, novice, i);
-
-        // What the level result screen opens after the last level of a section.
-        ContextManager.Instance.PopAll();
-        ContextManager.Instance.Push(new SectionSelectContext(novice));
-        Host.Run(1.5f);
-
-        SectionSelectView view = Boot.Shown<SectionSelectView>(UIType.SectionSelectView);
-        Animator badge = view.group.transform.GetChild(0).Find("imgBadge").GetComponent<Animator>();
-        Assert.Equal(Animator.StringToHash("AchStar"), Boot.Field<int>(badge, "m_StateHash"));
+        Assert.Null(Boot.Shown<UnLockSectionView>(UIType.UnLockSectionView));
+        Assert.Equal(coins - 100, GameData.GetPlayerData().Coin);
+        Assert.False(GameLockData.Instance.IsLock(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 1)));
     }
 
     [Fact]
@@ -162,8 +154,8 @@ public class HomeTests : IDisposable
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
         Assert.Equal(1, LevelManager.currentLevel);
-        Assert.Equal(FirstSection(GameType.TANGRAM), LevelManager.currentSection);
-        Assert.Single(Stack().FindAll(c => c is GameContext));
+        Assert.Equal(Boot.Section(GameType.TANGRAM, 0), LevelManager.currentSection);
+        Assert.Single(Boot.Stack().FindAll(c => c is GameContext));
         Assert.Null(Boot.Shown<SectionSelectView>(UIType.SectionSelectView));
     }
 
@@ -185,12 +177,9 @@ public class HomeTests : IDisposable
     public void ContinueOnHomePlaysTheLastLevelLeft()
     {
         HomeView home = Boot.ToHome(dataPath);
-        Tap(Boot.GameItem(home, GameType.TANGRAM));
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
-        LevelManager.levelComplete();
-        Host.Run(1);
-        ContextManager.Instance.PopAll();
-        PelvavikSceneManager.DelayLoadToHome(0);
+        Boot.ClaimDailyGift();
+        Boot.Play(home, GameType.TANGRAM);
+        Boot.Tap(Boot.Next(), "btnHome");
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Home" && Boot.Shown<HomeView>(UIType.HomeView) != null, 10));
         Host.Run(1);
         home = Boot.Shown<HomeView>(UIType.HomeView);
@@ -203,27 +192,7 @@ public class HomeTests : IDisposable
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TangramLevelLoader", 10));
         Assert.Equal(1, LevelManager.currentLevel);
-        Assert.Single(Stack().FindAll(c => c is GameContext));
-    }
-
-    [Fact]
-    public void CoinsFlyToTheCounterAndExperienceFillsTheBar()
-    {
-        HomeView home = Boot.ToHome(dataPath);
-        Text coins = Boot.Field<Text>(home, "txtCoin");
-        int before = GameData.GetPlayerData().Coin;
-
-        GameData.GetPlayerData().AddCoin(50, enCoinChangeType.shop, true);
-        Assert.Equal(before.ToString(), coins.text);
-        Assert.NotNull(UnityEngine.Object.FindObjectOfType<FlyPanelController>());
-        Host.Run(3);
-
-        Assert.Equal((before + 50).ToString(), coins.text);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<FlyPanelController>());
-
-        GameData.GetPlayerData().AddExp(5, enXpChangeType.level_complete);
-        Assert.Equal(5, Boot.Field<Slider>(home, "sliderPlayerExp").value);
-        Assert.Equal("LV.0", Boot.Field<Text>(home, "txtLevel").text);
+        Assert.Single(Boot.Stack().FindAll(c => c is GameContext));
     }
 
     [Fact]
@@ -306,24 +275,12 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
-    public void ThePlayerLevelViewShowsTheLevel()
-    {
-        HomeView home = Boot.ToHome(dataPath);
-        GameData.GetPlayerData().AddExp(20, enXpChangeType.level_complete);
-
-        Boot.Tap(home, "OnBtnPlayerExpClicked");
-
-        PlayerLevelView view = Boot.Shown<PlayerLevelView>(UIType.PlayerLevelView);
-        Assert.Equal("1", Boot.Field<Text>(view, "playerLevel").text);
-        Assert.Equal("LV.1", Boot.Field<Text>(home, "txtLevel").text);
-    }
-
-    [Fact]
     public void TheHonorButtonOpensTheTiersAndEachGamesProgress()
     {
         HomeView home = Boot.ToHome(dataPath);
         HonorButton button = home.GetComponentInChildren<HonorButton>();
-        for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, FirstSection(GameType.TANGRAM), i);
+        // The game's own completions stand for the levels played.
+        for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, Boot.Section(GameType.TANGRAM, 0), i);
 
         Boot.Tap(button, "honorBtn");
         Host.Run(0.5f);

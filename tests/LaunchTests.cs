@@ -36,7 +36,7 @@ public class LaunchTests : System.IDisposable
     {
         Boot.ToHome(dataPath);
         Assert.Equal(ServerConfig.GetInstance().GetServerData().global.initialCoin, GameData.GetPlayerData().Coin);
-        GameData.GetPlayerData().AddCoin(5, enCoinChangeType.shop, false);
+        Boot.ClaimDailyGift();
         int coins = GameData.GetPlayerData().Coin;
 
         Boot.ToHome(dataPath);
@@ -44,12 +44,20 @@ public class LaunchTests : System.IDisposable
     }
 
     [Fact]
-    public void GoingToTheBackgroundSchedulesTheNoCoinsNotificationAndReturningClearsIt()
+    public void GoingToTheBackgroundSchedulesTheNoCoinsNotificationOnlyWithoutCoinsAndReturningClearsIt()
     {
-        Boot.ToHome(dataPath);
-        while (GameData.DoCoinHint()) { } // hints spend the coins until one more is not paid
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         int noCoins = new NoCoinsNotification().GetId();
+        Host.Pause(true);
+        Assert.DoesNotContain(HLocalNotification.Scheduled, n => n.Id == noCoins);
+        Host.Pause(false);
 
+        // Hints spend the coins: OneStroke's guide level skipped, then hint and reset (which gives the
+        // hint back) in turn until one more is not paid.
+        GameView hud = Boot.Play(home, GameType.ONESTROKE);
+        Boot.Tap(hud, "btnSkip");
+        for (int i = 0; i < 20 && GameData.GetPlayerData().Coin >= GameData.GetHintCoin(); i++) { Boot.Tap(hud, "btnHint"); Boot.Tap(hud, "btnReset"); }
         Host.Pause(true);
         Assert.Contains(HLocalNotification.Scheduled, n => n.Id == noCoins);
 

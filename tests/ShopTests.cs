@@ -23,15 +23,6 @@ public class ShopTests : IDisposable
     static int Coins
     {
         get { return GameData.GetPlayerData().Coin; }
-        set { GameData.GetPlayerData().AddCoin(value - Coins, enCoinChangeType.shop, false); }
-    }
-
-    /// <summary>Home once the new player has taken the daily gift that it first shows.</summary>
-    HomeView Home()
-    {
-        HomeView home = Boot.ToHome(dataPath);
-        Boot.ClaimDailyGift();
-        return home;
     }
 
     static ShopView Shop()
@@ -47,11 +38,10 @@ public class ShopTests : IDisposable
         return shop.shopContent.GetComponentsInChildren<ShopItem>().Single(item => item.HasProduct(id));
     }
 
-    /// <summary>Taps locked NumberLink on Home holding these coins; returns its unlock pop-up.</summary>
-    static UnLockGameView UnlockNumberLink(HomeView home, int coins)
+    /// <summary>Taps a locked game on Home; returns its unlock pop-up.</summary>
+    static UnLockGameView Unlock(HomeView home, GameType type)
     {
-        Coins = coins;
-        Boot.GameItem(home, GameType.NUMBERLINK).GetComponent<Button>().onClick.Invoke();
+        Boot.GameItem(home, type).GetComponent<Button>().onClick.Invoke();
         Host.Run(1);
         UnLockGameView unlock = Boot.Shown<UnLockGameView>(UIType.UnLockGameView);
         Assert.NotNull(unlock);
@@ -61,7 +51,8 @@ public class ShopTests : IDisposable
     [Fact]
     public void APurchaseIsAnsweredUnpaidGrantsNothingAndReportsTheFailure()
     {
-        HomeView home = Home();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         Assert.Equal(new[] { "$1.99", "$1.99", "$4.99", "$9.99", "$19.99" }, shop.shopContent.GetComponentsInChildren<ShopItem>().Select(item => item.price.text));
@@ -83,7 +74,8 @@ public class ShopTests : IDisposable
     [Fact]
     public void APaidPurchaseAddsItsCoinsAndClosesTheShop()
     {
-        HomeView home = Home();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         int coins = Coins;
@@ -99,7 +91,8 @@ public class ShopTests : IDisposable
     [Fact]
     public void AShopVideoPaysItsRewardOnceAndClosesTheShop()
     {
-        HomeView home = Home();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         Boot.Tap(home, "OnBtnGoldClicked");
         ShopView shop = Shop();
         int coins = Coins, videos = GameData.GetVideoADCountForToday();
@@ -113,37 +106,30 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void UnlockingAGameTakesItsPriceOrWithTooFewCoinsOpensTheShop()
+    public void UnlockingAGameTakesItsPriceOrWithTooFewCoinsOpensTheShopThatReportsPurchasesFromThere()
     {
-        HomeView home = Home();
-        int price = ServerConfig.Instance.ServerData.gameUnclock.GetUnlockGameCoin("NUMBERLINK");
-        UnLockGameView unlock = UnlockNumberLink(home, price - 1);
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        int coins = Coins - ServerConfig.Instance.ServerData.gameUnclock.GetUnlockGameCoin("NUMBERLINK");
 
+        Boot.Tap(Unlock(home, GameType.NUMBERLINK), "unlockObject");
+        Host.Run(1);
+        Assert.Equal(coins, Coins);
+        Assert.True(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
+        Boot.Tap(Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView), "OnBtnCloseClicked");
+        Host.Run(1);
+
+        UnLockGameView unlock = Unlock(home, GameType.KAMI);
         Boot.Tap(unlock, "unlockObject");
         Boot.Tap(Shop(), "btnBack");
         Assert.True(Host.RunUntil(() => Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView) != null, 5), "no video offer after the shop");
         Boot.Tap(Boot.Shown<VideoADPromoView>(UIType.VideoADPromoView), "Close");
         Host.Run(1);
-        Assert.Equal(price - 1, Coins);
-        Assert.False(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
+        Assert.Equal(coins, Coins);
+        Assert.False(GameData.GetGameUnLockData().IsUnlock("KAMI"));
 
-        Coins = price;
         Boot.Tap(unlock, "unlockObject");
-        Host.Run(1);
-
-        Assert.Equal(0, Coins);
-        Assert.True(GameData.GetGameUnLockData().IsUnlock("NUMBERLINK"));
-        Assert.NotNull(Boot.Shown<UnLockNewGameView>(UIType.UnLockNewGameView));
-    }
-
-    [Fact]
-    public void AShopOpenedFromAnotherScreenReportsPurchasesFromThere()
-    {
-        HomeView home = Home();
-        Boot.Tap(UnlockNumberLink(home, 0), "unlockObject");
-
         Boot.Tap(Pack(Shop(), IAPConfig.ID_240_COIN), "OnBuyClick");
-
         Assert.Equal(IAPFrom.other, Boot.Field<IAPFrom>(IAPManager.instance, "iAPFrom"));
     }
 
@@ -157,7 +143,8 @@ public class ShopTests : IDisposable
     [Fact]
     public void TheSlotPaysTheRewardItLandsOnAndOnceMoreAfterAVideo()
     {
-        HomeView home = Home();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
         foreach (TimeRewardItem reward in ServerConfig.Instance.ServerData.timedReward.GetRewards())
             reward.weight = reward.rewardStr == "coin50" ? 1 : 0;
         Boot.Tap(home, "OnBtnTimeRewardClicked");

@@ -20,11 +20,10 @@ public class ViewsTests : IDisposable
         Directory.Delete(dataPath, true);
     }
 
-    /// <summary>The view's bound button (a child named after its handler) tapped.</summary>
-    static void Tap(Component view, string handler)
+    /// <summary>A tap on the view's bound button, and half a second for what it opens or closes.</summary>
+    static void Tap(Component view, string button)
     {
-        foreach (Transform child in view.transform)
-            if (child.name == handler) child.GetComponent<Button>().onClick.Invoke();
+        Boot.Tap(view, button);
         Host.Run(0.5f);
     }
 
@@ -38,37 +37,20 @@ public class ViewsTests : IDisposable
         return ContextManager.Instance.IsTargetContext(new GameContext()) && Boot.Shown<GameView>(UIType.GameView) != null;
     }
 
-    /// <summary>Home's mission button pressed (not bound on Home's prefab yet: its handler).</summary>
     static MissionView OpenMissions(HomeView home)
     {
-        Boot.Tap(home.GetComponentInChildren<MissionButton>(), "missionBtn");
-        Host.Run(0.5f);
+        Tap(home.GetComponentInChildren<MissionButton>(), "missionBtn");
         return Boot.Shown<MissionView>(UIType.MissionView);
     }
 
-    /// <summary>A new player's Home with the daily gift taken, and the player's tap on the game: its
-    /// first level, done as the game reports a solved board, then the result screen's Next.</summary>
+    /// <summary>A new player's Home with the daily gift taken, the player's tap on the game, and its
+    /// first level's Next: the HUD of the second level.</summary>
     GameView SecondLevel(GameType type)
     {
         HomeView home = Boot.ToHome(dataPath);
         Boot.ClaimDailyGift();
-        Boot.GameItem(home, type).GetComponent<Button>().onClick.Invoke();
-        Assert.True(Host.RunUntil(() => Boot.Shown<GameView>(UIType.GameView) != null, 10), "no level");
-        Host.Run(1);
-        return Next();
-    }
-
-    /// <summary>The level solved, then the result screen's Next: the HUD of the following level.</summary>
-    static GameView Next()
-    {
-        int level = LevelManager.currentLevel;
-        LevelManager.levelComplete();
-        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
-        Host.Run(3);
-        Boot.Field<Button>(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView), "nextBtn").onClick.Invoke();
-        Assert.True(Host.RunUntil(() => Boot.Shown<GameView>(UIType.GameView) != null && LevelManager.currentLevel == level + 1, 10), "no next level");
-        Host.Run(1);
-        return Boot.Shown<GameView>(UIType.GameView);
+        Boot.Play(home, type);
+        return Boot.Next();
     }
 
     [Fact]
@@ -80,7 +62,8 @@ public class ViewsTests : IDisposable
         Tap(missions, "OnBtnCloseClicked");
         Assert.Null(Boot.Shown<MissionView>(UIType.MissionView));
 
-        int novice = GameConfig.GetSections(GameType.TANGRAM)[0].Id, blocks = GameConfig.GetSections(GameType.BLOCKS)[0].Id;
+        // The games' own completions stand for the levels played.
+        int novice = Boot.Section(GameType.TANGRAM, 0), blocks = Boot.Section(GameType.BLOCKS, 0);
         for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.BLOCKS, blocks, i);
         for (int i = 0; i < 2; i++) Boot.CompleteLevel(GameType.TANGRAM, novice, i);
         Assert.True(home.GetComponentInChildren<MissionButton>().coin.gameObject.activeSelf);
@@ -114,7 +97,6 @@ public class ViewsTests : IDisposable
     [Fact]
     public void AChosenLanguageShowsInSettingsAndHoldsAtTheNextStart()
     {
-        // Home's settings button and the settings' language button are not bound yet: their handlers.
         Boot.Tap(Boot.ToHome(dataPath), "OnBtnSettingClicked");
         SettingView setting = Boot.Shown<SettingView>(UIType.SettingView);
         Text name = Boot.Field<Text>(setting, "txtLanguageType");
@@ -138,7 +120,8 @@ public class ViewsTests : IDisposable
     public void AFinishedSectionListsItsLevelsAndATappedOnePlays()
     {
         HomeView home = Boot.ToHome(dataPath);
-        int novice = GameConfig.GetSections(GameType.TANGRAM)[0].Id;
+        int novice = Boot.Section(GameType.TANGRAM, 0);
+        // The game's own completions stand for the levels played.
         for (int i = 0; i < 3; i++) Boot.CompleteLevel(GameType.TANGRAM, novice, i);
         Boot.GameItem(home, GameType.TANGRAM).GetComponent<Button>().onClick.Invoke();
         Host.Run(1);
@@ -159,9 +142,7 @@ public class ViewsTests : IDisposable
     [Fact]
     public void ThePauseMenusLevelSelectListsTheSectionAndBackLeadsToTheSections()
     {
-        Boot.Field<Button>(SecondLevel(GameType.TANGRAM), "btnPause").onClick.Invoke();
-        Host.Run(0.5f);
-        // The pause menu's level select is not bound on its prefab yet: its handler.
+        Tap(SecondLevel(GameType.TANGRAM), "btnPause");
         Boot.Tap(Boot.Shown<PauseView>(UIType.PauseView), "OnBtnLevelSelectClicked");
         Assert.True(Host.RunUntil(() => Boot.Shown<LevelSelectView>(UIType.LevelSelectView) != null, 5), "no level list");
 
@@ -175,11 +156,12 @@ public class ViewsTests : IDisposable
     }
 
     [Fact]
-    public void TheHavingFunPromptAfterFifteenMinutesClosesOnLaterAndTheLevelGoesOn()
+    public void ALevelEnteredFromHomeAfterFifteenMinutesOpensTheHavingFunPromptThatClosesOnLater()
     {
-        SecondLevel(GameType.TANGRAM);
-        GameData.SingleGamePlayTime = 900; // fifteen minutes of play
-        Next();
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        GameData.SingleGamePlayTime = 900; // fifteen minutes of play, as the play-time clock counts them
+        Boot.Play(home, GameType.TANGRAM);
         HavingFunView view = Boot.Shown<HavingFunView>(UIType.HavingFunView);
         Assert.NotNull(view);
 
@@ -194,9 +176,9 @@ public class ViewsTests : IDisposable
     [Fact]
     public void TheDiscountOfferForAHintBuyerBuysThroughTheStoreAndClosesAndTheLevelGoesOn()
     {
-        Boot.Field<Button>(SecondLevel(GameType.TANGRAM), "btnHint").onClick.Invoke();
-        GameData.TodayOnlineTime = 901; // fifteen minutes online today
-        Next();
+        Boot.Tap(SecondLevel(GameType.TANGRAM), "btnHint");
+        GameData.TodayOnlineTime = 901; // fifteen minutes online today, as the online clock counts them
+        Boot.Next();
         DiscountView view = Boot.Shown<DiscountView>(UIType.DiscountView);
         Assert.NotNull(view);
         Assert.Equal("$1.99", Boot.Field<Text>(view, "price").text);
@@ -217,7 +199,7 @@ public class ViewsTests : IDisposable
     {
         GameView hud = SecondLevel(GameType.TANGRAM);
         int coins = Coins;
-        Boot.Field<Button>(hud, "btnVideo").onClick.Invoke();
+        Boot.Tap(hud, "btnVideo");
         Assert.True(Host.RunUntil(() => Boot.Shown<FreeHintView>(UIType.FreeHintView) != null, 5), "no free hint");
 
         Tap(Boot.Shown<FreeHintView>(UIType.FreeHintView), "OnBtnHintClicked");
@@ -231,13 +213,7 @@ public class ViewsTests : IDisposable
     [Fact]
     public void TheBlendokuGuideShowsItsLevelTypesRulesAndItsCloseLetsPlayGoOn()
     {
-        HomeView home = Boot.ToHome(dataPath);
-        Boot.ClaimDailyGift();
-        GameData.Instance.mGameUnlockData.DoUnlockGame("BLENDOKU", enUnlockGameType.buy); // as its unlock does
-        Boot.GameItem(home, GameType.BLENDOKU).GetComponent<Button>().onClick.Invoke();
-        Assert.True(Host.RunUntil(() => Boot.Shown<GameView>(UIType.GameView) != null, 10), "no level");
-        Host.Run(1);
-        Next(); // the second level is the first clone level
+        SecondLevel(GameType.BLENDOKU); // tried through its unlock pop-up's video; the second level is the first clone level
         Assert.True(Host.RunUntil(() => Boot.Shown<BlendokuGuideView>(UIType.BlendokuGuideView) != null, 5), "no guide");
 
         BlendokuGuideView view = Boot.Shown<BlendokuGuideView>(UIType.BlendokuGuideView);
