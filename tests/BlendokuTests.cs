@@ -198,6 +198,13 @@ public class BlendokuTests : IDisposable
         // Chaos: the cells hold their own colours shuffled; the option tiles are empty.
         AssertCellsHoldTheirColours();
         Assert.All(Options(), o => Assert.Equal(string.Empty, o.getFilledColor()));
+        // A random shuffle that left every cell in place: a swap takes two out of place first.
+        GameItemController[] free = Cells().Where(c => !c.isFixed()).ToArray();
+        if (free.All(c => c.isCorrect()))
+        {
+            Tap(free[0]);
+            Tap(free[1]);
+        }
         FillAll(Cells());
         Assert.True(Host.RunUntil(() => Completed(1) == 1, 5));
     }
@@ -214,7 +221,8 @@ public class BlendokuTests : IDisposable
         Play(1, 0);
         GameView view = UnityEngine.Object.FindObjectOfType<GameView>();
         Boot.Tap(view, "btnHint");
-        GameItemController cell = Cells().First(c => !c.isFixed() && !c.isCorrect());
+        // A misplaced cell, or a placed one when the level's random shuffle left them all in place.
+        GameItemController cell = Cells().Where(c => !c.isFixed()).OrderBy(c => c.isCorrect()).First();
         Tap(cell);
         Assert.True(cell.isFixed() && cell.isCorrect());
 
