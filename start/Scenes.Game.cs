@@ -62,9 +62,7 @@ namespace Start
                 Bind(view, view.OnNoThanksClicked, "btnNoThanks");
                 Bind(view, view.OnNoThanksClicked, "btnOk");
                 Bind(view, view.OnBtnCoinClicked);
-                GameObject video = ViewChild<RectTransform>(go, "btnWatchVideo").gameObject;
-                Set(view, "btnWatchVideo", video);
-                ViewChild<Button>(video, "btnVideo").onClick.AddListener(view.OnBtnWatchVideoClicked);
+                Bind(Part<RectTransform>(view, "btnWatchVideo"), view.OnBtnWatchVideoClicked, "btnVideo");
             };
             // The coin packs' pictures, taken in turn.
             Host.Prefabs["View/ShopView"] = go =>

@@ -48,9 +48,7 @@ public class BlendokuTests : IDisposable
     /// <summary>The result screen's next button.</summary>
     static void Next()
     {
-        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
-        Host.Run(3);
-        Boot.Tap(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView), "nextBtn");
+        Boot.Tap(Boot.Result(), "nextBtn");
     }
 
     static GameItemController[] Tiles()

@@ -61,13 +61,6 @@ public class KamiTests : IDisposable
         Host.Step();
     }
 
-    static LevelSettleMentView Result()
-    {
-        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
-        Host.Run(3);
-        return Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView);
-    }
-
     /// <summary>The first level's board: its left five columns in one palette color, the rest in another.</summary>
     static List<Color> Halves(KamiGame game, int left, int right)
     {
@@ -93,7 +86,7 @@ public class KamiTests : IDisposable
         KamiGame game = Enter();
 
         Play(game, 1, 0, 14);
-        Boot.Tap(Result(), "nextBtn");
+        Boot.Tap(Boot.Result(), "nextBtn");
 
         Assert.Equal(1, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
         KamiGame next = Board(game);
@@ -119,7 +112,7 @@ public class KamiTests : IDisposable
     {
         KamiGame game = Enter();
         Play(game, 1, 0, 14);
-        Boot.Tap(Result(), "nextBtn");
+        Boot.Tap(Boot.Result(), "nextBtn");
         KamiGame next = Board(game);
         Play(next, 3, 0, 25);
 
@@ -127,7 +120,7 @@ public class KamiTests : IDisposable
         TapHud("btnHint");
         Assert.Equal(Rows(next, 0, 0, 2), next.GetItemColors());
         TapHud("btnHint");
-        Result();
+        Boot.Result();
 
         Assert.Equal(2, GameData.GetAllCompletedLevelsCount(GameType.KAMI));
     }

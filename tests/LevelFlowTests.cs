@@ -46,9 +46,7 @@ public class LevelFlowTests : IDisposable
     static LevelSettleMentView Complete()
     {
         LevelManager.levelComplete();
-        Assert.True(Host.RunUntil(() => Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
-        Host.Run(3);
-        return Shown<LevelSettleMentView>(UIType.LevelSettleMentView);
+        return Result();
     }
 
     [Fact]

@@ -83,9 +83,7 @@ public class PlumberTests : IDisposable
 
         Assert.True(Host.RunUntil(() => Progress() == 1, 5));
         // The next level follows in the scene once the result screen's next is tapped.
-        Assert.True(Host.RunUntil(() => Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView) != null, 5), "no result screen");
-        Host.Run(3);
-        Boot.Tap(Boot.Shown<LevelSettleMentView>(UIType.LevelSettleMentView), "nextBtn");
+        Boot.Tap(Boot.Result(), "nextBtn");
         Assert.Equal(11, Board(11).GetComponentsInChildren<PipeComponent>().Length);
     }
 

@@ -25,6 +25,15 @@ public class ShopTests : IDisposable
         get { return GameData.GetPlayerData().Coin; }
     }
 
+    /// <summary>Home after the daily gift, then its coin button: the shop.</summary>
+    ShopView ShopFromHome()
+    {
+        HomeView home = Boot.ToHome(dataPath);
+        Boot.ClaimDailyGift();
+        Boot.Tap(home, "OnBtnGoldClicked");
+        return Shop();
+    }
+
     static ShopView Shop()
     {
         Host.Run(1);
@@ -51,10 +60,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void APurchaseIsAnsweredUnpaidGrantsNothingAndReportsTheFailure()
     {
-        HomeView home = Boot.ToHome(dataPath);
-        Boot.ClaimDailyGift();
-        Boot.Tap(home, "OnBtnGoldClicked");
-        ShopView shop = Shop();
+        ShopView shop = ShopFromHome();
         Assert.Equal(new[] { "$1.99", "$1.99", "$4.99", "$9.99", "$19.99" }, shop.shopContent.GetComponentsInChildren<ShopItem>().Select(item => item.price.text));
         PurchaseFailureReason? failure = null;
         IAPManager.instance.RegisterPurchaseEvent(product => { }, reason => failure = reason);
@@ -74,10 +80,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void APaidPurchaseAddsItsCoinsAndClosesTheShop()
     {
-        HomeView home = Boot.ToHome(dataPath);
-        Boot.ClaimDailyGift();
-        Boot.Tap(home, "OnBtnGoldClicked");
-        ShopView shop = Shop();
+        ShopView shop = ShopFromHome();
         int coins = Coins;
         StandardPurchasingModule.AnswerPaidForTests = true;
 
@@ -91,10 +94,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void AShopVideoPaysItsRewardOnceAndClosesTheShop()
     {
-        HomeView home = Boot.ToHome(dataPath);
-        Boot.ClaimDailyGift();
-        Boot.Tap(home, "OnBtnGoldClicked");
-        ShopView shop = Shop();
+        ShopView shop = ShopFromHome();
         int coins = Coins, videos = GameData.GetVideoADCountForToday();
 
         shop.shopContent.GetComponentInChildren<VideoADButton>().videoButton.onClick.Invoke();
