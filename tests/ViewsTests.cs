@@ -59,6 +59,7 @@ public class ViewsTests : IDisposable
         HomeView home = Boot.ToHome(dataPath);
         MissionView missions = OpenMissions(home);
         Assert.Equal("0/5", missions.GetComponentInChildren<MissionItemDailyLevelComplete>().progress.text);
+        Assert.False(missions.GetComponentInChildren<MissionItemDailyLevelComplete>().panelFinish.activeSelf);
         Tap(missions, "OnBtnCloseClicked");
         Assert.Null(Boot.Shown<MissionView>(UIType.MissionView));
 
@@ -75,11 +76,24 @@ public class ViewsTests : IDisposable
         row.claim.onClick.Invoke();
         Host.Run(3);
         Assert.Equal(coins + 50, Coins);
+        Assert.True(!row.claim.gameObject.activeInHierarchy || row.claim.transform.lossyScale == Vector3.zero);
 
         Tap(Boot.Shown<MissionView>(UIType.MissionView), "OnBtnCloseClicked");
         row = OpenMissions(home).GetComponentInChildren<MissionItemDailyLevelComplete>();
-        Assert.False(row.claim.gameObject.activeSelf);
+        Assert.False(row.claim.gameObject.activeInHierarchy);
         Assert.Equal(coins + 50, Coins);
+
+        // NumberLink, unlocked for good by the levels played: its unlock row pays once, then shows its finished panel.
+        Tap(Boot.Shown<MissionView>(UIType.MissionView), "OnBtnCloseClicked");
+        coins = Coins;
+        MissionItemUnlock unlock = OpenMissions(home).GetComponentsInChildren<MissionItemUnlock>().Single(r => r.gameName == GameType.NUMBERLINK);
+        unlock.claim.onClick.Invoke();
+        Host.Run(3);
+        Assert.Equal(coins + ServerConfig.Instance.ServerData.mission.unlock.unlockGameCoin["NUMBERLINK"], Coins);
+        Tap(Boot.Shown<MissionView>(UIType.MissionView), "OnBtnCloseClicked");
+        unlock = OpenMissions(home).GetComponentsInChildren<MissionItemUnlock>().Single(r => r.gameName == GameType.NUMBERLINK);
+        Assert.True(unlock.panelFinish.activeInHierarchy);
+        Assert.False(unlock.claim.gameObject.activeInHierarchy);
     }
 
     [Fact]
