@@ -108,7 +108,7 @@ public class KamiTests : IDisposable
     }
 
     [Fact]
-    public void HintPlaysTheSolutionsNextStepFromTheStartOnceThePlayerLeftIt()
+    public void HintPlaysTheSolutionsNextStepOrFromTheStartOnceThePlayersBoardLeftIt()
     {
         KamiGame game = Enter();
         Play(game, 1, 0, 14);
@@ -119,6 +119,9 @@ public class KamiTests : IDisposable
         // The second level's solution: its middle rows, then its top rows, in the first color.
         TapHud("btnHint");
         Assert.Equal(Rows(next, 0, 0, 2), next.GetItemColors());
+        // Its first step made by another cell of the middle rows than the solution's: the hint plays the second.
+        TapHud("btnReset");
+        Play(next, 0, 5, 12);
         TapHud("btnHint");
         Boot.Result();
 

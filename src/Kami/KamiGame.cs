@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Pelvavik;
 using UnityEngine;
 using UnityEngine.UI;
@@ -76,16 +77,19 @@ namespace Kami
         }
 
         /// <summary>
-        /// The next step of the solution after the player's steps; when those have left the
-        /// solution, its first step from the level's start.
+        /// The next step of the solution after the player's steps; when the board they made is not
+        /// the solution's, its first step from the level's start.
         /// </summary>
         private void LevelHint(HUIEvent ev)
         {
             List<KamiUserStep> steps = PlayerSteps();
+            List<Color> board = GetItemColors();
             bool onSolution = steps.Count < level.userSteps.Count;
-            for (int i = 0; onSolution && i < steps.Count; i++)
+            if (onSolution)
             {
-                onSolution = steps[i].color == level.userSteps[i].color && steps[i].point.Equals(level.userSteps[i].point);
+                // On the solution when the board is the one its first as many steps make, whichever cells were tapped.
+                PlaySteps(level.userSteps.GetRange(0, steps.Count));
+                onSolution = GetItemColors().SequenceEqual(board);
             }
             PlaySteps(level.userSteps.GetRange(0, onSolution ? steps.Count + 1 : 1));
         }
