@@ -683,8 +683,18 @@ public class TangramLevelGenerator : MonoBehaviour
                         p22 = 0;
                     }
 
+                    // A floored vertex on another vertex of its piece, or on an edge that doesn't end
+                    // at it, turns part of the piece over; one on the next vertex is a duplicate that
+                    // deleteUnNeededPos drops.
+                    if (p21 != p11 && p22 != p11 && TangramCheckCollision.IsPointOnLine(vertexs1[p11], vertexs1[p21], vertexs1[p22])
+                        && !TangramCheckCollision.IsPointEqual(vertexs1[p11], vertexs1[p22])
+                        && !(p21 == p12 && TangramCheckCollision.IsPointEqual(vertexs1[p11], vertexs1[p21])))
+                    {
+                        successful = false;
+                        break;
+                    }
+
                     // 判断原始相邻两个点是否会和其他点碰撞
-                    // 计算方法不够准确，暂时写跳过相邻两个点
                     if (p11 == p21 && p12 == p22)
                     {
                         continue;

@@ -225,36 +225,67 @@ public class TangramTests : IDisposable
     public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPiecesWithoutOverlap()
     {
         TangramLevelSelector selector = Editor();
-        Boot.Type(selector.pieceCount, "3");
-        Boot.Tap(selector, "generateNewData");
+        Boot.Type(selector.pieceCount, "8");
+        // Ten presses: of 8 pieces, about one level in 200 came out with a piece folded onto itself.
+        for (int press = 0; press < 10; press++) Boot.Tap(selector, "generateNewData");
 
-        Assert.Equal(200, selector.levels.Count);
+        Assert.Equal(2000, selector.levels.Count);
         foreach (LevelData level in selector.levels)
         {
-            Assert.Equal(3, level.getPieces().Count);
-            float area = 0;
-            foreach (TangramPieceData piece in level.getPieces()) area += ShapAreaUtils.computArea(piece.getVertexs());
-            Assert.Equal(100, area, 2);
-            // Two points of every cell, off every line through two of the board's nodes, lie in one piece each.
-            for (int cell = 0; cell < 100; cell++)
-                foreach (Vector2 point in new[] { new Vector2(cell % 10 + 1 / 23f, cell / 10 + 1 / 29f), new Vector2(cell % 10 + 22 / 23f, cell / 10 + 28 / 29f) })
-                    Assert.Single(level.getPieces(), piece => Inside(piece, point));
+            Assert.Equal(8, level.getPieces().Count);
+            // Each piece's triangles cover its outline's area, and no two triangles of the board overlap.
+            List<Vector2[]> triangles = new List<Vector2[]>();
+            foreach (TangramPieceData piece in level.getPieces())
+            {
+                Vector3 centre = new Vector3(piece.getCenterIndex() % 10 + 0.5f, piece.getCenterIndex() / 10 + 0.5f);
+                List<Vector2> corners = piece.getVertexs().ConvertAll(v => (Vector2)(v + centre));
+                int[] t = piece.getTriangles();
+                float area = 0;
+                for (int i = 0; i < t.Length; i += 3)
+                {
+                    triangles.Add(new[] { corners[t[i]], corners[t[i + 1]], corners[t[i + 2]] });
+                    area += Math.Abs(Area(triangles[triangles.Count - 1]));
+                }
+                Assert.Equal(Math.Abs(Area(corners)), area, 3);
+            }
+            for (int i = 0; i < triangles.Count; i++)
+                for (int j = i + 1; j < triangles.Count; j++)
+                    Assert.True(Overlap(triangles[i], triangles[j]) < 0.001f, "overlapping pieces");
         }
     }
 
-    /// <summary>Whether a point of the board is inside the piece's outline: a ray from it crosses the outline an odd number of times.</summary>
-    static bool Inside(TangramPieceData piece, Vector2 p)
+    static float Cross(Vector2 a, Vector2 b)
     {
-        // Vertices are kept around the middle of the piece's centre cell.
-        Vector3 centre = new Vector3(piece.getCenterIndex() % 10 + 0.5f, piece.getCenterIndex() / 10 + 0.5f);
-        List<Vector3> v = piece.getVertexs();
-        bool inside = false;
-        for (int i = 0, j = v.Count - 1; i < v.Count; j = i++)
+        return a.x * b.y - a.y * b.x;
+    }
+
+    /// <summary>The signed area of a polygon, positive when counter-clockwise.</summary>
+    static float Area(IList<Vector2> polygon)
+    {
+        float sum = 0;
+        for (int i = 0; i < polygon.Count; i++) sum += Cross(polygon[i], polygon[(i + 1) % polygon.Count]);
+        return sum / 2;
+    }
+
+    /// <summary>The area two triangles share: the first clipped by each edge of the second in turn.</summary>
+    static float Overlap(Vector2[] a, Vector2[] b)
+    {
+        if (Area(b) < 0) b = new[] { b[2], b[1], b[0] };
+        List<Vector2> clipped = new List<Vector2>(a);
+        for (int i = 0; i < 3 && clipped.Count > 0; i++)
         {
-            Vector3 a = v[i] + centre, b = v[j] + centre;
-            if ((a.y > p.y) != (b.y > p.y) && p.x < a.x + (p.y - a.y) * (b.x - a.x) / (b.y - a.y)) inside = !inside;
+            Vector2 p = b[i], q = b[(i + 1) % 3];
+            List<Vector2> kept = new List<Vector2>();
+            for (int j = 0; j < clipped.Count; j++)
+            {
+                Vector2 s = clipped[j], e = clipped[(j + 1) % clipped.Count];
+                float ds = Cross(q - p, s - p), de = Cross(q - p, e - p);
+                if (ds >= 0) kept.Add(s);
+                if (ds * de < 0) kept.Add(s + (e - s) * (ds / (ds - de)));
+            }
+            clipped = kept;
         }
-        return inside;
+        return Math.Abs(Area(clipped));
     }
 
     /// <summary>Clicks the editor's grid nodes at (column, row) points in turn.</summary>
