@@ -135,9 +135,8 @@ namespace Start
                     row.goldInfoUI = gold;
                     row.goldText = goldText;
                     // The buttons sit in the action panel; the finished panel starts hidden.
-                    row.panelAction = ViewChild<RectTransform>(row.gameObject, "panelAction").gameObject;
-                    row.panelFinish = ViewChild<RectTransform>(row.gameObject, "panelFinish").gameObject;
-                    row.panelFinish.SetActive(false);
+                    Part<RectTransform>(row, "panelAction");
+                    Part<RectTransform>(row, "panelFinish").gameObject.SetActive(false);
                     row.claim = ViewChild<Button>(row.panelAction, "claim");
                     row.goNow = ViewChild<Button>(row.panelAction, "goNow");
                     Bind(row, Handler(row, "onClaimClicked"), "claim");
