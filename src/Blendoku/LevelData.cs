@@ -24,9 +24,8 @@ namespace Blendoku
             string[] levels = data.Split("|"[0]);
             levelData.gameType = int.Parse(levels[0]);
             levelData.itemSize = int.Parse(levels[1]);
-            // An empty tile section still splits into one empty entry, and Level.ParseData throws
-            // on it.
-            string[] _levels = levels[2].Split(";"[0]);
+            // An empty tile section means the level list is empty.
+            string[] _levels = levels[2].Length == 0 ? new string[0] : levels[2].Split(";"[0]);
             for (int i = 0; i < _levels.Length; i++)
             {
                 levelData.levelList.Add(Level.ParseData(_levels[i]));
