@@ -229,7 +229,7 @@ public class BlocksGuideManager : MonoBehaviour
             stopAnim();
             isSkipNewbie = true;
 
-            List<BlocksCellController> tem = new List<BlocksCellController>(cells);
+            List<BlocksCellController> tem = cells != null ? new List<BlocksCellController>(cells) : new List<BlocksCellController>();
             for (var i = tem.Count - 1; i >= 0; i--)
             {
                 tem[i].stopAnim();
