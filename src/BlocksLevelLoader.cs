@@ -560,6 +560,7 @@ public class BlocksLevelLoader : MonoBehaviour
         // Old outlines are destroyed before new ones are drawn, so a reset does not stack them.
         for (int i = 0; i < edgeGameObjectCount; i++)
         {
+            Destroy(edgeGameObjects[i].GetComponent<LineRenderer>().sharedMaterial);
             Destroy(edgeGameObjects[i]);
         }
         edgeGameObjects.Clear();

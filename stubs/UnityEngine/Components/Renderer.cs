@@ -29,6 +29,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The first material as it is, without giving this renderer its own copy.</summary>
+        public Material sharedMaterial
+        {
+            get { return m_Materials.Length == 0 ? null : m_Materials[0]; }
+        }
+
         /// <summary>A new array holding the renderer's materials; set copies the array in.</summary>
         public Material[] materials
         {
