@@ -65,10 +65,12 @@ public class BlocksLevelManager : ILevelManager
         // exception is caught here.
         try
         {
-            StreamReader streamReader = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX);
-            string text = streamReader.ReadToEnd();
-            chapterDataRet = JsonUtility.FromJson<BlocksChapterData>(text);
-            streamReader.Close();
+            using (StreamReader streamReader = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX))
+            {
+                string text = streamReader.ReadToEnd();
+                chapterDataRet = JsonUtility.FromJson<BlocksChapterData>(text);
+                streamReader.Close();
+            }
         }
         catch (System.Exception)
         {
