@@ -45,6 +45,10 @@ public class BlocksPieceController : MonoBehaviour
     /// </summary>
     static int fingerIndex = -1000;
     /// <summary>
+    /// The piece being dragged by fingerIndex, or null when no piece is held.
+    /// </summary>
+    static BlocksPieceController draggedPiece = null;
+    /// <summary>
     /// 展示方块的列表
     /// </summary>
     private List<List<GameObject>> shadowCells = new List<List<GameObject>>();
@@ -147,6 +151,7 @@ public class BlocksPieceController : MonoBehaviour
                     oriPos = transform.position;
                     oriScale = transform.localScale;
                     fingerIndex = gesture.fingerIndex;
+                    draggedPiece = this;
                     transform.localScale = Vector3.one;
                     Vector3 pos;
                     // Keeps the piece's x and puts it above the finger by a third of the selection
@@ -187,7 +192,7 @@ public class BlocksPieceController : MonoBehaviour
     {
         if (gesture.isOverGui)
         {
-            if (gesture.pickedUIElement == gameObject || gesture.pickedUIElement.transform.IsChildOf(transform))
+            if (draggedPiece == this)
             {
                 if (fingerIndex == gesture.fingerIndex)
                 {
@@ -221,7 +226,7 @@ public class BlocksPieceController : MonoBehaviour
     {
         if (gesture.isOverGui)
         {
-            if (gesture.pickedUIElement == gameObject || gesture.pickedUIElement.transform.IsChildOf(transform))
+            if (draggedPiece == this)
             {
                 if (fingerIndex == gesture.fingerIndex)
                 {
@@ -234,6 +239,7 @@ public class BlocksPieceController : MonoBehaviour
     {
         // Cleared first so the drag ends even when the guide check below rejects this piece.
         fingerIndex = -1000;
+        draggedPiece = null;
         //应在方块中心点计算
         if (BlocksGuideManager.instance.isInGuideLevel() && !BlocksGuideManager.instance.isCurrentPiece(getPieceData().getPieceIndex()))
         {
