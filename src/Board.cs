@@ -138,15 +138,15 @@ public class Board : IEquatable<Board>, IComparable<Board>
                 }
                 else
                 {
-                    move1 = move1 - new Vector2(0, step1);//往左移，一个个格子的移动累加
                     break;
                 }
             }
+            move1 = move1 - new Vector2(0, step1);//往左移，一个个格子的移动累加
             //右边的空格子数量
             int step2 = 0;
             //往右移动时，初始一个距离，方执行另一侧的遍历
             Vector2 move2 = Vector2.zero;
-            for (int j = block.allPosition[block.allPosition.Count - 1].getIntY(); j < length; j++)
+            for (int j = block.allPosition[block.allPosition.Count - 1].getIntY() + 1; j < length; j++)
             {
                 if (value[block.allPosition[0].getIntX(), j] == 0)//空
                 {
@@ -154,10 +154,10 @@ public class Board : IEquatable<Board>, IComparable<Board>
                 }
                 else
                 {
-                    move2 = move2 + new Vector2(0, step2);
                     break;
                 }
             }
+            move2 = move2 + new Vector2(0, step2);
             return step1 > step2 ? move2 : move1;
         }
         else
@@ -165,7 +165,7 @@ public class Board : IEquatable<Board>, IComparable<Board>
             //上边的空格子数量， 一格一格的遍历
             int step1 = 0;
             Vector2 move1 = Vector2.zero;
-            for (int i = block.allPosition[0].getIntX(); i >= 0; i--)
+            for (int i = block.allPosition[0].getIntX() - 1; i >= 0; i--)
             {
                 if (value[i, block.allPosition[0].getIntY()] == 0)
                 {
@@ -173,14 +173,14 @@ public class Board : IEquatable<Board>, IComparable<Board>
                 }
                 else
                 {
-                    move1 = move1 - new Vector2(step1, 0);
                     break;
                 }
             }
+            move1 = move1 - new Vector2(step1, 0);
             //下边的空格子数量, 一格一格的遍历
             int step2 = 0;
             Vector2 move2 = Vector2.zero;
-            for (int i = block.allPosition[block.allPosition.Count - 1].getIntX(); i < length; i++)
+            for (int i = block.allPosition[block.allPosition.Count - 1].getIntX() + 1; i < length; i++)
             {
                 if (value[i, block.allPosition[0].getIntY()] == 0)//空
                 {
@@ -188,10 +188,10 @@ public class Board : IEquatable<Board>, IComparable<Board>
                 }
                 else
                 {
-                    move2 = move2 + new Vector2(step2, 0);
                     break;
                 }
             }
+            move2 = move2 + new Vector2(step2, 0);
             return step1 > step2 ? move2 : move1;
         }
     }
