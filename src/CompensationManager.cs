@@ -55,6 +55,7 @@ public class CompensationManager : MonoBehaviour
         }
         catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
