@@ -67,7 +67,7 @@ public class ConfigVersion
             return;
         ConfigVersion cacheCv = BytesToConfigVersion(cacheBytes);
         ConfigVersion resCv = BytesToConfigVersion(resBytes);
-        if(cacheCv == null)
+        if(cacheCv == null || resCv == null)
             return;
         var isNewVersion = resCv.GameConfigVersion > cacheCv.GameConfigVersion ||
                            resCv.ServerConfigVersion > cacheCv.ServerConfigVersion;
@@ -129,7 +129,7 @@ public class ConfigVersion
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return unchecked((GameConfigVersion * 397) ^ ServerConfigVersion);
     }
 
     public override string ToString()
