@@ -523,9 +523,9 @@ public static class MiscExtension
 
     public static DateTime ToDateTime(this long unix)
     {
-        // The epoch is shifted to local time, so the result is a local time.
-        var currentTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        var newTime = currentTime.AddSeconds(Convert.ToDouble(unix));
+        // The UTC moment is converted to local time, so the result is a local time.
+        var currentTime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        var newTime = currentTime.AddSeconds(Convert.ToDouble(unix)).ToLocalTime();
 
         return newTime;
     }
