@@ -35,7 +35,7 @@ public class DiscountLogic : BaseMonoSingleton<DiscountLogic>, IDiaplayDialog
             ContextManager.Instance.Push(new DiscountContext());
             // lastShowTime lives only in memory and restarts at 0 each launch; the persisted
             // timestamp is what gates the rest of the day.
-            lastShowTime = GameData.GamePlayTime;
+            lastShowTime = GameData.TodayOnlineTime;
             HPrefs.SetValue<System.DateTime>("PUZZLEBOX_LAST_DISCOUNTVIEW_SHOWTIME", System.DateTime.Now);
             return true;
         }
