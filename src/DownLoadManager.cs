@@ -105,7 +105,7 @@ public class DownLoadManager : BaseMonoSingleton<DownLoadManager>
         }
 
         // 检查下载状态
-        for (int i = 0; i < DownLoadingPool.Count; i++)
+        for (int i = DownLoadingPool.Count - 1; i >= 0; i--)
         {
             // 下载完成
             DownLoadTask dlt = DownLoadingPool[i];
@@ -118,6 +118,7 @@ public class DownLoadManager : BaseMonoSingleton<DownLoadManager>
                 }
                 else
                 {
+                    ErrorPool.Remove(dlt);
                     dlt.CallSuccess();
                 }
                 DownLoadingPool.Remove(dlt);
@@ -149,13 +150,14 @@ public class DownLoadManager : BaseMonoSingleton<DownLoadManager>
 
             if (retryCount >= maxNumberOfError)
             {
+                ErrorPool.Remove(dlt);
                 dlt.CallError(dlt);
             }
             else
             {
                 LogUtil.Log("尝试重新下载：" + dlt.Url);
                 retryCount++;
-                ErrorPool[dlt] = ErrorPool[dlt] + retryCount;
+                ErrorPool[dlt] = retryCount;
                 //重新添加会任务队列
                 TaskPool.Add(dlt);
             }
