@@ -47,13 +47,15 @@ public class EmailUtil
         int hours;
 
         var ts = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
-        hours = ts.Hours;
-        string temp = string.Empty;
-        if (hours > 0)
+        hours = Math.Abs(ts.Hours);
+        string temp = "-";
+        if (ts >= TimeSpan.Zero)
         {
             temp = "+";
         }
-        string tempStr = "GMT" + temp + "0" + hours + "00" + "(CST)";
+        var zone = TimeZone.CurrentTimeZone;
+        string zoneName = zone.IsDaylightSavingTime(DateTime.Now) ? zone.DaylightName : zone.StandardName;
+        string tempStr = "GMT" + temp + hours.ToString("00") + Math.Abs(ts.Minutes).ToString("00") + "(" + zoneName + ")";
 
 
         sb.AppendLine("TimeZone=" + tempStr);
