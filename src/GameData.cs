@@ -178,6 +178,7 @@ public class GameData
                         if (_instance == null)
                         {
                             error = "///GameData reload过程，有可能数据格式不对,升级？" + data;
+                            _instance = new GameData();
                         }
                         // Missing level data, or experience or a level with no completed levels,
                         // is reported as damaged progress.
