@@ -11,7 +11,8 @@ public class GameItem : MonoBehaviour
 {
     private void OnDisable()
     {
-        StartCoroutine(PlayAnimation(true));
+        if (gameObject.activeInHierarchy)
+            StartCoroutine(PlayAnimation(true));
     }
 
     private void OnEnable()
