@@ -137,8 +137,8 @@ public class GameView : AnimateView
     }
     /// <summary>
     /// Updates the labels at once so they are right before the first 1 s tick. One timer is
-    /// registered and then kept: later calls only pause it when the offer is over and resume it
-    /// when the offer is on again.
+    /// registered and kept until exit: later calls only pause it when the offer is over and resume
+    /// it when the offer is on again.
     /// </summary>
     private void InitHalfOffCountDown()
     {
@@ -202,6 +202,11 @@ public class GameView : AnimateView
     public override void OnExit(BaseContext context)
     {
         this.ResetButtonsEvent();
+        if (halfOffTimer != null)
+        {
+            halfOffTimer.Cancel();
+            halfOffTimer = null;
+        }
         base.OnExit(context);
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Game_Completed, OnGameCompleted);
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.Data_PlayerCoin_Changed, OnCoinChanged);
@@ -224,6 +229,8 @@ public class GameView : AnimateView
 
     private void OnDestroy()
     {
+        if (halfOffTimer != null)
+            halfOffTimer.Cancel();
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Enable_GameViewUndoButton, OnEnableUndoButton);
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Disable_GameViewButtons, OnDisableGameViewButtons);
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Set_GameHitButtonInteractable, OnSetGameHitButtonInteractable);
