@@ -24,8 +24,9 @@ public class GoldInfoUI : MonoBehaviour
         float secondsPerAnim = 0.1f;
         // Pulses are rounded up. For example, animTime 0.25 gives 2 + 1 = 3 pulses, each 0.05 s up
         // to 1.4 and 0.05 s back.
-        int popuAnimTimes = (int)(animTime / secondsPerAnim);
-        if(animTime % secondsPerAnim > 0)
+        float animRatio = animTime / secondsPerAnim;
+        int popuAnimTimes = Mathf.RoundToInt(animRatio);
+        if(animRatio > popuAnimTimes && !Mathf.Approximately(animRatio, popuAnimTimes))
         {
             popuAnimTimes++;
         }
