@@ -95,6 +95,10 @@ public class HintAnimController : MonoBehaviour
         // Coroutines cannot start on an inactive object; in that case OnEnable starts the wait
         // later.
         if(gameObject.activeInHierarchy){
+            if (coroutine != null)
+            {
+                StopCoroutine(coroutine);
+            }
             coroutine = StartCoroutine(HintAnimCoroutine(MonoSingleton<ServerConfig>.GetInstance().ServerData.global.hintGuideTime));
         }
 
@@ -137,7 +141,7 @@ public class HintAnimController : MonoBehaviour
         if (hintShakeAnimCount >= 2)
         {
             StopHintAnim();
-            StartCoroutine(HintAnimCoroutine(8));
+            coroutine = StartCoroutine(HintAnimCoroutine(8));
         }
         else
         {
