@@ -192,6 +192,11 @@ public class HomeView : AnimateView
 
     private void OnDestroy()
     {
+        if (timerReward != null)
+        {
+            timerReward.Cancel();
+            timerReward = null;
+        }
         Singleton<HUIEventManager>.Instance.RemoveUIEventListener(enUIEventID.UI_Refresh_UnLockGame, OnNewGameUnlock);
     }
     #endregion
@@ -467,18 +472,24 @@ public class HomeView : AnimateView
     /// </summary>
     private void onItemClick(ResponseGameInfo gameInfo)
     {
+        bool parsed = false;
         try
         {
             LevelManager.gameType = (GameType)Enum.Parse(typeof(GameType), gameInfo.GameType);
             LevelManager.gameName = gameInfo.Name;
+            parsed = true;
         }
         catch (Exception e)
         {
             LogUtil.LogError("游戏类型错误");
+            return;
         }
         finally
         {
-            PbAnalytics.LogAppEvent(enFirebase.homepage_gamelist, "click", LevelManager.gameType.ToString());
+            if (parsed)
+            {
+                PbAnalytics.LogAppEvent(enFirebase.homepage_gamelist, "click", LevelManager.gameType.ToString());
+            }
         }
         bool isUnLock = GameData.Instance.mGameUnlockData.IsUnlock(gameInfo.GameType);
         if (!isUnLock)
