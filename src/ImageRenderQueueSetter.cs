@@ -3,6 +3,7 @@ using UnityEngine.UI;
 
 public class ImageRenderQueueSetter : MonoBehaviour {
     public int rendererQueueValue = 0;
+    private Material copiedMaterial;
 
     /// <summary>
     /// Use this for initialization
@@ -14,12 +15,20 @@ public class ImageRenderQueueSetter : MonoBehaviour {
         // reach every Image sharing the same material.
         if (image != null) {
             //只复制，不是引用。意思是，材质这个属性不是静态的，每一个对象自有，互相独立的
-            image.material = new Material(image.material);
+            copiedMaterial = new Material(image.material);
+            image.material = copiedMaterial;
 
             Material material = image.material;
             if (material != null) {
                 material.renderQueue = rendererQueueValue;
             }
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (copiedMaterial != null) {
+            Destroy(copiedMaterial);
         }
     }
 
