@@ -175,7 +175,7 @@ public class LevelManager
                 { "section", getCurrentSection().GetEnName()},
                 { "from",  gameType.ToString()},
                 { "newlevel",  setLevelProgress.ToString()},
-                { "state", temUnlockLevel ? "privew" : "unlocked "},
+                { "state", temUnlockLevel ? "preview" : "unlocked"},
                 { "time", useTime.ToString()}, 
             });
 
