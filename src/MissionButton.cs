@@ -33,6 +33,9 @@ public class MissionButton : MonoBehaviour
     void OnDestroy()
     {
         HUIEventManager.Instance.RemoveUIEventListener(enUIEventID.TASK_NEW_REWARD, updateUI);
+        if (lightSequence != null) lightSequence.Kill();
+        if (btnSequence != null) btnSequence.Kill();
+        if (newFeatureSequence != null) newFeatureSequence.Kill();
     }
 
     void Start()
