@@ -96,7 +96,19 @@ public class NetManager : BaseMonoSingleton<NetManager>
                     onError(url, www.error);
                 }
             }
-            yield return www;
+            float startTime = Time.realtimeSinceStartup;
+            while (!www.isDone && Time.realtimeSinceStartup - startTime < TimeOut)
+            {
+                yield return null;
+            }
+            if (!www.isDone)
+            {
+                if (onError != null)
+                {
+                    onError(url, "timeout");
+                }
+                yield break;
+            }
             if (!string.IsNullOrEmpty(www.error))
             {
                 if (onError != null)
@@ -213,16 +225,18 @@ public class NetManager : BaseMonoSingleton<NetManager>
 
     public static IEnumerator loadUrl(string url, Action<string> finish)
     {
-        WWW www = new WWW(url);
-        yield return www;
-        if (www.error != null)
+        using (WWW www = new WWW(url))
         {
-            UnityEngine.Debug.LogError("数据加载失败:url:" + url + "\n error:" + www.error);
-            finish(null);
-        }
-        else
-        {
-            finish(www.text);
+            yield return www;
+            if (www.error != null)
+            {
+                UnityEngine.Debug.LogError("数据加载失败:url:" + url + "\n error:" + www.error);
+                finish(null);
+            }
+            else
+            {
+                finish(www.text);
+            }
         }
     }
 }
