@@ -26,7 +26,7 @@ public class NewPlayerRewardLogic : BaseMonoSingleton<NewPlayerRewardLogic>, IDi
         }
 
 
-        if (GameData.GetNewPlayerRewardsTimes() >= mNewPlayerRewards.Count || (DateTime.Now.GetToTatalDays(GameData.GetFirstGetNewPlayerRewardsTime()) >= mNewPlayerRewards.Count && GameData.GetLastGetNewPlayerRewardsTime().DayOfYear != DateTime.Now.DayOfYear))
+        if (GameData.GetNewPlayerRewardsTimes() >= mNewPlayerRewards.Count || (GameData.GetFirstGetNewPlayerRewardsTime() != default(DateTime) && DateTime.Now.GetToTatalDays(GameData.GetFirstGetNewPlayerRewardsTime()) >= mNewPlayerRewards.Count && GameData.GetLastGetNewPlayerRewardsTime().DayOfYear != DateTime.Now.DayOfYear))
         {
             //从重试重置池子
             if (!MonoSingleton<ServerConfig>.Instance.GetServerData().newPlayerReward.GetCircleSwitch())
