@@ -134,6 +134,12 @@ namespace NumberLink
                     if (!HasItem(touchPoint.x, touchPoint.y) && !HasLinePassBy(touchPoint) && FindAroundSuckPoint(touchPosition, touchPoint, out Point aroundPoint))
                     {
                         touchPoint = aroundPoint;
+                        if (IsPointLocked(touchPoint))
+                        {
+                            LogUtil.Log("Point is locked");
+                            touchMode = TouchMode.None;
+                            return;
+                        }
                     }
 
                     if (HasItem(touchPoint.x, touchPoint.y))
