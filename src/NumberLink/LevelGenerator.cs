@@ -220,9 +220,9 @@ namespace NumberLink
 
         private void AddOrRemoveItem(Point point)
         {
-            // Only cells whose stored value is non-zero respond; an existing object is destroyed,
+            // Nothing responds before the board arrays exist; an existing object is destroyed,
             // otherwise a new one is added.
-            if (itemValueArray[point.x, point.y] == 0)
+            if (itemValueArray == null)
             {
                 return;
             }
