@@ -287,7 +287,7 @@ namespace NumberLink
                 return;
             }
 
-            for (int i = 0; i < cellSize; i++)
+            for (int i = 0; flag && i < cellSize; i++)
             {
                 for(int j = 0;j < cellSize;j ++)
                 {
