@@ -247,9 +247,15 @@ public class NumberLinkTests : IDisposable
     public void SkipUnlocksTheGuideBoard()
     {
         NumberLinkGame game = Play(0, 1);
-        Boot.Tap(UnityEngine.Object.FindObjectOfType<GameView>(), "btnSkip");
+        GameView hud = UnityEngine.Object.FindObjectOfType<GameView>();
+        Boot.Tap(hud, "btnSkip");
         Drag(Cell(game, 12), Cell(game, 22));
         Assert.Equal(0, Count(game, 4, 2));
+
+        // A reset after the skip clears the board without drawing the guide's lines again.
+        Boot.Tap(hud, "btnReset");
+        Host.Step();
+        Assert.Equal(0, Lines());
     }
 
     [Fact]

@@ -98,7 +98,7 @@ namespace NumberLink
             numberLinkGame.ResetLevel();
             numberLinkGame.RestoreHint();
 
-            if (LevelManager.isGuideLevel() && levelGuideHelper != null)
+            if (isGuideLevel && levelGuideHelper != null)
             {
                 // On guide levels the guide line is added again after the board has been reset.
                 levelGuideHelper.AddGuideLine();
