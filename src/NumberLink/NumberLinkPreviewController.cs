@@ -116,7 +116,7 @@ namespace NumberLink
 
         public void PreviewLevel()
         {
-            if (currentLevel == 0)
+            if (currentLevel <= 0)
             {
                 return;
             }
@@ -200,8 +200,9 @@ namespace NumberLink
 
         private void LevelOrderChanged(int value)
         {
-            // Choosing the current position does nothing, and no file is written.
-            if (currentLevel == value)
+            // Choosing the current position, or any with no level left, does nothing, and no file is
+            // written.
+            if (currentLevel == value || currentLevel < 0)
             {
                 return;
             }
