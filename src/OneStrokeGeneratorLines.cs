@@ -64,6 +64,7 @@ public class OneStrokeGeneratorLines : MonoBehaviour
     {
         for (int i = lines.Count - 1; i >= 0; i--)
         {
+            Destroy(lines[i].sharedMaterial);
             Destroy(lines[i].gameObject);
         }
         lines.Clear();
