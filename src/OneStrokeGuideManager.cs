@@ -80,7 +80,7 @@ public class OneStrokeGuideManager : MonoBehaviour
             else {
                 nodeControllers[successSteps[currentStepIndex - 1]].stopNodeAnim();
             }
-            Vector3 pos = OneStrokeAreaUtils.instance.getNodePosition(successSteps[currentStepIndex - 1]);
+            Vector3 pos = OneStrokeAreaUtils.instance.getNodePosition(nodeControllers[successSteps[currentStepIndex - 1]].getNode().getWormHoleIndex() != -1 ? nodeControllers[successSteps[currentStepIndex - 1]].getNode().getWormHoleIndex() : successSteps[currentStepIndex - 1]);
             Vector3 pos1 = OneStrokeAreaUtils.instance.getNodePosition(successSteps[currentStepIndex]);
             // When the next target is a wormhole, the player ends on its partner, so the partner
             // is pulsed and the hand aims there.
@@ -124,11 +124,11 @@ public class OneStrokeGuideManager : MonoBehaviour
             isSkipNewbie = true;
             // Stops the pulse on the current target, then pulses the last reached node again so
             // the player still sees where the stroke stands.
-            if (nodeControllers[successSteps[currentStepIndex]].getNode().getWormHoleIndex() != -1)
+            if (currentStepIndex < successSteps.Count && nodeControllers[successSteps[currentStepIndex]].getNode().getWormHoleIndex() != -1)
             {
                 nodeControllers[nodeControllers[successSteps[currentStepIndex]].getNode().getWormHoleIndex()].stopNodeAnim();
             }
-            else
+            else if (currentStepIndex < successSteps.Count)
             {
                 nodeControllers[successSteps[currentStepIndex]].stopNodeAnim();
             }
