@@ -439,9 +439,9 @@ public class OneStrokeLevelLoader : MonoBehaviour
                 nodeLine.increaseLine();
                 // Calling changeOneWayDirection again for the trigger turns the flipped lines
                 // back.
-                if (nodeControllers[steps[steps.Count - 1]].getNode().isTriggerToChangeDirection())
+                if (node1.isTriggerToChangeDirection())
                 {
-                    OneStrokeNode node = nodeControllers[steps[steps.Count - 1]].getNode();
+                    OneStrokeNode node = node1;
                     List<int> changedIndesxs = node.changeOneWayDirection(nodesCopied);
                     for (int i = 0; i < changedIndesxs.Count; i++)
                     {
