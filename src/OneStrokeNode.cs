@@ -179,6 +179,7 @@ public class OneStrokeNode
     public List<int> changeOneWayDirection(Dictionary<int, OneStrokeNode> nodes)
     {
         List<int> changedNodes = new List<int>();
+        List<int> reversedTargets = nextIndexsOneWay == null ? new List<int>() : new List<int>(nextIndexsOneWay);
         if (nextIndexsOneWay != null)
         {
             // Walks backwards so RemoveAt does not shift the entries still to be visited.
@@ -210,22 +211,24 @@ public class OneStrokeNode
             {
                 continue;
             }
-            // Nodes changed above now point at this node only because of the reversal, so they are
-            // skipped rather than flipped back.
-            if (changedNodes.Contains(node.getNodeIndex()))
-            {
-                continue;
-            }
+            // Entries added above sit at the end of the list and point at this node only because of
+            // the reversal, so they are skipped rather than flipped back.
+            int addedCount = reversedTargets.FindAll(n => n == node.getNodeIndex()).Count;
             List<int> nodeToIndexList = node.getNextIndexsOneWay();
             if (nodeToIndexList != null && nodeToIndexList.Contains(nodeIndex))
             {
-                // Every copy of this index is moved, so a pair with two one-way lines stays at two
+                // Every original copy of this index is moved, so a pair with two one-way lines stays at two
                 // lines after reversal.
                 for (int i = nodeToIndexList.Count - 1; i >= 0; i--)
                 {
                     int toIndex = nodeToIndexList[i];
                     if (toIndex == nodeIndex)
                     {
+                        if (addedCount > 0)
+                        {
+                            addedCount--;
+                            continue;
+                        }
                         if (nextIndexsOneWay == null)
                         {
                             nextIndexsOneWay = new List<int>();
