@@ -213,6 +213,7 @@ public class OneStrokeNodeLines : MonoBehaviour {
         int currLineCount = lines.Count;
         if (currLineCount > 1) {
             for (int i = lines.Count - 1; i >= 0; i--) {
+                Destroy(lines[i].material);
                 Destroy(lines[i].gameObject);
             }
             lines.Clear();
@@ -237,6 +238,7 @@ public class OneStrokeNodeLines : MonoBehaviour {
             }
         } else {
             for (int i = lines.Count - 1; i >= 0; i--) {
+                Destroy(lines[i].material);
                 Destroy(lines[i].gameObject);
             }
             lines.Clear();
