@@ -12,6 +12,7 @@ namespace Pelvavik
     {
 		public Text textLevel;
         public Text textToast;
+        private Coroutine hideToastCoroutine;
         public Dropdown quickDropdown;
 
         public GameObject levelOrderSettingPrefab;
@@ -104,7 +105,7 @@ namespace Pelvavik
 		public void PreviewLevel()
 		{
 			// Steps back one level and stops at the first; there is no wrap-around.
-			if(currentLevel == 0)
+			if(currentLevel <= 0)
             {
 				return;
 			}
@@ -191,7 +192,11 @@ namespace Pelvavik
             textToast.text = text;
             textToast.enabled = true;
             // UpdateLevel also hides the toast, so changing level clears it before the 1.5 s pass.
-            StartCoroutine(HideToastConrotinue(1.5f));
+            if (hideToastCoroutine != null)
+            {
+                StopCoroutine(hideToastCoroutine);
+            }
+            hideToastCoroutine = StartCoroutine(HideToastConrotinue(1.5f));
         }
 
 		#region settingPanel
