@@ -81,9 +81,8 @@ namespace Pelvavik{
         {
             get
             {
-                // When CacheGames is null this reads ResGames, which throws if the resource games
-                // are missing.
-                return Instance.isInitialized && (Instance.CacheGames != null || Instance.ResGames != null);
+                // When CacheGames is null this checks the stored resource games directly.
+                return Instance.isInitialized && (Instance.CacheGames != null || Instance._resGames != null);
             }
         }
 
@@ -99,7 +98,7 @@ namespace Pelvavik{
                 return Instance._contextGames;
             }
             List<ResponseGameInfo> gameList = null;
-            if (Instance.CacheGames != null && Instance.ResGames != null)
+            if (Instance.CacheGames != null && Instance._resGames != null)
             {
                 // The cache wins only when its Version is strictly higher, e.g. resource 5 and
                 // cache 5 picks the resource.
@@ -112,7 +111,7 @@ namespace Pelvavik{
             {
                 gameList = Instance.ResGames.games;
             }
-            else if (Instance.ResGames == null)
+            else if (Instance._resGames == null)
             {
                 gameList = Instance.CacheGames.games;
             }
@@ -516,7 +515,7 @@ namespace Pelvavik{
         public static bool HasExtendSections(GameType gameType)
         {
             var gameInfo = GetGameInfo(gameType);
-            return gameInfo.GetSections(true).Count > 0;
+            return gameInfo != null && gameInfo.GetSections(true).Count > 0;
         }
     }
 }
