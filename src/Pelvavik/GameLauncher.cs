@@ -93,7 +93,7 @@ namespace Pelvavik
                 FileHelper.WriteAllText(PathHelper.APP_IS_TEST_FILEPATH, clientConfig.isTest ? "1" : "0");
                 HPrefs.SetValue("AppIsTest", clientConfig.isTest);
                 HPrefs.SetValue("VersionCode", Application.version);
-                if (appIsTest != clientConfig.isTest)
+                if (versionCode != Application.version || appIsTest != clientConfig.isTest)
                 {
                     onBeforeApplicationUpgrade(versionCode, Application.version);
                 }
