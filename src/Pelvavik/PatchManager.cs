@@ -271,7 +271,7 @@ namespace Pelvavik
                 ResponseData result = JsonHelper.DeserializeObject<ResponseData>(jsonString);
                 if (result == null || !result.Code.Equals(200))
                 {
-                    LogUtil.LogError(string.Format("[TestInfo]server error:onGameConfigResponseSuccess:{0}-{1}",result==null,result.Code));
+                    LogUtil.LogError(string.Format("[TestInfo]server error:onGameConfigResponseSuccess:{0}-{1}",result==null,result == null ? null : (object)result.Code));
                     return;
                 }
                
@@ -496,7 +496,7 @@ namespace Pelvavik
                 {
                     if (downLoadCount > 0)
                     {
-                        LauncherView.SetProgress(string.Format("{0}/{1}",(downLoadCount - downLoadList.Count + 1),downLoadCount), Mathf.RoundToInt(Mathf.Lerp(30, 50, (float)(downLoadCount - downLoadList.Count)/downLoadCount)));
+                        LauncherView.SetProgress(string.Format("{0}/{1}",(downLoadCount - downLoadList.Count),downLoadCount), Mathf.RoundToInt(Mathf.Lerp(30, 50, (float)(downLoadCount - downLoadList.Count)/downLoadCount)));
                     }
                     if (UseLog)
                     {
