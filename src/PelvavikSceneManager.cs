@@ -118,6 +118,7 @@ public class PelvavikSceneManager : BaseMonoSingleton<PelvavikSceneManager>
         yield return 0;
         Pelvavik.Singleton<Pelvavik.ContextManager>.Instance.Push(new SceneLoadingContext());
         var operation = SceneManager.LoadSceneAsync(sceneName);
+        yield return operation;
         Pelvavik.Singleton<Pelvavik.ContextManager>.Instance.Pop(UIType.SceneLoadingView, true);
         if (callback != null)
             callback();
