@@ -181,6 +181,7 @@ namespace Plumber
 
         public void Clear()
         {
+            if (m_PipesData == null) return;
             for (var i = 0; i < m_PipesData.GetLength(0); i++)
             {
                 for (var j = 0; j < m_PipesData.GetLength(1); j++)
@@ -214,7 +215,7 @@ namespace Plumber
 		/// </summary>
 		public void LoadLevel(int levelId)
 		{
-            if (mCurrentSection != null || mCurrentSection.Id != LevelManager.currentSection)
+            if (mCurrentSection != null)
             {
                 mCurrentLevel = mCurrentSection.Levels.Find(s => s.Id == levelId);
             }
@@ -249,6 +250,7 @@ namespace Plumber
                     // mCurrentLevelIndex as its id.
                     mCurrentLevel = new Ls_Pipe(MaxRow, MaxCell);
                     mCurrentLevel.Id = mCurrentLevelIndex;
+                    pipes = mCurrentLevel;
                 }
                 else
                 {
@@ -328,6 +330,7 @@ namespace Plumber
 
                     // This runs once all pipes are placed, so the first colour pass and completion
                     // check see the whole level.
+                    mLevelChecker = null;
                     GetLevelResultObj();
 
                     errorMsg = string.Empty;
@@ -388,6 +391,7 @@ namespace Plumber
                 {
                     // Normal pipes are queued in level-data order. Each is locked until its turn,
                     // and clicks are routed to the guide handler.
+                    guideQueue.Clear();
                     foreach (PipeComponent val in mCachesPipe)
                     {
                         if (val != null && val.BasePipe.IsNormal())
