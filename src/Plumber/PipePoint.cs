@@ -127,7 +127,7 @@ namespace Plumber
                     // progress.
                     if (dragValue.Count > 0)
                     {
-                        PipeRecording.AddEdge(whiteColor, Value, dragValue[dragValue.Count - 1]);
+                        PipeRecording.AddEdge(whiteColor, dragValue[dragValue.Count - 1], Value);
                         dragValue.Add(Value);
                     }
                     else
@@ -521,7 +521,7 @@ namespace Plumber
             var dd = PipePoints.Find(delegate (PipePoint s) { return s.Value == destination; });
             var rt1 = dd.GetComponent<RectTransform>();
 
-            MonoSingleton<DrawLineManager>.Instance.DrawLine(PipeOptions.SelectedEColor, rt0, rt1, source, destination, color);
+            MonoSingleton<DrawLineManager>.Instance.DrawLine(eColor, rt0, rt1, source, destination, color);
 
         }
 
