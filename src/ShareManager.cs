@@ -109,6 +109,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
         texture.Apply();
 
         var bytes = texture.EncodeToPNG();
+        Destroy(texture);
         camera.targetTexture = null;
         RenderTexture.active = null;
         Destroy(renderTexture);
@@ -166,6 +167,7 @@ public class ShareManager : BaseMonoSingleton<ShareManager>
         screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         screenShot.Apply();
         byte[] bytes = screenShot.EncodeToJPG();
+        Destroy(screenShot);
         string filename = Application.persistentDataPath + "/level_share.jpg";
         System.IO.File.WriteAllBytes(filename, bytes);
         ShareUtil.ShareNative(shareText, filename, composeShareUrl(enShareType.askfriend), string.Empty);
