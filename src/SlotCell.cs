@@ -23,8 +23,8 @@ public class SlotCell : FancyScrollViewCell<SlotScrollData, SlotScrollContext>
     void Start()
     {
         button.onClick.AddListener(OnPressedCell);
-        // Sets the pose for position 0 before the first scroll update arrives.
-        UpdatePosition(0);
+        // Applies the pose for the current position, which may have been set before Start ran.
+        UpdatePosition(currentPosition);
     }
 
     // This context will be passed from upper scroll view. The cell can communicate with its upper scroll view via this context.
