@@ -99,7 +99,6 @@ public class TangramChcekCollisionUtils
             )
             {
                 c++;
-                break;
             }
         }
         if (c == 3)
@@ -117,7 +116,6 @@ public class TangramChcekCollisionUtils
             )
             {
                 c2++;
-                break;
             }
         }
         if (c2 == 3)
@@ -178,8 +176,8 @@ public class TangramChcekCollisionUtils
         float maxY = minY + TangramAreaUtils.Instance.getGameMainWidth();
         for (int i = 0; i < vertices.Count; i++)
         {
-            // The piece's rotation is not applied here, only scale and position.
-            Vector3 position = vertices[i] * controller.gameObject.transform.localScale.x + controller.gameObject.transform.position;
+            // Scale, rotation and position are applied, as in the collision test.
+            Vector3 position = controller.gameObject.transform.rotation * (vertices[i] * controller.gameObject.transform.localScale.x) + controller.gameObject.transform.position;
             // A vertex that is approximately on a border counts as inside. With minX 0 and width
             // 10, x = 10.0000001 is not out.
             if (!Mathf.Approximately(position.x, minX) && position.x < minX || // 左
