@@ -716,6 +716,10 @@ public class TangramLevelGenerator : MonoBehaviour
             if (successful)
             {
                 successful = deleteUnNeededPos(vertexs1);
+                if (successful && new Triangulator(new Polygon(V3ToV2(vertexs1.ToArray()))).Triangulate() == null)
+                {
+                    successful = false;
+                }
                 if (!successful)
                 {
                     // The first failing piece stops the rest, and the restore below resets all
