@@ -200,19 +200,20 @@ public class TangramLevelGenerator2 : MonoBehaviour
             if (isComplete == true)
             {
                 List<TangramPieceData> ObstaclePieceDatasRes = new List<TangramPieceData>();
+                List<TangramPieceData> PieceDatasRes = new List<TangramPieceData>(this.pieceDatas);
                 // Walking backwards keeps RemoveAt from shifting entries not yet visited.
-                // Obstacles are taken out of pieceDatas itself, in reverse order.
+                // Obstacles are taken out of a copy of pieceDatas, in reverse order.
                 for (int i = pieceDatas.Count - 1; i >= 0; i--)
                 {
                     if (pieceDatas[i].getIsObstacle())
                     {
                         ObstaclePieceDatasRes.Add(pieceDatas[i]);
-                        pieceDatas.RemoveAt(i);
+                        PieceDatasRes.RemoveAt(i);
                     }
                 }
                 // New lists are passed, so later changes to pieceDatas do not change the saved
                 // lists; the piece objects are shared.
-                levelData.setPieces(new List<TangramPieceData>(this.pieceDatas));
+                levelData.setPieces(new List<TangramPieceData>(PieceDatasRes));
                 levelData.setObstaclePieces(new List<TangramPieceData>(ObstaclePieceDatasRes));
                 //保存格子设置
                 levelData.setCellCount(TangramAreaUtils.CELL_COUNT);
@@ -239,8 +240,9 @@ public class TangramLevelGenerator2 : MonoBehaviour
     public void showToast(string msg)
     {
         toast.text = msg;
-        // Each call schedules its own clear after 3 seconds; earlier pending clears are not
+        // Each call schedules its own clear after 3 seconds; earlier pending clears are
         // cancelled.
+        CancelInvoke("cancelToast");
         Invoke("cancelToast", 3);
     }
 

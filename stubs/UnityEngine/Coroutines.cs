@@ -110,6 +110,12 @@ namespace UnityEngine
             s_List.Add(new Entry { owner = owner, name = name, time = Time.time + delay });
         }
 
+        internal static void Cancel(MonoBehaviour owner, string name)
+        {
+            foreach (Entry e in s_List)
+                if (e.owner == owner && e.name == name) e.cancelled = true;
+        }
+
         /// <summary>Calls the invokes that are due (private methods too).</summary>
         internal static void Run()
         {

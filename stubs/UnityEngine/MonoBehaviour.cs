@@ -23,5 +23,8 @@ namespace UnityEngine
 
         /// <summary>Calls the named method (private too) after time seconds.</summary>
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time); }
+
+        /// <summary>Cancels this behaviour's pending invokes of the named method.</summary>
+        public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
     }
 }
