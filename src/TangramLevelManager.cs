@@ -51,10 +51,12 @@ public class TangramLevelManager:ILevelManager
         // Returns null if the file is missing, unreadable or not valid JSON for this type.
         try
         {
-            StreamReader sr = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX);
-            string text = sr.ReadToEnd();
-            chapterData = JsonUtility.FromJson<TangramChapterData>(text);
-            sr.Close();
+            using (StreamReader sr = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX))
+            {
+                string text = sr.ReadToEnd();
+                chapterData = JsonUtility.FromJson<TangramChapterData>(text);
+                sr.Close();
+            }
         } catch (Exception e) {
             
         }
@@ -160,9 +162,12 @@ public class TangramLevelManager:ILevelManager
 
     public static void increseLevel(){
         // At the last level of a chapter, moves to level 0 of the next chapter, e.g. with 10
-        // levels, level 9 → next chapter, level 0. If LoadChapterData returns null, the Count
-        // access throws.
+        // levels, level 9 → next chapter, level 0. If LoadChapterData returns null, nothing
+        // changes.
         TangramChapterData chapterData = LoadChapterData(currentChapter);
+        if (chapterData == null) {
+            return;
+        }
         LevelData levelData = getLevel(currentChapter, currentLevel);
         if (currentLevel >= chapterData.getLevels().Count - 1) {
             currentLevel = 0;
