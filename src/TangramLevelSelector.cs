@@ -254,7 +254,8 @@ public class TangramLevelSelector : MonoBehaviour
     public void showToast(string msg)
     {
         toast.text = msg;
-        // An earlier pending Invoke can clear a newer toast before its 2 seconds are up.
+        // Any earlier pending clear is dropped so each toast stays for its full 2 seconds.
+        CancelInvoke("cancelToast");
         Invoke("cancelToast", 2f);
     }
 
@@ -291,8 +292,8 @@ public class TangramLevelSelector : MonoBehaviour
         else if (oriIndex < newIndex)
         {
             // Inserting first keeps oriIndex valid for the removal. A B C D moving 1 to 3 gives B
-            // A C D, so the level ends one before newIndex.
-            levels.Insert(newIndex, levels[oriIndex]);
+            // C A D, so the level ends at newIndex.
+            levels.Insert(newIndex + 1, levels[oriIndex]);
             levels.RemoveAt(oriIndex);
         }
        

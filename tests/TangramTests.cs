@@ -222,6 +222,20 @@ public class TangramTests : IDisposable
     }
 
     [Fact]
+    public void InsertMovesALevelToTheLaterPositionTyped()
+    {
+        TangramLevelSelector selector = Editor();
+        Boot.Type(selector.pieceCount, "3");
+        Boot.Tap(selector, "generateNewData");
+        LevelData a = selector.levels[0], b = selector.levels[1], c = selector.levels[2];
+        Boot.Type(selector.oriIndexText, "1");
+        Boot.Type(selector.newIndexText, "3");
+
+        Boot.Tap(selector, "insert");
+        Assert.Equal(new[] { b, c, a }, selector.levels.GetRange(0, 3));
+    }
+
+    [Fact]
     public void GeneratedLevelsCutTheBoardIntoTheAskedNumberOfPiecesWithoutOverlap()
     {
         TangramLevelSelector selector = Editor();
