@@ -46,6 +46,7 @@ public class TangramLevelSelectorItem : MonoBehaviour
             // Destroy is deferred to the end of the frame, so detaching first takes the old
             // outlines off this cell at once.
             gameObjs[i].transform.SetParent(null);
+            GameObject.Destroy(gameObjs[i].GetComponent<LineRenderer>().sharedMaterial);
             GameObject.Destroy(gameObjs[i]);
         }
         gameObjs.Clear();
