@@ -92,7 +92,7 @@ public class UnLockGameView : AnimateView
 			btnEnter.SetActive(false);
 
 			var tempVect =  unlockObject.gameObject.transform.localPosition;
-			unlockObject.gameObject.transform.localPosition = new Vector3(0,tempVect.y,tempVect.y);
+			unlockObject.gameObject.transform.localPosition = new Vector3(0,tempVect.y,tempVect.z);
 
 			var tempRect = unlockObject.GetComponent<RectTransform>();
 			Vector2 tempRectSize = tempRect.sizeDelta;
@@ -103,7 +103,7 @@ public class UnLockGameView : AnimateView
 			btnEnter.SetActive(true);
 
 			var tempVect =  unlockObject.gameObject.transform.localPosition;
-			unlockObject.gameObject.transform.localPosition = new Vector3(-261,tempVect.y,tempVect.y);
+			unlockObject.gameObject.transform.localPosition = new Vector3(-261,tempVect.y,tempVect.z);
 
 			var tempRect = unlockObject.GetComponent<RectTransform>();
 			Vector2 tempRectSize = tempRect.sizeDelta;
