@@ -50,10 +50,11 @@ public class UnrollBallTests : IDisposable
         return UnityEngine.Object.FindObjectOfType<UnrollBallGame>();
     }
 
-    /// <summary>A finger pressed on the tile at index from, dragged to the cell at index to, lifted.</summary>
-    static void Drag(UnrollBallBaseGame game, int from, int to)
+    /// <summary>A finger pressed on the tile at index from (right of its middle by pressRight), dragged
+    /// to the cell at index to, lifted.</summary>
+    static void Drag(UnrollBallBaseGame game, int from, int to, float pressRight = 0)
     {
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(game.PointPosition(game.IndexToPoint(from))));
+        Input.SetMousePosition(Camera.main.WorldToScreenPoint(game.PointPosition(game.IndexToPoint(from)) + Vector3.right * pressRight));
         Input.SetMouseButton(0, true);
         Host.Step();
         Input.SetMousePosition(Camera.main.WorldToScreenPoint(game.PointPosition(game.IndexToPoint(to))));
@@ -111,7 +112,9 @@ public class UnrollBallTests : IDisposable
     {
         UnrollBallGame game = PlaySecondLevel();
 
-        foreach (int[] move in new[] { new[] { 14, 15 }, new[] { 13, 14 }, new[] { 9, 13 }, new[] { 5, 9 }, new[] { 1, 5 } })
+        // The first tile, in the last column, is pressed by the right edge of its cell.
+        Drag(game, 14, 15, Boot.Field<float>(game, "itemWidth") / 2 - 0.02f);
+        foreach (int[] move in new[] { new[] { 13, 14 }, new[] { 9, 13 }, new[] { 5, 9 }, new[] { 1, 5 } })
         {
             Assert.False(Completed());
             Drag(game, move[0], move[1]);

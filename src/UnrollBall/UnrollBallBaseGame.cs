@@ -148,8 +148,9 @@ namespace UnrollBall
             {
                 var position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-                // Presses outside the grid do nothing and leave the previous touch state as it
-                // was.
+                // A new press first clears any earlier touch, so presses outside the grid grab
+                // nothing.
+                EndTouchEvent();
                 if (TouchPointInRect(position, out Point point))
                 {
                     // 如果点击到空 point，但附近存在 item，则认为是点击到 item 附近
@@ -454,12 +455,12 @@ namespace UnrollBall
         /// <returns></returns>
         protected bool TouchPointInRect(Vector3 position, out Point point)
         {
-            // Cell coordinates come from the distance to the square's top-left corner divided by
-            // the cell pitch. For example, square x -2, pitch 1.425 and touch x 0.3 give floor(2.3
-            // / 1.425) = 1. FloorToInt keeps points left of or above the square negative, so
-            // IsPointInArray rejects them.
-            int x = Mathf.FloorToInt((position.x - squareRect.x) / (itemWidth + itemMargin));
-            int y = Mathf.FloorToInt((squareRect.y - position.y) / (itemHeight + itemMargin));
+            // Cell coordinates come from the distance to the grid's top-left corner, inside the
+            // padding, divided by the cell pitch. For example, square x -2, padding 0.2, pitch
+            // 1.425 and touch x 0.3 give floor(2.1 / 1.425) = 1. FloorToInt keeps points left of
+            // or above the grid negative, so IsPointInArray rejects them.
+            int x = Mathf.FloorToInt((position.x - squareRect.x - squarePadding) / (itemWidth + itemMargin));
+            int y = Mathf.FloorToInt((squareRect.y - squarePadding - position.y) / (itemHeight + itemMargin));
 
             if (IsPointInArray(x, y))
             {
