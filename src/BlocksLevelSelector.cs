@@ -204,6 +204,7 @@ public class BlocksLevelSelector : MonoBehaviour {
     {
         
         toast.text = msg;
+        this.CancelInvoke("cancelToast");
         this.Invoke("cancelToast", 2);
     }
 

@@ -129,6 +129,7 @@ namespace NumberLink
             toastText.enabled = true;
             toastText.text = text;
             // Invoked by name; renaming HideToast silently stops the toast from hiding.
+            this.CancelInvoke("HideToast");
             this.Invoke("HideToast", 2);
         }
 

@@ -588,8 +588,8 @@ namespace UnrollBall
         {
             toast.text = text;
             toast.gameObject.SetActive(true);
-            // Every call schedules its own HideToast, and earlier pending hides still fire, so a
-            // newer message can disappear sooner than its duration.
+            // Any earlier pending hide is dropped, so each message stays for its full duration.
+            CancelInvoke("HideToast");
             Invoke("HideToast", duration);
         }
 

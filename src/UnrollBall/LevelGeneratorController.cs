@@ -161,6 +161,7 @@ namespace UnrollBall
         {
             toast.text = text;
             toast.gameObject.SetActive(true);
+            CancelInvoke("HideToast");
             Invoke("HideToast", duration);
         }
 
