@@ -54,11 +54,13 @@ public class OneStrokeLevelManager : ILevelManager
         try
         {
             // A missing file and JSON that fails to parse both yield null.
-            StreamReader sr = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX);
-            string content = sr.ReadToEnd();
+            using (StreamReader sr = new StreamReader(GENEARTOR_PATH + chapterIndex + CHAPTER_DATA_FILE_SUFIX))
+            {
+                string content = sr.ReadToEnd();
 
-            chapterData = JsonHelper.DeserializeObject<OneStrokeChapterData>(content);
-            sr.Close();
+                chapterData = JsonHelper.DeserializeObject<OneStrokeChapterData>(content);
+                sr.Close();
+            }
         }
         catch (Exception e)
         {
