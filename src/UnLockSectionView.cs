@@ -88,7 +88,7 @@ public class UnLockSectionView : AnimateView
             btnEnter.SetActive(false);
             btnVideo.SetActive(false);
             var tempVect = unlockObject.gameObject.transform.localPosition;
-            unlockObject.gameObject.transform.localPosition = new Vector3(0, tempVect.y, tempVect.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(0, tempVect.y, tempVect.z);
 
             var tempRect = unlockObject.GetComponent<RectTransform>();
             Vector2 tempRectSize = tempRect.sizeDelta;
@@ -100,7 +100,7 @@ public class UnLockSectionView : AnimateView
             // InitTempUnlockButtons gave it.
             btnVideo.SetActive(true);
             var tempVect = unlockObject.gameObject.transform.localPosition;
-            unlockObject.gameObject.transform.localPosition = new Vector3(-261, tempVect.y, tempVect.y);
+            unlockObject.gameObject.transform.localPosition = new Vector3(-261, tempVect.y, tempVect.z);
 
             var tempRect = unlockObject.GetComponent<RectTransform>();
             Vector2 tempRectSize = tempRect.sizeDelta;
