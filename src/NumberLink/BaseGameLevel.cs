@@ -816,11 +816,11 @@ namespace NumberLink
 
         protected bool TouchPointInRect(Vector3 position, out Point point)
         {
-            // Maps a world position to a cell from squareRect's top-left, with no padding offset.
-            // Example: squareRect.x −4.5, cell width 1 and x −2.2 give floor(2.3) = 2. Positions
-            // outside the grid give null and false.
-            int x = Mathf.FloorToInt((position.x - squareRect.x) / itemScaleWidth);
-            int y = Mathf.FloorToInt((squareRect.y - position.y) / itemScaleHeight);
+            // Maps a world position to a cell from the grid's top-left, inside the padding, as the
+            // cells are laid out. Example: squareRect.x −4.5, padding 0, cell width 1 and x −2.2
+            // give floor(2.3) = 2. Positions outside the grid give null and false.
+            int x = Mathf.FloorToInt((position.x - squareRect.x - bgPadding) / itemScaleWidth);
+            int y = Mathf.FloorToInt((squareRect.y - bgPadding - position.y) / itemScaleHeight);
             if (IsPointInArray(x, y))
             {
                 point = new Point(x, y);
