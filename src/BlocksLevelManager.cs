@@ -69,7 +69,6 @@ public class BlocksLevelManager : ILevelManager
             {
                 string text = streamReader.ReadToEnd();
                 chapterDataRet = JsonUtility.FromJson<BlocksChapterData>(text);
-                streamReader.Close();
             }
         }
         catch (System.Exception)

@@ -59,7 +59,6 @@ public class OneStrokeLevelManager : ILevelManager
                 string content = sr.ReadToEnd();
 
                 chapterData = JsonHelper.DeserializeObject<OneStrokeChapterData>(content);
-                sr.Close();
             }
         }
         catch (Exception e)

@@ -55,7 +55,6 @@ public class TangramLevelManager:ILevelManager
             {
                 string text = sr.ReadToEnd();
                 chapterData = JsonUtility.FromJson<TangramChapterData>(text);
-                sr.Close();
             }
         } catch (Exception e) {
             
