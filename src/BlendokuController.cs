@@ -251,7 +251,7 @@ public class BlendokuController : MonoBehaviour
         maxWidth = (int) (selectRectTransform.rect.height - 40) / Math.Max(selectRow, 2);
 
         int maxHeight;
-        maxHeight = (int) selectRectTransform.rect.width / selectRow;
+        maxHeight = (int) selectRectTransform.rect.width / colNum;
 
         maxWidth = Math.Min(maxWidth, maxHeight);
         // One size for both areas: the smallest of the answer row height and the two option

@@ -207,6 +207,23 @@ public class BlendokuTests : IDisposable
         Assert.True(Host.RunUntil(() => Completed(1) == 1, 5));
     }
 
+    [Fact]
+    public void ManyOptionsFitTheWidthOfTheirArea()
+    {
+        Play(1, 1);
+        FillAll(Cells());
+        Assert.True(Host.RunUntil(() => Completed(1) == 2, 5), "level not completed");
+        Next();
+        // 12 options in 2 rows of 6 on a 4 x 4 board.
+        Assert.True(Host.RunUntil(() => LevelManager.currentLevel == 2 && Cells().Length == 16, 5), "no next level");
+        float width = BlendokuController.Instance.selectArea.GetComponent<RectTransform>().rect.width;
+        Assert.All(Options(), o =>
+        {
+            float half = o.GetComponent<RectTransform>().sizeDelta.x / 2;
+            Assert.InRange(o.transform.localPosition.x, half, width - half);
+        });
+    }
+
     /// <summary>The cells' colours are their targets in some order (a chaos level can be solved).</summary>
     static void AssertCellsHoldTheirColours()
     {
