@@ -177,6 +177,19 @@ public class UnrollBallTests : IDisposable
     }
 
     [Fact]
+    public void TheGeneratorsButtonsWaitForARunningShuffle()
+    {
+        LevelGeneratorController tool = GeneratedLevel();
+        Boot.Tap(tool, "ShufflePointsOnPath");
+        Host.Step();
+        int[] during = Values(tool.levelGenerator);
+        Boot.Tap(tool, "GenerateLevel");
+        Boot.Tap(tool, "FindPath");
+        Boot.Tap(tool, "FillEmptyCell");
+        Assert.Equal(during, Values(tool.levelGenerator));
+    }
+
+    [Fact]
     public void TheGeneratorsSavedLevelIsSolvableByItsHintsInThePreview()
     {
         LevelGeneratorController tool = GeneratedLevel();

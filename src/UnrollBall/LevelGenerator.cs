@@ -76,6 +76,11 @@ namespace UnrollBall
         /// </summary>
         public void GeneratePoint()
         {
+            if (isShuffling)
+            {
+                ShowToast("正在打乱...");
+                return;
+            }
             // Clears every tile, the stored hints and the fill points before placing the new
             // start, so each call begins on an empty board.
             ClearData();
@@ -114,6 +119,11 @@ namespace UnrollBall
             if (isPathFinding)
             {
                 ShowToast("正在寻路...");
+                return;
+            }
+            if (isShuffling)
+            {
+                ShowToast("正在打乱...");
                 return;
             }
             // startPoint is set by GeneratePoint, so a path needs a generated start first.
@@ -600,8 +610,8 @@ namespace UnrollBall
 
         public void FillEmptyCell()
         {
-            // Filling needs a start, an end and a found path, no running search, and no shuffle
-            // yet.
+            // Filling needs a start, an end and a found path, no running search or shuffle, and no
+            // shuffle yet.
             if (startPoint == null || endPoint == null)
             {
                 ShowToast("请先生成点");
@@ -615,6 +625,11 @@ namespace UnrollBall
             if (isPathFinding)
             {
                 ShowToast("请等待寻路结束");
+                return;
+            }
+            if (isShuffling)
+            {
+                ShowToast("正在打乱...");
                 return;
             }
             if (hasShuffed)
