@@ -16,7 +16,7 @@ namespace Pelvavik
         public static string TestLevelDataUrl = "http://test.puzzlehub.example/api/puzzlebox/gameconfig?pv={0}&dv={1}&did={2}&time=" + System.DateTime.Now.ToUnixTime().ToString();
         public static string OnlineLevelDataUrl = "http://www.puzzlehub.example/api/puzzlebox/gameconfig?pv={0}&dv={1}&did={2}&time=" + System.DateTime.Now.ToUnixTime().ToString();
         public static string TestServerconfigUrl = "http://test.puzzlehub.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version={2}&time=" + System.DateTime.Now.ToUnixTime().ToString();
-        public static string OnlineServerconfigUrl = "http://www.puzzlehub.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version=2&time=" + System.DateTime.Now.ToUnixTime().ToString();
+        public static string OnlineServerconfigUrl = "http://www.puzzlehub.example/api/puzzlebox/settings_v3?platform={0}&did={1}&version={2}&time=" + System.DateTime.Now.ToUnixTime().ToString();
         #endregion
         
         
