@@ -208,13 +208,13 @@ namespace Plumber
                     DragViewPipeNode.ePipeType, out tmp);//重新获取水管，不要RC节点
                 dragObject = pipeComponent.transform;
                 //实例化新的水管，记录状态，添加新创建的水管组件
-                cachesDragPipes.Add(dragPipes);
                 cachesPipeComp.Add(pipeComponent);
 
                 // The CloneObject mark sends a later drag of this piece into the branch above. Its
                 // own IDragPipes lets it be dragged again.
                 cloneObject = Utils.GetOrAddComponent<CloneObject>(dragObject.gameObject);
                 dragPipes = Utils.GetOrAddComponent<IDragPipes>(dragObject.gameObject);
+                cachesDragPipes.Add(dragPipes);
             }
             //克隆对象
             selectedObject = dragObject.gameObject;
@@ -392,7 +392,7 @@ namespace Plumber
                 Destroy(cloneObject);
                 Destroy(dragPipes);
                 Destroy(pipeColor);
-                cachesDragPipes.Remove(this);
+                cachesDragPipes.Remove(dragPipes);
 
 
                 MonoSingleton<PipeManager>.Instance.Recyle(selectedObject);
