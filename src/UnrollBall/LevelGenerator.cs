@@ -611,7 +611,7 @@ namespace UnrollBall
         public void FillEmptyCell()
         {
             // Filling needs a start, an end and a found path, no running search or shuffle, and no
-            // shuffle yet.
+            // finished shuffle.
             if (startPoint == null || endPoint == null)
             {
                 ShowToast("请先生成点");
